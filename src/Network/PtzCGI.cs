@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Globalization;
+
+using MobileMonitor.Data;
+
+namespace MobileMonitor.Network {
+	/// <summary>
+	/// Class that manages PTZ operations.
+	/// </summary>
+	class PtzCGI {
+		#region	Instance variables
+		private ServiceMgr myManager;
+		#endregion
+
+		#region	-	Factory methods	-
+		public PtzCGI(ServiceMgr theManager) {
+			myManager = theManager;
+		}
+		#endregion
+
+		#region	-	Public Methods	-
+		/// <summary>
+		/// Moves the PTZ to the edge.
+		/// </summary>
+		/// <param name="theAddress">The address.</param>
+		/// <param name="thePort">The port.</param>
+		/// <param name="deviceKey">Device ID of the Device.</param>
+		/// <param name="theDirection">The direction.</param>
+		public DeviceStatus MoveToEdge(String theAddress, Int32 thePort, string deviceKey, PtzMoveDirection theDirection) {
+			string aMoveValue = null;
+			String aPrefix = null;
+			String theURL;
+
+			switch(theDirection) {
+				case PtzMoveDirection.Up:
+					// A value of 180 in either direction is passed so that the camera moves to the
+					// end of its range on that axis.
+					aMoveValue = "180";
+					aPrefix = "http://{0}:{1}/axis-cgi/com/ptz.cgi?tilt={2}";
+					break;
+				case PtzMoveDirection.Down:
+					aMoveValue = "-180";
+					aPrefix = "http://{0}:{1}/axis-cgi/com/ptz.cgi?tilt={2}";
+					break;
+				case PtzMoveDirection.Left:
+					aMoveValue = "-180";
+					aPrefix = "http://{0}:{1}/axis-cgi/com/ptz.cgi?pan={2}";
+					break;
+				case PtzMoveDirection.Right:
+					aMoveValue = "180";
+					aPrefix = "http://{0}:{1}/axis-cgi/com/ptz.cgi?pan={2}";
+					break;
+			}
+
+			if(aPrefix != null) {
+				theURL = String.Format(CultureInfo.InvariantCulture, aPrefix, theAddress, thePort, aMoveValue);
+			}
+			else {
+				// Any direction not listed above sends pan and tilt back to zero.
+				theURL = String.Format(CultureInfo.InvariantCulture, "http://{0}:{1}/axis-cgi/com/ptz.cgi?pan=0&tilt=0", theAddress, thePort);
+			}
+			return this.PerformePtzOperation(theURL, deviceKey);
+		}	//	End of MoveToEdge
+
+		/// <summary>
+		/// Centers to the position.
+		/// </summary>
+		/// <param name="theAddress">The address.</param>
+		/// <param name="thePort">The port.</param>
+		/// <param name="deviceKey">Database ID of the device.</param>
+		/// <param name="posX">The pos X.</param>
+		/// <param name="posY">The pos Y.</param>
+		/// <param name="imageWidht">The image widht.</param>
+		/// <param name="imageHeight">The image height.</param>
+		public DeviceStatus Center(String theAddress, Int32 thePort, string deviceKey, Int32 posX, Int32 posY, Int32 imageWidht, Int32 imageHeight) {
+			// The position is given in pixels of an image of the stated size.
+			String theURL = String.Format(CultureInfo.InvariantCulture, 
+				"http://{0}:{1}/axis-cgi/com/ptz.cgi?center={2},{3}&imagewidth={4}&imageheight={5}", theAddress, thePort,
+				posX, posY, imageWidht, imageHeight);
+			return this.PerformePtzOperation(theURL, deviceKey);
+		}	//	End of Center
+
+		/// <summary>
+		/// Zoom in PTZ camera by the specified factor.
+		/// </summary>
+		/// <param name="theAddress">The address.</param>
+		/// <param name="thePort">The port.</param>
+		/// <param name="deviceKey">Database ID of the device.</param>
+		/// <param name="theZoom">The zoom.</param>
+		public DeviceStatus RZoom(String theAddress, Int32 thePort, string deviceKey, Int32 theZoom) {
+			String theURL = String.Format(CultureInfo.InvariantCulture,
+				"http://{0}:{1}/axis-cgi/com/ptz.cgi?rzoom={2}", theAddress, thePort, theZoom);
+			return this.PerformePtzOperation(theURL, deviceKey);
+		}	//	End of RZoom
+
+		/// <summary>
+		/// Moves PTZ in the specified direction.
+		/// </summary>
+		/// <param name="theAddress">The address.</param>
+		/// <param name="thePort">The port.</param>
+		/// <param name="deviceKey">Database ID of the device.</param>
+		/// <param name="theDirection">The direction.</param>
+		public DeviceStatus Move(String theAddress, Int32 thePort, string deviceKey, PtzMoveDirection theDirection) {
+			string aDirection = null;
+
+			switch (theDirection) {
+				case PtzMoveDirection.Up:		aDirection = "up";		break;
+				case PtzMoveDirection.Down:		aDirection = "down";	break;
+				case PtzMoveDirection.Left:		aDirection = "left";	break;
+				case PtzMoveDirection.Right:	aDirection = "right";	break;
+			}
+			// An unlisted direction leaves the value null and sends an empty move parameter.
+			String theURL = String.Format(CultureInfo.InvariantCulture,
+				"http://{0}:{1}/axis-cgi/com/ptz.cgi?move={2}", theAddress, thePort, aDirection);
+			return this.PerformePtzOperation(theURL, deviceKey);
+		}	//	End of Move
+		#endregion
+
+		#region	-	Private Methods	-
+		/// <summary>
+		/// Performes the ptz operation.
+		/// </summary>
+		/// <param name="theURL">The URL.</param>
+		/// <param name="deviceKey">Database ID of the device.</param>
+		private DeviceStatus PerformePtzOperation(string theURL, string deviceKey) {
+			// Enclose the request in try/finally to handle any exceptions and to make sure close resource when leaving the method
+			try {
+				// Create request request and set timeout and credentials
+				WebRequest aWebRequest = WebRequest.Create(theURL);
+				aWebRequest.Timeout = 12000;
+				aWebRequest.Credentials = myManager.Library.GetAnyCredentials(deviceKey);
+				aWebRequest.PreAuthenticate = true;
+				// Every PTZ request sends the same fixed cookie value.
+				aWebRequest.Headers["Cookie"] = "ptz_ctl_id=41993";
+
+				// Perform request
+				WebResponse aResponse = aWebRequest.GetResponse();
+
+				// Close the response
+				aResponse.Close();
+
+				// The device is valid return ok
+				return DeviceStatus.Ok;
+			}
+			// Exception
+			catch (WebException aWebException) {
+				if (aWebException.Status == WebExceptionStatus.ProtocolError && ((HttpWebResponse)aWebException.Response).StatusCode == HttpStatusCode.Unauthorized) {
+					return DeviceStatus.CredentialsMismatch;
+				}
+			}
+			catch (Exception) {
+			}
+			// Some error happened
+			return DeviceStatus.NotAccessible;
+		}
+		#endregion
+	}
+}

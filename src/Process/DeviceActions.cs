@@ -1,0 +1,424 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Net;
+
+using MobileMonitor.Data;
+using MobileMonitor.Network;
+using MobileMonitor.Process;
+
+namespace MobileMonitor.Process
+{
+    /// <summary>
+    /// Port. Can be input or output.
+    /// </summary>
+    public class Port
+    {
+        /// <summary>
+        /// Instatiates a new port.
+        /// </summary>
+        public Port()
+        {
+        }
+
+        /// <summary>
+        /// The direction of port flow.
+        /// </summary>
+        public PortDirection Direction { get; set; }
+
+        /// <summary>
+        /// The name of the port.
+        /// </summary>
+        public String Name { get; set; }
+    }
+
+    /// <summary>
+    /// Actions on the device.
+    /// </summary>
+    class DeviceActions
+    {
+        private ServiceMgr manager;
+
+        public DeviceActions(ServiceMgr manager)
+        {
+            this.manager = manager;
+        }
+
+        /// <summary>
+        /// Updates device properties.
+        /// </summary>
+        /// <param name="theDevice">The device to update.</param>
+        /// <param name="theCredential">Credentials to use, or null for the application's default credentials.</param>
+        /// <returns>True if the device was reached and its properties were read.</returns>
+        /* thread */
+        public Boolean Update(ref Device theDevice, NetworkCredential theCredential)
+        {
+            // Try to determine if the device is Axis camera using its CGI functionality
+            // If proper communication address exists
+            String aAddress = ServiceMgr.Instance.Adapter.GetCommunicationAddress(theDevice);
+            // Without a communication address nothing is changed and false is returned.
+            if (aAddress != null)
+            {
+                // Get proper credentials
+                NetworkCredential aCredentials = theCredential ?? new NetworkCredential(
+                    manager.ApplicationSettings.UserName,
+                    manager.ApplicationSettings.Password);
+
+                // Send param request to requested device
+                Dictionary<string, string> aParameters;
+                DeviceStatus aStatus = ParamCGI.GetParameters(aAddress, theDevice.Port, aCredentials,
+                    "http://{0}:{1}/axis-cgi/admin/param.cgi?action=list&group=Brand.ProdShortName,Brand.ProdType,Brand.Brand,ImageSource.NbrOfSources," +
+                    "Properties.Image.Rotation,Properties.Image.Resolution,Properties.ImageSource.DCIris,Properties.System.SerialNumber,Network.UPnP.FriendlyName,Output,Input," +
+                    "Properties.Firmware.Version,Properties.PTZ.PTZ,ImageSource.I0.DCIris.Enabled,Properties.API.HTTP.Version", out aParameters);
+
+                if (string.IsNullOrEmpty(theDevice.LocalName))
+                {
+                    // A placeholder name is set before the query so that the device has a name
+                    // even when it cannot be reached.
+                    theDevice.LocalName = "AXIS - " + theDevice.Address;
+                }
+
+                if (aStatus == DeviceStatus.Ok)
+                {
+                    String aBrand;
+                    // A missing brand, a brand other than "AXIS", a missing serial number or a
+                    // missing source count make the method return false without storing the
+                    // status.
+                    if (aParameters.TryGetValue("Brand.Brand", out aBrand))
+                    {
+                        // Check if device is actually an AXIS device
+                        if (aBrand != "AXIS") return false;
+                    }
+                    else return false;
+
+                    // Try to set device properties
+                    if (aParameters.TryGetValue("Properties.System.SerialNumber", out aBrand))
+                    {
+                        // The serial number is stored in upper case.
+                        theDevice.SerialNumber = aBrand.ToUpper(CultureInfo.CurrentCulture);
+                    }
+                    else return false;
+
+                    if (aParameters.TryGetValue("Properties.ImageSource.DCIris", out aBrand))
+                    {
+                        theDevice.HaveDCIris = aBrand.ToLower(CultureInfo.InvariantCulture) == "yes";
+                    }
+
+                    // Firmware version
+                    if (aParameters.TryGetValue("Properties.Firmware.Version", out aBrand))
+                    {
+                        theDevice.FirmwareVersion = aBrand;
+                    }
+
+                    // Http API version
+                    if (aParameters.TryGetValue("Properties.API.HTTP.Version", out aBrand))
+                    {
+                        try
+                        {
+                            theDevice.HttpApiVersion = Int32.Parse(aBrand, CultureInfo.InvariantCulture);
+                        }
+                        catch (Exception)
+                        {
+                            // An unparseable API version falls back to 2; a missing one leaves the
+                            // previous value unchanged.
+                            theDevice.HttpApiVersion = 2;
+                        }
+                    }
+
+                    // Friendly name supported by new Axis devices
+                    if (aParameters.TryGetValue("Network.UPnP.FriendlyName", out aBrand))
+                    {
+                        theDevice.FriendlyName = aBrand;
+                    }
+
+                    // I/O Ports. Updating is only useful when user is viewing or editing the device, since it is only used when the
+                    // whole device is downloaded on demand.
+                    if (aParameters.TryGetValue("root.Input.NbrOfInputs", out aBrand))
+                    {
+                        try
+                        {
+                            theDevice.NumberOfInputs = Int32.Parse(aBrand, CultureInfo.InvariantCulture);
+                        }
+                        catch (Exception)
+                        {
+                            theDevice.NumberOfInputs = 0;
+                        }
+                    }
+                    if (aParameters.TryGetValue("root.Output.NbrOfOutputs", out aBrand))
+                    {
+                        try
+                        {
+                            theDevice.NumberOfOutputs = Int32.Parse(aBrand, CultureInfo.InvariantCulture);
+                        }
+                        catch (Exception)
+                        {
+                            theDevice.NumberOfOutputs = 0;
+                        }
+                    }
+
+                    // Number of available sources, do not use it anyway
+                    if (aParameters.TryGetValue("ImageSource.NbrOfSources", out aBrand))
+                    {
+                        try
+                        {
+                            theDevice.NumberOfSources = Int32.Parse(aBrand, CultureInfo.InvariantCulture);
+                        }
+                        catch (Exception)
+                        {
+                            theDevice.NumberOfSources = 1;
+                        }
+                    }
+                    else return false;
+
+                    // Brand name
+                    if (aParameters.TryGetValue("Brand.ProdShortName", out aBrand))
+                    {
+                        theDevice.ProdShortName = aBrand;
+                    }
+
+                    // Product type
+                    if (aParameters.TryGetValue("Brand.ProdType", out aBrand))
+                    {
+                        theDevice.ProdType = aBrand;
+                    }
+
+                    // PTZ supported
+                    if (aParameters.TryGetValue("Properties.PTZ.PTZ", out aBrand))
+                    {
+                        theDevice.PtzEnabled = aBrand.ToLower(CultureInfo.InvariantCulture) == "yes";
+                    }
+
+                    // Resolution
+                    if (aParameters.TryGetValue("Properties.Image.Resolution", out aBrand))
+                    {
+                        // The options are cleared and rebuilt each time so values from a previous
+                        // update are not kept.
+                        theDevice.ResolutionOptions.Clear();
+                        foreach (String aResolution in aBrand.Split(','))
+                        {
+                            theDevice.ResolutionOptions.Add(aResolution);
+                        }
+                    }
+
+                    // Rotation
+                    if (aParameters.TryGetValue("Properties.Image.Rotation", out aBrand))
+                    {
+                        theDevice.RotationOptions.Clear();
+                        foreach (String aRotation in aBrand.Split(','))
+                        {
+                            theDevice.RotationOptions.Add(aRotation);
+                        }
+                    }
+
+                    // When the query succeeds, the name is always replaced using the product short
+                    // name, overwriting any name set earlier.
+                    theDevice.LocalName = theDevice.ProdShortName + " - " + theDevice.Address;
+                } // aStatus == DeviceStatus.Ok
+
+                // The status is stored and true returned even when the query failed, so callers
+                // can read why.
+                theDevice.DeviceStatus = aStatus;
+                return true;
+            } // aAddress != null
+
+            // In every other case return false
+            return false;
+        }
+
+
+        /// <summary>
+        /// Returns if device has DCIris enabled.
+        /// </summary>
+        /// <param name="theDevice">The device to query.</param>
+        /// <returns>True if the device reports DC-Iris as enabled.</returns>
+        public Boolean IsDCIrisEnabled(Device theDevice)
+        {
+            // Try to determine if the device is Axis camera using its CGI functionality
+            // If proper communication address exists
+            String aAddress = ServiceMgr.Instance.Adapter.GetCommunicationAddress(theDevice);
+            if (aAddress != null)
+            {
+                Dictionary<string, string> aParameters;
+                DeviceStatus aStatus = ParamCGI.GetParameters(aAddress, theDevice.Port, manager.Library.GetAnyCredentials(theDevice.DatabaseId),
+                    "http://{0}:{1}/axis-cgi/admin/param.cgi?action=list&group=ImageSource.I0.DCIris.Enabled", out aParameters);
+
+                String aBrand;
+                if (aStatus == DeviceStatus.Ok && aParameters.TryGetValue("ImageSource.I0.DCIris.Enabled", out aBrand))
+                {
+                    // The comparison is case-sensitive, unlike the DC-Iris property read in
+                    // Update.
+                    return aBrand == "yes";
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Gets the names and directions of the device's I/O ports.
+        /// </summary>
+        /// <param name="device">The device to query.</param>
+        /// <returns>The list of ports, empty if the device could not be queried.</returns>
+        /* background only */
+        public List<Port> GetIONames(Device device)
+        {
+            String aAddress = ServiceMgr.Instance.Adapter.GetCommunicationAddress(device);
+            if (aAddress == null)
+            {
+                return new List<Port>();
+            }
+
+            NetworkCredential aCredential = manager.Library.GetAnyCredentials(device.DatabaseId);
+            string aUrlFormat;
+            // Only API versions 2 and 3 are queried; version 3 also asks for the IOPort group. Any
+            // other version returns an empty list.
+            switch (device.HttpApiVersion)
+            {
+                case 2:
+                    aUrlFormat = "http://{0}:{1}/axis-cgi/admin/param.cgi?action=list&group=Input,Output";
+                    break;
+                case 3:
+                    aUrlFormat = "http://{0}:{1}/axis-cgi/admin/param.cgi?action=list&group=Input,Output,IOPort";
+                    break;
+                default:
+                    return new List<Port>();
+            }
+            Dictionary<string, string> aParameters;
+            DeviceStatus aStatus = ParamCGI.GetParameters(aAddress, device.Port, aCredential, aUrlFormat, out aParameters);
+
+            if (aStatus != DeviceStatus.Ok)
+            {
+                return new List<Port>();
+            }
+
+            if (device.HttpApiVersion != 2)
+            {
+                return GetIONamesWithVapix3(aParameters);
+            }
+            else
+            {
+                return GetIONamesWithVapix2(aParameters);
+            }
+        }
+
+        /// <summary>
+        /// Gets the IO names.
+        /// </summary>
+        /// <param name="parameters">The parameters.</param>
+        /// <returns>The ports described by the parameters.</returns>
+        private static List<Port> GetIONamesWithVapix3(Dictionary<string, string> parameters)
+        {
+            List<Port> aResult = new List<Port>();
+
+            // Use max values to determine the number of certain IO devices
+            int aPortCount = TryParseParameter(parameters, "root.Input.NbrOfInputs");
+            aPortCount += TryParseParameter(parameters, "root.Output.NbrOfOutputs");
+
+            // Add parameters for all ports
+            for (int i = 0; i < aPortCount; ++i)
+            {
+                String aIndex = i.ToString(CultureInfo.InvariantCulture);
+                string aIOString = string.Format(CultureInfo.InvariantCulture,
+                    "root.IOPort.I{0}.Direction", aIndex);
+                string aInputName = string.Format(CultureInfo.InvariantCulture,
+                    "root.IOPort.I{0}.Input.Name", aIndex);
+                string aOutputName = string.Format(CultureInfo.InvariantCulture,
+                    "root.IOPort.I{0}.Output.Name", aIndex);
+                Port aPort = new Port();
+                // Try to get the direction
+                if (parameters.ContainsKey(aIOString))
+                {
+                    aPort.Direction = parameters[aIOString] == "input" ? PortDirection.Input : PortDirection.Output;
+                    // Try to get its name
+                    if (parameters.ContainsKey(aInputName))
+                    {
+                        aPort.Name = parameters[aInputName];
+                    }
+                    else if (parameters.ContainsKey(aOutputName))
+                    {
+                        aPort.Name = parameters[aOutputName];
+                    }
+                    aResult.Add(aPort);
+                }
+                else
+                {
+                    // Parsing stops at the first index with no direction entry, so any later ports
+                    // are not listed.
+                    break;
+                }
+
+            }
+
+            return aResult;
+        }
+
+        /// <summary>
+        /// Gets the IO names.
+        /// </summary>
+        /// <param name="parameters">The parameters.</param>
+        /// <returns>The ports described by the parameters.</returns>
+        private static List<Port> GetIONamesWithVapix2(Dictionary<string, string> parameters)
+        {
+            List<Port> aResult = new List<Port>();
+            // Inputs are listed before outputs; an index with no name entry is skipped rather than
+            // ending the loop.
+            int anIn = TryParseParameter(parameters, "root.Input.NbrOfInputs");
+            if (anIn > 0)
+            {
+                // Add parameters for all inputs
+                for (int i = 0; i < anIn; ++i)
+                {
+                    String aIndex = i.ToString(CultureInfo.InvariantCulture);
+                    string anInput = string.Format(CultureInfo.InvariantCulture,
+                        "root.Input.I{0}.Name", aIndex);
+                    if (parameters.ContainsKey(anInput))
+                    {
+                        aResult.Add(new Port() { Direction = PortDirection.Input, Name = parameters[anInput] });
+                    }
+                }
+            }
+
+            // Add outputs
+            int anOut = TryParseParameter(parameters, "root.Output.NbrOfOutputs");
+            if (anOut > 0)
+            {
+                // Add parameters for all outputs
+                for (int i = 0; i < anOut; ++i)
+                {
+                    String aIndex = i.ToString(CultureInfo.InvariantCulture);
+                    string anInput = string.Format(CultureInfo.InvariantCulture,
+                        "root.Output.O{0}.Name", aIndex);
+                    if (parameters.ContainsKey(anInput))
+                    {
+                        aResult.Add(new Port() { Direction = PortDirection.Output, Name = parameters[anInput] });
+                    }
+                }
+            }
+            return aResult;
+        }
+
+        /// <summary>
+        /// A missing or unparseable value counts as zero, so the callers simply list no ports of
+        /// that kind.
+        /// </summary>
+        private static int TryParseParameter(Dictionary<string, string> parameters, string parameterName)
+        {
+            if (parameters.ContainsKey(parameterName))
+            {
+                try
+                {
+                    return int.Parse(parameters[parameterName], CultureInfo.InvariantCulture);
+                }
+                catch (FormatException)
+                {
+                }
+                catch (ArgumentNullException)
+                {
+                }
+                catch (OverflowException)
+                {
+                }
+            }
+            return 0;
+        }
+    }
+}
