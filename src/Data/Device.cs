@@ -134,18 +134,4 @@ namespace MobileMonitor.Data
         public Device Device { get; private set; }
         public DeviceUpdateType UpdateType { get; private set; }
     }
-
-    public enum DeviceUpdateType
-    {
-        Updated,
-        New
-    }
-
-    public enum DeviceStatus
-    {
-        Accessible,
-        NotAccessible,
-        Unknown,
-        NotSupported
-    }
 }

@@ -10,6 +10,11 @@ namespace MobileMonitor.Data
         /// </summary>
         Ok,
         CredentialsMismatch,
-        NotAccessible
+        NotAccessible,
+        Nak,
+        Offline,
+        NotAdded,
+        WrongDevice,
+        Unknown
     }
 }

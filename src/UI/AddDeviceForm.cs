@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using MobileMonitor.Data;
-using MobileMonitor.Process.Queue;
 using Microsoft.WindowsCE.Forms;
 using System.Net;
 using MobileMonitor.Process;

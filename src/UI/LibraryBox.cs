@@ -103,21 +103,22 @@ namespace MobileMonitor.UI
             // does not update SelectedItem; it stays null.
             this.SelectedIndex = -1;
 
-            // Listenning for scrollUp and scrollDown
-            this.VerticalScrollBar.ValueChanged += new EventHandler(VScrollBar_ValueChanged);
-
-            // This runs before InitializeComponent and before any PathChanged subscriber exists,
-            // so the PathChanged raised here reaches nobody.
-            this.SetDirectory(this.Library.Root);
             // LoadBitmaps reads AutoScaleDimensions as it stands here; InitializeComponent assigns
             // it only afterwards.
             this.LoadBitmaps();
 
             this.InitializeComponent(); // Here because it needs the library displayed first       
 
+            // Listenning for scrollUp and scrollDown
+            this.VerticalScrollBar.ValueChanged += new EventHandler(VScrollBar_ValueChanged);
+
             // Rows are about 1.3 font heights tall, so a 16-pixel font gives rows of roughly 21
             // pixels.
             this.ItemHeight = Utils.MeasureFontHeight(this, 1.3);
+
+            // This runs after ItemHeight is set, which UpdateItemList divides by, and before any
+            // PathChanged subscriber exists, so the PathChanged raised here reaches nobody.
+            this.SetDirectory(this.Library.Root);
 
             // inputPanel stays null on other platforms, which is why ShowRename and HideRename
             // test it before use.
@@ -324,10 +325,10 @@ namespace MobileMonitor.UI
                 this.inputPanel.Enabled = false;
             }
             this.textBoxChangeName.Visible = false;
-            // Handlers see Renaming still true here when cancelling, but already false after a
-            // save.
-            this.OnRenameEnabled(this, System.EventArgs.Empty);
+            // Renaming is cleared before RenameEnabled is raised, as in ShowRename, so handlers
+            // see the new state.
             this.Renaming = false; // FONDAMENTAL MEMBER VARIABLE
+            this.OnRenameEnabled(this, System.EventArgs.Empty);
         }
         /// <summary>
         /// Restores the previous name and leaves the renaming mode without saving

@@ -262,7 +262,7 @@ namespace MobileMonitor.UI
 
         public OwnerDrawnListBox()
 		{
-            using (var g = CreateGraphics())
+            using (var g = Graphics.FromHwnd(IntPtr.Zero))
             {
                 // The cast truncates the DPI ratio before multiplying, so 96 DPI gives 15 pixels,
                 // 192 DPI gives 30, and 144 DPI gives 15 rather than 22.
@@ -328,6 +328,10 @@ namespace MobileMonitor.UI
 	                // Whole rows that fit in the client area. A partly visible last row is not
 	                // counted.
 	                int drawCount = ClientSize.Height / ItemHeight;
+
+	                // An empty list's Maximum of -1 pulls Minimum and Value down to -1 with it, so
+	                // the range starts at 0 again before the rows are counted.
+	                VerticalScrollBar.Minimum = 0;
 
 	                VerticalScrollBar.Bounds = new Rectangle(ClientSize.Width - scrollWidth, 0, scrollWidth, ClientSize.Height);
 

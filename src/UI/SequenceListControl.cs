@@ -122,21 +122,21 @@ namespace MobileMonitor.UI
                 // and anything else uses 16x16.
                 if (this.AutoScaleDimensions.Height == 96)
                 {
-                    this.deviceBmp = MobileMonitor.Properties.Resources.WELVORO_camera16x16;
+                    this.deviceBmp = MobileMonitor.Properties.Resources.AMM_camera16x16;
                 }
                 else if (this.AutoScaleDimensions.Height == 131)
                 {
-                    this.deviceBmp = MobileMonitor.Properties.Resources.WELVORO_camera24x24;
+                    this.deviceBmp = MobileMonitor.Properties.Resources.AMM_camera24x24;
                 }
                 else if (this.AutoScaleDimensions.Height == 192)
                 {
                     // 32x32 icons
-                    this.deviceBmp = MobileMonitor.Properties.Resources.WELVORO_camera32x32;
+                    this.deviceBmp = MobileMonitor.Properties.Resources.AMM_camera32x32;
                 }
                 else
                 {
                     // default
-                    this.deviceBmp = MobileMonitor.Properties.Resources.WELVORO_camera16x16;
+                    this.deviceBmp = MobileMonitor.Properties.Resources.AMM_camera16x16;
                 }
 
                 // Only the rows visible from the scroll position are drawn.

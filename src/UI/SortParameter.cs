@@ -11,6 +11,7 @@ namespace MobileMonitor.UI
         Name,
         IPAddress,
         SerialNumber,
-        Status
+        Status,
+        LocalName
     }
 }
