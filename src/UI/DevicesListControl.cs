@@ -33,6 +33,8 @@ namespace MobileMonitor.UI
         {
             InitializeComponent();
             SortOrder = SortParameter.Name;
+            // Assigning the comparer's own parameter turns it to ascending, as LibraryBox does.
+            ItemsComparer.CurrentSortParameter = SortParameter.Name;
             InfoText = Settings.DeviceListDisplayInfo.SerialNumber;
             LoadBitmaps();
             this.textHeight = Utils.MeasureFontHeight(this, 1);
@@ -49,9 +51,10 @@ namespace MobileMonitor.UI
             // repainted.
             Cursor.Current = Cursors.WaitCursor;
 
-            // The shared comparer reads the sort key from this static setting, so it must be set
-            // before Items.Sort runs.
-            ItemsComparer.CurrentSortParameter = SortOrder;
+            // The comparer is reassigned only when SortOrder differs from the parameter it already
+            // uses, since assigning the same one again reverses the order.
+            if (ItemsComparer.CurrentSortParameter != SortOrder)
+                ItemsComparer.CurrentSortParameter = SortOrder;
 
             this.SuspendLayout();
             BeginUpdate();

@@ -439,8 +439,9 @@ namespace MobileMonitor.UI
         AddNewDevice(Device theDevice)
         {
             // When ShowOnlyNewDevices is on, devices already in the library are skipped; otherwise
-            // every device is added.
-            if((ServiceMgr.Instance.Library.FindDevice(theDevice.DatabaseId) == null &&
+            // every device is added. Library entries are keyed by their own id, so they are matched
+            // by serial number.
+            if((!ServiceMgr.Instance.Library.Devices.Values.Any(device => device.SerialNumber == theDevice.SerialNumber) &&
                 ServiceMgr.Instance.ApplicationSettings.ShowOnlyNewDevices) ||
                 !ServiceMgr.Instance.ApplicationSettings.ShowOnlyNewDevices)
             {
@@ -454,8 +455,8 @@ namespace MobileMonitor.UI
         void
         RefreshDeviceList()
         {
-            // Remove all devices from the list box
-            devicesListControl.Items.Clear();
+            // Remove all devices and the selection from the list box
+            devicesListControl.Clear();
             devicesListControl.UpdateItemList();
             // The discovery cache is cleared together with the list, so refreshed results come
             // back as New updates instead of Updated.
@@ -664,7 +665,7 @@ namespace MobileMonitor.UI
             this.Menu = this.mainMenu;
             this.Name = "FindDevicesForm";
             this.Text = "Find Devices";
-            this.DoubleClick += new System.EventHandler(this.devicesListControl_DoubleClick);
+            this.devicesListControl.DoubleClick += new System.EventHandler(this.devicesListControl_DoubleClick);
             this.Closing += new System.ComponentModel.CancelEventHandler(this.FindDevicesForm_Closing);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.FindDevicesForm_KeyDown);
             this.ResumeLayout(false);

@@ -142,6 +142,14 @@ namespace MobileMonitor.UI
 			base.OnKeyDown(e);
 		}
 
+		protected override bool IsInputKey(System.Windows.Forms.Keys keyData)
+		{
+			// The desktop framework would spend the arrow keys on moving the focus; here they
+			// reach OnKeyDown and the form's KeyDown, as on the Compact Framework.
+			Keys key = keyData & Keys.KeyCode;
+			return key == Keys.Up || key == Keys.Down || key == Keys.Left || key == Keys.Right || base.IsInputKey(keyData);
+		}
+
 		protected override void OnResize(System.EventArgs e)
 		{
 			UpdateItemList();
