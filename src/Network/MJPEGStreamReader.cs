@@ -326,7 +326,7 @@ namespace MobileMonitor.Network {
 					aTimeoutTimer.Change(ReadFrame_Timeout, Timeout.Infinite);
 
 					// Until reads are unsuccessful
-					while (aContentLengthStringIndex == -1 || aImageStartStringIndex == -1) {
+					while ((aContentLengthStringIndex == -1 || aImageStartStringIndex == -1) && myIsRunning) {
 						// Advance header read offset
 						aHeaderReadOffset += aReadStatus;
 
@@ -394,7 +394,7 @@ namespace MobileMonitor.Network {
 						}
 
 						// While there are any bytes left to read 
-						while (aContentLength > 0) {
+						while (aContentLength > 0 && myIsRunning) {
 							// Grow the buffer along with the data actually received
 							aReadBuffer.Buffer = EnsureCapacity(aReadBuffer.Buffer, aSizeOfBufferPreset,
 								aSizeOfBufferPreset + Math.Min(aContentLength, Math.Max(aSizeOfBufferPreset, Stream_BufferSize)));
@@ -403,9 +403,8 @@ namespace MobileMonitor.Network {
 								Math.Min(aContentLength, aReadBuffer.Buffer.Length - aSizeOfBufferPreset));
 							// Advance the offset in the buffer image has been saved to and decrement the size of image data left to read
 							aSizeOfBufferPreset += aReadStatus;
-							// A read returning zero at end of stream would leave this loop
-							// spinning until the frame timer closes the stream and the next read
-							// throws.
+							// A read returning zero at end of stream leaves this loop spinning
+							// until the frame timer or Stop clears the running flag.
 							aContentLength -= aReadStatus;
 						}
 
@@ -478,6 +477,9 @@ namespace MobileMonitor.Network {
 		/// <param name="theState">It's a null, still must conform to the signature of the TimerEventHandler.</param>
 		private void FrameTimeoutCallback(object theState) {
 			try {
+				// The flag is cleared first, so that handlers of the state change see the stream
+				// as no longer running.
+				myIsRunning = false;
 				if (StreamStateChanged != null) {
 					StreamStateChanged(this, new StreamStateEventArgs(StreamState.Disconnected));
 				}
@@ -486,7 +488,6 @@ namespace MobileMonitor.Network {
 				// it only fires when one frame takes longer than three seconds.
 				myVideoStream.Close();
 				myConnection.Close();
-				myIsRunning = false;
 			}
 			catch (Exception) { }
 		}

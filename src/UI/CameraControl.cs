@@ -688,6 +688,13 @@ namespace MobileMonitor.UI
 			}
 		}
 
+		protected override bool IsInputKey(Keys keyData)
+		{
+			// The D-pad's arrow keys go on to the form's KeyDown, as on the device, instead of
+			// moving the focus.
+			return (keyData >= Keys.Left && keyData <= Keys.Down) || base.IsInputKey(keyData);
+		}
+
 		protected override void OnPaintBackground(PaintEventArgs e)
 		{
 			e.Graphics.DrawRectangle(new Pen(Color.DarkGray), this.ClientRectangle);
@@ -785,6 +792,14 @@ namespace MobileMonitor.UI
 			// A resize leaves old pixels outside the new image area, so the next frame clears the
 			// whole control first.
 			myClearAll = true;
+
+			// The Graphics made at construction only covers the control's size then, so a new one
+			// is made for the new size.
+			if (myGraphics != null)
+			{
+				myGraphics.Dispose();
+				myGraphics = this.CreateGraphics();
+			}
 		}
 	}
 

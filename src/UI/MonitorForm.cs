@@ -278,7 +278,7 @@ namespace MobileMonitor.UI
 			// Any key pressed in full screen brings back the menu saved by
 			// menuItemFullScreen_Click and returns to normal size; the same key press is then
 			// still handled below.
-			if (WindowState == FormWindowState.Maximized)
+			if (Menu == null)
 			{
 				Menu = hiddenMenu;
 				WindowState = FormWindowState.Normal;

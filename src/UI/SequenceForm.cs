@@ -205,7 +205,7 @@ namespace MobileMonitor.UI
             }
 
             // Any key first leaves fullscreen and puts the stored menu back.
-            if (this.WindowState == FormWindowState.Maximized)
+            if (this.Menu == null)
             {
                 this.Menu = hiddenMenu;
                 this.WindowState = FormWindowState.Normal;
