@@ -629,6 +629,10 @@ namespace MobileMonitor.UI
 			catch (ObjectDisposedException)
 			{
 			}
+			catch (ArgumentNullException)
+			{
+				// A frame painted after the control was disposed meets its released brushes.
+			}
 		}
 
 		private void PaintNavigationRect(Bitmap image)
