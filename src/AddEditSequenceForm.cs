@@ -50,6 +50,7 @@ namespace MobileMonitor
             // The list keeps the stored Devices order, and each stored key is looked up in the
             // library for display.
             sequenceList.Items.AddRange(Sequence.Devices.Select(key => new UI.Item(ServiceMgr.Instance.Library.FindDevice(key))));
+            sequenceList.UpdateItemList();
             return base.ShowDialog();
         }
         private void menuItemOk_Click(object sender, EventArgs e)

@@ -382,8 +382,8 @@ namespace MobileMonitor.UI
                     cameraControl.IsChangingCamera = false;
                     EnableMenus(true);
                     // The timer restarts even after a failure, so a dead camera is passed over at
-                    // the next tick.
-                    this.sequenceTimer.Enabled = true;
+                    // the next tick, unless the sequence is on hold.
+                    this.sequenceTimer.Enabled = !isHolding;
 
                     if (!theSuccess)
                     {
