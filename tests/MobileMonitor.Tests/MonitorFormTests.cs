@@ -1,0 +1,99 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using MobileMonitor.Data;
+using MobileMonitor.Settings;
+using MobileMonitor.UI;
+using Xunit;
+using static MobileMonitor.Tests.FormDriver;
+
+namespace MobileMonitor.Tests
+{
+    public class MonitorFormTests
+    {
+        [Fact]
+        public void MonitorShowsLiveVideoInTheWholeControlGoesFullScreenAndReconnects()
+        {
+            using (MonitorForm form = new MonitorForm(LibraryCamera(1), MonitorMode.Monitor))
+            {
+                CameraControl camera = Get<CameraControl>(form, "cameraControl");
+                MenuItem menu = Get<MenuItem>(form, "menuItemMenu");
+                RunModal(form, form.ShowDialog, delegate
+                {
+                    Assert.DoesNotContain(Get<MenuItem>(form, "menuItemPTZ"), menu.MenuItems.Cast<MenuItem>());
+                    Assert.True(Until(() => camera.IsRunning && menu.Enabled && camera.ImageWidth == 640));
+                    RectangleF painted = Get<Graphics>(camera, "myGraphics").VisibleClipBounds;
+                    Assert.True(painted.Width >= camera.Width && painted.Height >= camera.Height, "painted area " + painted);
+
+                    Click(form, "menuItemScaleToFit_Click");
+                    Assert.False(camera.ScaleToFit);
+
+                    Click(form, "menuItemFullScreen_Click");
+                    Assert.Null(form.Menu);
+                    Press(camera, Keys.A);
+                    Assert.NotNull(form.Menu);
+
+                    Click(form, "menuItemReconnect_Click");
+                    Assert.True(Until(() => menu.Enabled && camera.IsRunning));
+                });
+            }
+        }
+
+        [Fact]
+        public void DPadKeysCycleTheModesAndMoveThePtzCamera()
+        {
+            Device device = LibraryCamera(2);
+            ServiceMgr.Instance.ApplicationSettings.DPadState = DPadState.DigitalPtz;
+            using (MonitorForm form = new MonitorForm(device, MonitorMode.Monitor))
+            {
+                CameraControl camera = Get<CameraControl>(form, "cameraControl");
+                MenuItem menu = Get<MenuItem>(form, "menuItemMenu");
+                RunModal(form, form.ShowDialog, delegate
+                {
+                    Assert.Contains(Get<MenuItem>(form, "menuItemPTZ"), menu.MenuItems.Cast<MenuItem>());
+                    Assert.True(Until(() => camera.IsRunning && menu.Enabled));
+
+                    Press(camera, Keys.Enter);
+                    Assert.Equal(DPadState.Ptz, camera.DPadState);
+                    // An arrow in Ptz mode starts a move on the camera; the menu waits for it.
+                    Press(camera, Keys.Right);
+                    Assert.False(menu.Enabled);
+                    Assert.True(Until(() => menu.Enabled));
+
+                    Press(camera, Keys.Enter);
+                    Assert.Equal(DPadState.Zoom, camera.DPadState);
+                    Press(camera, Keys.Enter);
+                    Assert.Equal(DPadState.DigitalPtz, camera.DPadState);
+                });
+            }
+        }
+
+        [Fact]
+        public void DCIrisCheckShowsAndChangesTheCamerasState()
+        {
+            Device device = LibraryCamera(2);
+            bool before = ServiceMgr.Instance.DeviceActions.IsDCIrisEnabled(device);
+            using (MonitorForm form = new MonitorForm(device, MonitorMode.Monitor))
+            {
+                MenuItem menu = Get<MenuItem>(form, "menuItemMenu");
+                MenuItem iris = Get<MenuItem>(form, "menuItemActivateDCIris");
+                RunModal(form, form.ShowDialog, delegate
+                {
+                    Assert.True(Until(() => menu.Enabled));
+                    if (!ServiceMgr.Instance.ApplicationSettings.ShowFocusIndicator) Click(form, "menuItemFocusIndicator_Click");
+                    Assert.True(Get<FocusIndicatorControl>(form, "focusIndicatorControl").Visible);
+                    Assert.True(iris.Enabled);
+                    Assert.Equal(before, iris.Checked);
+
+                    Click(form, "menuItemActivateDCIris_Click");
+                    Assert.True(Until(() => menu.Enabled));
+                    Assert.Equal(!before, ServiceMgr.Instance.DeviceActions.IsDCIrisEnabled(device));
+                    // Back as it was, so that closing does not ask.
+                    Click(form, "menuItemActivateDCIris_Click");
+                    Assert.True(Until(() => menu.Enabled));
+                    Assert.Equal(before, ServiceMgr.Instance.DeviceActions.IsDCIrisEnabled(device));
+                });
+            }
+        }
+    }
+}
