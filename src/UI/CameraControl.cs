@@ -69,8 +69,8 @@ namespace MobileMonitor.UI
 		{
 			InitializeComponent();
 
-			// Graphics created once and reused for every frame, so painting bypasses OnPaint; it
-			// must be disposed with the control.
+			// Graphics created here, and again on resize, and reused for every frame, so painting
+			// bypasses OnPaint; it must be disposed with the control.
 			myGraphics      = this.CreateGraphics();
 			myReader        = new MJPEGStreamReader();
 
