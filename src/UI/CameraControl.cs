@@ -69,8 +69,8 @@ namespace MobileMonitor.UI
 		{
 			InitializeComponent();
 
-			// Graphics created once and reused for every frame, so painting bypasses OnPaint; it
-			// must be disposed with the control.
+			// Graphics created here, and again on resize, and reused for every frame, so painting
+			// bypasses OnPaint; it must be disposed with the control.
 			myGraphics      = this.CreateGraphics();
 			myReader        = new MJPEGStreamReader();
 
@@ -629,6 +629,10 @@ namespace MobileMonitor.UI
 			catch (ObjectDisposedException)
 			{
 			}
+			catch (ArgumentNullException)
+			{
+				// A frame painted after the control was disposed meets its released brushes.
+			}
 		}
 
 		private void PaintNavigationRect(Bitmap image)
@@ -686,6 +690,13 @@ namespace MobileMonitor.UI
 
 				myGraphics.DrawString(Utils.DPadStateToString(DPadState), Font, myWhiteBrush, 1, 50);
 			}
+		}
+
+		protected override bool IsInputKey(Keys keyData)
+		{
+			// The D-pad's arrow keys go on to the form's KeyDown, as on the device, instead of
+			// moving the focus.
+			return (keyData >= Keys.Left && keyData <= Keys.Down) || base.IsInputKey(keyData);
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs e)
@@ -785,6 +796,14 @@ namespace MobileMonitor.UI
 			// A resize leaves old pixels outside the new image area, so the next frame clears the
 			// whole control first.
 			myClearAll = true;
+
+			// The Graphics made at construction only covers the control's size then, so a new one
+			// is made for the new size.
+			if (myGraphics != null)
+			{
+				myGraphics.Dispose();
+				myGraphics = this.CreateGraphics();
+			}
 		}
 	}
 
