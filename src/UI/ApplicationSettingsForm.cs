@@ -70,17 +70,18 @@ namespace MobileMonitor.UI
         {
             if (DialogResult != DialogResult.OK) return;
 
-            Settings.DefaultPort = numericTextBoxHttpPort.Value;
-            Settings.DefaultScaleToFit = comboBoxDefaultVideoScale.SelectedIndex == 0;
-
             // Valid ports are 1 to 65535. The box allows five digits, so 70000 can be typed and is
-            // caught here.
-            if (Settings.DefaultPort < 1 ||
-               Settings.DefaultPort > ushort.MaxValue)
+            // caught here, before the settings are changed.
+            if (numericTextBoxHttpPort.Value < 1 ||
+               numericTextBoxHttpPort.Value > ushort.MaxValue)
             {
                 MessageBox.Show(Resources.Port_Validation, Text, MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1);
                 e.Cancel = true;
+                return;
             }
+
+            Settings.DefaultPort = numericTextBoxHttpPort.Value;
+            Settings.DefaultScaleToFit = comboBoxDefaultVideoScale.SelectedIndex == 0;
         }
     }
 }
