@@ -1,0 +1,101 @@
+using System.Linq;
+using System.Windows.Forms;
+using MobileMonitor.Data;
+using MobileMonitor.Properties;
+using MobileMonitor.UI;
+using Xunit;
+
+namespace MobileMonitor.Tests
+{
+    public class DeviceDialogsTests
+    {
+        /// <summary>A new folder holding camera 2 as read from the camera, with its own credentials.</summary>
+        private static Folder FolderWithSecondCamera(MainForm form, out Device device)
+        {
+            DeviceDatabase library = ServiceMgr.Instance.Library;
+            string name = FoldersTests.Unique("Device");
+            library.AddFolder(name, library.Root);
+            Folder folder = library.Root.Subfolders.Single(f => f.Name == name);
+            device = Cameras.Second;
+            Assert.True(ServiceMgr.Instance.DeviceActions.Update(ref device, Cameras.Credential(2)));
+            device.UserName = Cameras.Credential(2).UserName;
+            device.Password = Cameras.Credential(2).Password;
+            library.AddDevice(device, folder);
+
+            LibraryBox box = Modal.Field<LibraryBox>(form, "libraryBox");
+            box.SetDirectory(folder);
+            FoldersTests.Select(box, c => c is Device);
+            return folder;
+        }
+
+        [Fact]
+        public void PropertiesListWhatTheCameraReported()
+        {
+            using (MainForm form = new MainForm())
+            {
+                Device device;
+                FolderWithSecondCamera(form, out device);
+                string[] values = null;
+                Modal.Answer(() => Modal.Click(form, "menuItemProperties_Click"),
+                    dialog =>
+                    {
+                        values = Modal.Field<ListView>(dialog, "listViewProperties").Items.Cast<ListViewItem>()
+                            .Select(item => item.SubItems[1].Text).ToArray();
+                        Modal.Click(dialog, "menuItemOk_Click");
+                    });
+
+                Assert.Equal(new[]
+                {
+                    device.LocalName, device.Address, device.Port.ToString(), Cameras.Serial(2), values[4],
+                    device.FirmwareVersion, device.ProdShortName, device.ProdType, Resources.Yes, Resources.Yes, "2", Resources.Yes
+                }, values);
+            }
+        }
+
+        [Fact]
+        public void CredentialsKeepARightPasswordRefuseAWrongOneAndMasterOnesClearTheDevicesOwn()
+        {
+            DeviceDatabase library = ServiceMgr.Instance.Library;
+            using (MainForm form = new MainForm())
+            {
+                Device device;
+                FolderWithSecondCamera(form, out device);
+                Modal.Answer(() => Modal.Click(form, "menuItemCredentials_Click"),
+                    dialog =>
+                    {
+                        Assert.Equal(Cameras.Credential(2).UserName, Modal.Field<TextBox>(dialog, "textBoxUsername").Text);
+                        Modal.Field<TextBox>(dialog, "textBoxPassword").Text = "wrong";
+                        Modal.Click(dialog, "menuItemOk_Click");
+                    },
+                    message =>
+                    {
+                        Assert.Equal(Resources.DeviceCredentialsForm_CredentialsMismatch, Modal.MessageText(message));
+                        Modal.Ok(message);
+                    },
+                    dialog =>
+                    {
+                        Modal.Field<TextBox>(dialog, "textBoxPassword").Text = Cameras.Credential(2).Password;
+                        Modal.Click(dialog, "menuItemOk_Click");
+                    });
+                Assert.Equal(Cameras.Credential(2).Password, library.FindDevice(device.DatabaseId).Password);
+
+                // Camera 1 takes the master credentials (its own are the same), which clear the
+                // device's own.
+                Device first = Cameras.First;
+                first.UserName = Cameras.Credential(1).UserName;
+                first.Password = Cameras.Credential(1).Password;
+                library.AddDevice(first, Modal.Field<LibraryBox>(form, "libraryBox").CurrentFolder);
+                Modal.Field<LibraryBox>(form, "libraryBox").ReloadFolder();
+                FoldersTests.Select(Modal.Field<LibraryBox>(form, "libraryBox"), c => c is Device && ((Device)c).DatabaseId == first.DatabaseId);
+                Modal.Answer(() => Modal.Click(form, "menuItemCredentials_Click"),
+                    dialog =>
+                    {
+                        Modal.Field<CheckBox>(dialog, "checkBoxUseMasterCredentials").Checked = true;
+                        Modal.Click(dialog, "menuItemOk_Click");
+                    });
+                Assert.Null(library.FindDevice(first.DatabaseId).UserName);
+                Assert.Null(library.GetDeviceCredentials(first.DatabaseId));
+            }
+        }
+    }
+}

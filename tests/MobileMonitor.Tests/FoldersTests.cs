@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using MobileMonitor.Data;
+using MobileMonitor.Properties;
+using MobileMonitor.UI;
+using Xunit;
+
+namespace MobileMonitor.Tests
+{
+    public class FoldersTests
+    {
+        internal static string Unique(string name)
+        {
+            return name + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
+        /// <summary>Highlights the item showing the given contents, as a tap on it does.</summary>
+        internal static void Select(LibraryBox box, Func<object, bool> contents)
+        {
+            box.SelectedIndex = box.Items.FindIndex(item => contents(item.Contents));
+            Assert.NotNull(box.SelectedItem);
+        }
+
+        internal static void Select(LibraryBox box, string folder)
+        {
+            Select(box, contents => contents is Folder && ((Folder)contents).Name == folder);
+        }
+
+        /// <summary>Enters each folder in turn in a Select Folder dialog, then picks OK.</summary>
+        internal static void Enter(Form picker, params string[] folders)
+        {
+            foreach (string name in folders)
+            {
+                Select(Modal.Field<LibraryBox>(picker, "libraryBox"), name);
+                Modal.Click(picker, "libraryBox_DoubleClick");
+            }
+            Modal.Click(picker, "menuItemOk_Click");
+        }
+
+        [Fact]
+        public void NewFolderGoesInTheFolderPickedWithSelectFolderWhichOpenAndUpEnterAndLeave()
+        {
+            DeviceDatabase library = ServiceMgr.Instance.Library;
+            string parent = Unique("Parent"), child = Unique("Child");
+            Assert.True(library.AddFolder(parent, library.Root));
+
+            using (MainForm form = new MainForm())
+            {
+
+                LibraryBox box = Modal.Field<LibraryBox>(form, "libraryBox");
+                // The path link's picker, shown on its own: Mono's modal loops stall when
+                // a form holding a LibraryBox opens inside another dialog's loop here.
+                Folder picked;
+                using (SelectFolderForm picker = new SelectFolderForm())
+                {
+                    picker.SelectedFolder = library.Root;
+                    Modal.Answer(() => picker.ShowDialog(), dialog => Enter(dialog, parent));
+                    picked = picker.SelectedFolder;
+                }
+                Modal.Answer(() => Modal.Click(form, "menuItemNewFolder_Click"),
+                    dialog =>
+                    {
+                        Modal.Field<TextBox>(dialog, "textBoxFolderName").Text = child;
+                        ((AddFolderForm)dialog).CurrentFolder = picked;
+                        Modal.Click(dialog, "menuItemAdd_Click");
+                    });
+
+                Folder made = library.Root.Subfolders.Single(f => f.Name == parent);
+                Assert.True(made.ContainsFolder(child));
+                Assert.False(library.Root.ContainsFolder(child));
+
+                Select(box, parent);
+                Modal.Click(form, "menuItemOpen_Click");
+                Assert.Same(made, box.CurrentFolder);
+                Assert.Contains(box.Items, item => item.Contents is Folder && ((Folder)item.Contents).Name == child);
+
+                Modal.Click(form, "menuItemUp_Click");
+                Assert.Same(library.Root, box.CurrentFolder);
+            }
+        }
+
+        [Fact]
+        public void NewFolderRefusesAnEmptyNameAndReportsANameTheParentHolds()
+        {
+            DeviceDatabase library = ServiceMgr.Instance.Library;
+            string name = Unique("Taken");
+            Assert.True(library.AddFolder(name, library.Root));
+
+            using (MainForm form = new MainForm())
+            {
+
+                Modal.Answer(() => Modal.Click(form, "menuItemNewFolder_Click"),
+                    dialog => Modal.Click(dialog, "menuItemAdd_Click"),
+                    message =>
+                    {
+                        Assert.Equal(Resources.AddFolderForm_Validation_Name, Modal.MessageText(message));
+                        Modal.Ok(message);
+                    },
+                    dialog =>
+                    {
+                        Assert.IsType<AddFolderForm>(dialog);
+                        Modal.Field<TextBox>(dialog, "textBoxFolderName").Text = name;
+                        Modal.Click(dialog, "menuItemAdd_Click");
+                    },
+                    message =>
+                    {
+                        Assert.Equal(Resources.MainForm_CreateFolderFail, Modal.MessageText(message));
+                        Modal.Ok(message);
+                    });
+            }
+
+            Assert.Single(library.Root.Subfolders, f => f.Name == name);
+        }
+    }
+}

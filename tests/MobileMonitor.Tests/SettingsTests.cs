@@ -1,0 +1,94 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using MobileMonitor.Data;
+using MobileMonitor.Process;
+using MobileMonitor.Properties;
+using MobileMonitor.Settings;
+using MobileMonitor.UI;
+using Xunit;
+
+namespace MobileMonitor.Tests
+{
+    public class SettingsTests
+    {
+        private static Action<Form> Enter(string port, int scale)
+        {
+            return dialog =>
+            {
+                Modal.Field<NumericTextBox>(dialog, "numericTextBoxHttpPort").Text = port;
+                Modal.Field<ComboBox>(dialog, "comboBoxDefaultVideoScale").SelectedIndex = scale;
+                Modal.Click(dialog, "menuItemOk_Click");
+            };
+        }
+
+        [Fact]
+        public void SettingsRefuseAPortOutOfRangeAndSaveAGoodOneForTheNextStart()
+        {
+            ApplicationSettings settings = ServiceMgr.Instance.ApplicationSettings;
+            int port = settings.DefaultPort;
+            bool scaleToFit = settings.DefaultScaleToFit;
+            Action<Form> refused = message =>
+            {
+                Assert.Equal(Resources.Port_Validation, Modal.MessageText(message));
+                Modal.Ok(message);
+            };
+
+            try
+            {
+                using (MainForm form = new MainForm())
+                {
+                    // A refused port, then Cancel, leaves the settings as they were.
+                    Modal.Answer(() => Modal.Click(form, "menuItemSettings_Click"),
+                        Enter("0", 1), refused, Enter("70000", 1), refused,
+                        dialog => Modal.Click(dialog, "menuItemCancel_Click"));
+                    Assert.Equal(port, settings.DefaultPort);
+                    Assert.Equal(scaleToFit, settings.DefaultScaleToFit);
+
+                    Modal.Answer(() => Modal.Click(form, "menuItemSettings_Click"), Enter("8081", 1));
+                }
+
+                ApplicationSettings read = new ApplicationSettings();
+                Assert.True(read.LoadSettings());
+                Assert.Equal(8081, read.DefaultPort);
+                Assert.False(read.DefaultScaleToFit);
+            }
+            finally
+            {
+                settings.DefaultPort = port;
+                settings.DefaultScaleToFit = scaleToFit;
+                settings.SaveSettings();
+            }
+        }
+
+        [Fact]
+        public void InformationShowsThePlatformTheNetworkAndTheScreenAndAboutTheVersion()
+        {
+            using (MainForm form = new MainForm())
+            {
+                string[] values = null;
+                Modal.Answer(() => Modal.Click(form, "menuItemInformation_Click"),
+                    dialog =>
+                    {
+                        values = Modal.Field<ListView>(dialog, "listView").Items.Cast<ListViewItem>()
+                            .Select(item => item.SubItems[1].Text).ToArray();
+                        Modal.Click(dialog, "menuItemOk_Click");
+                    });
+                Assert.Equal(PlatformInfo.GetPlatformType(), values[2]);
+                Assert.Equal(PlatformInfo.GetOemInfo(), values[3]);
+                Assert.Contains(Environment.GetEnvironmentVariable("MM_APP_ADDRESS"), values);
+                Assert.Contains(Resources.Adapter_Status_Normal, values);
+                Assert.Equal(Screen.PrimaryScreen.Bounds.Width + "x" + Screen.PrimaryScreen.Bounds.Height, values.Last());
+
+                string version = null;
+                Modal.Answer(() => Modal.Click(form, "menuItemAbout_Click"),
+                    dialog =>
+                    {
+                        version = Modal.Field<Label>(dialog, "labelVersion").Text;
+                        Modal.Click(dialog, "menuItemOk_Click");
+                    });
+                Assert.Contains(typeof(MainForm).Assembly.GetName().Version.ToString(), version);
+            }
+        }
+    }
+}
