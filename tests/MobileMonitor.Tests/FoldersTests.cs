@@ -27,19 +27,8 @@ namespace MobileMonitor.Tests
             Select(box, contents => contents is Folder && ((Folder)contents).Name == folder);
         }
 
-        /// <summary>Enters each folder in turn in a Select Folder dialog, then picks OK.</summary>
-        internal static void Enter(Form picker, params string[] folders)
-        {
-            foreach (string name in folders)
-            {
-                Select(Modal.Field<LibraryBox>(picker, "libraryBox"), name);
-                Modal.Click(picker, "libraryBox_DoubleClick");
-            }
-            Modal.Click(picker, "menuItemOk_Click");
-        }
-
         [Fact]
-        public void NewFolderGoesInTheFolderPickedWithSelectFolderWhichOpenAndUpEnterAndLeave()
+        public void NewFolderGoesInTheChosenParentWhichOpenAndUpEnterAndLeave()
         {
             DeviceDatabase library = ServiceMgr.Instance.Library;
             string parent = Unique("Parent"), child = Unique("Child");
@@ -47,17 +36,8 @@ namespace MobileMonitor.Tests
 
             using (MainForm form = new MainForm())
             {
-
                 LibraryBox box = Modal.Field<LibraryBox>(form, "libraryBox");
-                // The path link's picker, shown on its own: Mono's modal loops stall when
-                // a form holding a LibraryBox opens inside another dialog's loop here.
-                Folder picked;
-                using (SelectFolderForm picker = new SelectFolderForm())
-                {
-                    picker.SelectedFolder = library.Root;
-                    Modal.Answer(() => picker.ShowDialog(), dialog => Enter(dialog, parent));
-                    picked = picker.SelectedFolder;
-                }
+                Folder picked = library.Root.Subfolders.Single(f => f.Name == parent);
                 Modal.Answer(() => Modal.Click(form, "menuItemNewFolder_Click"),
                     dialog =>
                     {

@@ -74,7 +74,11 @@ namespace MobileMonitor.Tests
             {
                 // Takes up what an earlier dialog's teardown left queued, which would otherwise
                 // end the next modal loop at once.
-                Application.DoEvents();
+                for (Stopwatch settle = Stopwatch.StartNew(); settle.ElapsedMilliseconds < 300; )
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
                 handler();
             }
             finally
