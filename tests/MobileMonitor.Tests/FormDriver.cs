@@ -27,10 +27,20 @@ namespace MobileMonitor.Tests
                 catch (Exception anException) { aFailure = anException; }
                 if (theForm.DialogResult == DialogResult.None) theForm.DialogResult = DialogResult.Cancel;
             };
+            Settle();
             aTimer.Start();
             theShow();
             aTimer.Dispose();
             if (aFailure != null) throw new Exception("In the dialog: " + aFailure.Message, aFailure);
+        }
+
+        /// <summary>
+        /// Takes up what an earlier dialog's teardown left queued, which would otherwise end the
+        /// next modal loop at once.
+        /// </summary>
+        public static void Settle()
+        {
+            Until(() => false, 300);
         }
 
         /// <summary>Pumps messages until theCondition holds or theMilliseconds pass; returns theCondition.</summary>

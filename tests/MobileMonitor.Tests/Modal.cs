@@ -69,16 +69,10 @@ namespace MobileMonitor.Tests
                     }));
                 }
             };
+            FormDriver.Settle();
             timer.Start();
             try
             {
-                // Takes up what an earlier dialog's teardown left queued, which would otherwise
-                // end the next modal loop at once.
-                for (Stopwatch settle = Stopwatch.StartNew(); settle.ElapsedMilliseconds < 300; )
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(20);
-                }
                 handler();
             }
             finally
