@@ -261,11 +261,15 @@ namespace MobileMonitor.UI
         private void menuItemCredentials_Click(object sender, EventArgs e)
         {
             Device device = libraryBox.SelectedDevice;
+            string name = device.LocalName;
             using (DeviceCredentialsForm dialog = new DeviceCredentialsForm())
             {
                 dialog.Devices = new List<Device> { device };
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
+                    // The check reads the camera again, which names it after the product; the
+                    // library keeps the user's name.
+                    device.LocalName = name;
                     Library.UpdateDevice(device);
                     SaveAndReload();
                 }

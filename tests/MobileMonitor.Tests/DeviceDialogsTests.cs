@@ -20,6 +20,7 @@ namespace MobileMonitor.Tests
             Assert.True(ServiceMgr.Instance.DeviceActions.Update(ref device, Cameras.Credential(2)));
             device.UserName = Cameras.Credential(2).UserName;
             device.Password = Cameras.Credential(2).Password;
+            device.LocalName = name;
             library.AddDevice(device, folder);
 
             LibraryBox box = Modal.Field<LibraryBox>(form, "libraryBox");
@@ -78,6 +79,7 @@ namespace MobileMonitor.Tests
                         Modal.Click(dialog, "menuItemOk_Click");
                     });
                 Assert.Equal(Cameras.Credential(2).Password, library.FindDevice(device.DatabaseId).Password);
+                Assert.Equal(device.LocalName, library.FindDevice(device.DatabaseId).LocalName);
 
                 // Camera 1 takes the master credentials (its own are the same), which clear the
                 // device's own.
