@@ -107,7 +107,7 @@ namespace MobileMonitor.UI
             // it only afterwards.
             this.LoadBitmaps();
 
-            this.InitializeComponent(); // Here because it needs the library displayed first       
+            this.InitializeComponent(); // Before SetDirectory, whose scroll handler reads textBoxChangeName
 
             // Listenning for scrollUp and scrollDown
             this.VerticalScrollBar.ValueChanged += new EventHandler(VScrollBar_ValueChanged);
