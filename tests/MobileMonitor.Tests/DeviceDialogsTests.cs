@@ -23,7 +23,7 @@ namespace MobileMonitor.Tests
             device.LocalName = name;
             library.AddDevice(device, folder);
 
-            LibraryBox box = Modal.Field<LibraryBox>(form, "libraryBox");
+            LibraryBox box = FormDriver.Get<LibraryBox>(form, "libraryBox");
             box.SetDirectory(folder);
             FoldersTests.Select(box, c => c is Device);
             return folder;
@@ -37,12 +37,12 @@ namespace MobileMonitor.Tests
                 Device device;
                 FolderWithSecondCamera(form, out device);
                 string[] values = null;
-                Modal.Answer(() => Modal.Click(form, "menuItemProperties_Click"),
+                Modal.Answer(() => FormDriver.Click(form, "menuItemProperties_Click"),
                     dialog =>
                     {
-                        values = Modal.Field<ListView>(dialog, "listViewProperties").Items.Cast<ListViewItem>()
+                        values = FormDriver.Get<ListView>(dialog, "listViewProperties").Items.Cast<ListViewItem>()
                             .Select(item => item.SubItems[1].Text).ToArray();
-                        Modal.Click(dialog, "menuItemOk_Click");
+                        FormDriver.Click(dialog, "menuItemOk_Click");
                     });
 
                 Assert.Equal(new[]
@@ -61,12 +61,12 @@ namespace MobileMonitor.Tests
             {
                 Device device;
                 FolderWithSecondCamera(form, out device);
-                Modal.Answer(() => Modal.Click(form, "menuItemCredentials_Click"),
+                Modal.Answer(() => FormDriver.Click(form, "menuItemCredentials_Click"),
                     dialog =>
                     {
-                        Assert.Equal(Cameras.Credential(2).UserName, Modal.Field<TextBox>(dialog, "textBoxUsername").Text);
-                        Modal.Field<TextBox>(dialog, "textBoxPassword").Text = "wrong";
-                        Modal.Click(dialog, "menuItemOk_Click");
+                        Assert.Equal(Cameras.Credential(2).UserName, FormDriver.Get<TextBox>(dialog, "textBoxUsername").Text);
+                        FormDriver.Get<TextBox>(dialog, "textBoxPassword").Text = "wrong";
+                        FormDriver.Click(dialog, "menuItemOk_Click");
                     },
                     message =>
                     {
@@ -75,8 +75,8 @@ namespace MobileMonitor.Tests
                     },
                     dialog =>
                     {
-                        Modal.Field<TextBox>(dialog, "textBoxPassword").Text = Cameras.Credential(2).Password;
-                        Modal.Click(dialog, "menuItemOk_Click");
+                        FormDriver.Get<TextBox>(dialog, "textBoxPassword").Text = Cameras.Credential(2).Password;
+                        FormDriver.Click(dialog, "menuItemOk_Click");
                     });
                 Assert.Equal(Cameras.Credential(2).Password, library.FindDevice(device.DatabaseId).Password);
                 Assert.Equal(device.LocalName, library.FindDevice(device.DatabaseId).LocalName);
@@ -86,14 +86,14 @@ namespace MobileMonitor.Tests
                 Device first = Cameras.First;
                 first.UserName = Cameras.Credential(1).UserName;
                 first.Password = Cameras.Credential(1).Password;
-                library.AddDevice(first, Modal.Field<LibraryBox>(form, "libraryBox").CurrentFolder);
-                Modal.Field<LibraryBox>(form, "libraryBox").ReloadFolder();
-                FoldersTests.Select(Modal.Field<LibraryBox>(form, "libraryBox"), c => c is Device && ((Device)c).DatabaseId == first.DatabaseId);
-                Modal.Answer(() => Modal.Click(form, "menuItemCredentials_Click"),
+                library.AddDevice(first, FormDriver.Get<LibraryBox>(form, "libraryBox").CurrentFolder);
+                FormDriver.Get<LibraryBox>(form, "libraryBox").ReloadFolder();
+                FoldersTests.Select(FormDriver.Get<LibraryBox>(form, "libraryBox"), c => c is Device && ((Device)c).DatabaseId == first.DatabaseId);
+                Modal.Answer(() => FormDriver.Click(form, "menuItemCredentials_Click"),
                     dialog =>
                     {
-                        Modal.Field<CheckBox>(dialog, "checkBoxUseMasterCredentials").Checked = true;
-                        Modal.Click(dialog, "menuItemOk_Click");
+                        FormDriver.Get<CheckBox>(dialog, "checkBoxUseMasterCredentials").Checked = true;
+                        FormDriver.Click(dialog, "menuItemOk_Click");
                     });
                 Assert.Null(library.FindDevice(first.DatabaseId).UserName);
                 Assert.Null(library.GetDeviceCredentials(first.DatabaseId));

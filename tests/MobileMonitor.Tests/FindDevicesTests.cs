@@ -29,7 +29,7 @@ namespace MobileMonitor.Tests
                 Assert.True(ServiceMgr.Instance.DiscoverDevices.Start());
                 try
                 {
-                    WaitFor(() => { lock (found) return found.ContainsKey(Cameras.Serial(1)) && found.ContainsKey(Cameras.Serial(2)); });
+                    Assert.True(FormDriver.Until(() => { lock (found) return found.ContainsKey(Cameras.Serial(1)) && found.ContainsKey(Cameras.Serial(2)); }, 20000), "timed out");
                 }
                 finally
                 {
@@ -72,14 +72,14 @@ namespace MobileMonitor.Tests
             {
                 try
                 {
-                    DevicesListControl list = Get<DevicesListControl>(form, "devicesListControl");
+                    DevicesListControl list = FormDriver.Get<DevicesListControl>(form, "devicesListControl");
                     // The constructor lists the devices discovered before; only these two are used
                     list.Items.Clear();
                     list.Items.Add(new Item(new Device { SerialNumber = "B", Address = "10.0.0.2", LocalName = "B" }));
                     list.Items.Add(new Item(new Device { SerialNumber = "A", Address = "10.0.0.10", LocalName = "C" }));
 
                     // Choosing Address in the sort control, then sorting again as List options does
-                    Get<SortByControl>(form, "sortByControl").SelectedIndex = (int)SortParameter.IPAddress;
+                    FormDriver.Get<SortByControl>(form, "sortByControl").SelectedIndex = (int)SortParameter.IPAddress;
                     Assert.Equal(new[] { "10.0.0.2", "10.0.0.10" }, list.Items.Select(item => ((Device)item.Contents).Address));
                     list.Sort();
                     Assert.Equal(new[] { "10.0.0.2", "10.0.0.10" }, list.Items.Select(item => ((Device)item.Contents).Address));
@@ -98,11 +98,11 @@ namespace MobileMonitor.Tests
             var settings = new ApplicationSettings();
             using (ListOptionsForm form = new ListOptionsForm { Settings = settings })
             {
-                Get<ComboBox>(form, "comboBoxSortOrder").SelectedIndex = (int)SortParameter.SerialNumber;
-                Get<ComboBox>(form, "comboBoxInfoRow").SelectedIndex = (int)DeviceListDisplayInfo.IPAddress;
-                Get<CheckBox>(form, "checkBoxOnlyDispNewDevices").Checked = false;
+                FormDriver.Get<ComboBox>(form, "comboBoxSortOrder").SelectedIndex = (int)SortParameter.SerialNumber;
+                FormDriver.Get<ComboBox>(form, "comboBoxInfoRow").SelectedIndex = (int)DeviceListDisplayInfo.IPAddress;
+                FormDriver.Get<CheckBox>(form, "checkBoxOnlyDispNewDevices").Checked = false;
                 form.DialogResult = DialogResult.OK;
-                Invoke(form, "ListOptionsForm_Closing", new System.ComponentModel.CancelEventArgs());
+                FormDriver.Click(form, "ListOptionsForm_Closing", new System.ComponentModel.CancelEventArgs());
             }
 
             Assert.Equal(SortParameter.SerialNumber, settings.DeviceListSortOrder);
@@ -117,16 +117,16 @@ namespace MobileMonitor.Tests
             {
                 try
                 {
-                    DevicesListControl list = Get<DevicesListControl>(form, "devicesListControl");
+                    DevicesListControl list = FormDriver.Get<DevicesListControl>(form, "devicesListControl");
                     // The arrow keys reach the list and the form's KeyDown instead of moving the focus
                     Assert.True((bool)typeof(Control).GetMethod("IsInputKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { Keys.Right }));
 
                     list.InfoText = DeviceListDisplayInfo.Status;
-                    Invoke(form, "FindDevicesForm_KeyDown", new KeyEventArgs(Keys.Right));
+                    FormDriver.Click(form, "FindDevicesForm_KeyDown", new KeyEventArgs(Keys.Right));
                     Assert.Equal(DeviceListDisplayInfo.DeviceName, list.InfoText);
-                    Invoke(form, "FindDevicesForm_KeyDown", new KeyEventArgs(Keys.Left));
+                    FormDriver.Click(form, "FindDevicesForm_KeyDown", new KeyEventArgs(Keys.Left));
                     Assert.Equal(DeviceListDisplayInfo.Status, list.InfoText);
-                    Invoke(form, "FindDevicesForm_KeyDown", new KeyEventArgs(Keys.Left));
+                    FormDriver.Click(form, "FindDevicesForm_KeyDown", new KeyEventArgs(Keys.Left));
                     Assert.Equal(DeviceListDisplayInfo.SerialNumber, list.InfoText);
                     Assert.Equal(DeviceListDisplayInfo.SerialNumber, ServiceMgr.Instance.ApplicationSettings.DeviceListInfoRow);
                 }
@@ -151,8 +151,8 @@ namespace MobileMonitor.Tests
             {
                 try
                 {
-                    DevicesListControl list = Get<DevicesListControl>(form, "devicesListControl");
-                    Assert.Contains(Environment.GetEnvironmentVariable("MM_APP_ADDRESS"), Get<Label>(form, "labelNetwork").Text);
+                    DevicesListControl list = FormDriver.Get<DevicesListControl>(form, "devicesListControl");
+                    Assert.Contains(Environment.GetEnvironmentVariable("MM_APP_ADDRESS"), FormDriver.Get<Label>(form, "labelNetwork").Text);
 
                     settings.ShowOnlyNewDevices = true;
                     ServiceMgr.Instance.DiscoveredDevices.UpdateDevice(new Device { SerialNumber = known, Address = "10.0.0.5" });
@@ -183,19 +183,19 @@ namespace MobileMonitor.Tests
             settings.ShowOnlyNewDevices = false;
             using (FindDevicesForm form = new FindDevicesForm())
             {
-                DevicesListControl list = Get<DevicesListControl>(form, "devicesListControl");
+                DevicesListControl list = FormDriver.Get<DevicesListControl>(form, "devicesListControl");
                 Func<bool> bothListed = () => { lock (list) return list.Items.Count(item => IsCamera((Device)item.Contents)) == 2; };
                 Assert.True(ServiceMgr.Instance.DiscoverDevices.Start());
                 try
                 {
-                    WaitFor(bothListed);
-                    Invoke(form, "menuItemSelectAll_Click", EventArgs.Empty);
+                    Assert.True(FormDriver.Until(bothListed, 20000), "timed out");
+                    FormDriver.Click(form, "menuItemSelectAll_Click", EventArgs.Empty);
                     Assert.Equal(list.Items.Count, list.SelectedItems.Count);
 
-                    Invoke(form, "menuItemRefresh_Click", EventArgs.Empty);
+                    FormDriver.Click(form, "menuItemRefresh_Click", EventArgs.Empty);
                     Assert.Empty(list.SelectedItems);
                     Assert.Equal(-1, list.SelectedIndex);
-                    WaitFor(bothListed);
+                    Assert.True(FormDriver.Until(bothListed, 20000), "timed out");
                 }
                 finally
                 {
@@ -218,28 +218,6 @@ namespace MobileMonitor.Tests
                 typeof(EventHandler<DeviceUpdateEventArgs>), theForm, "DeviceList_DeviceUpdate");
             ServiceMgr.Instance.Adapter.NetworkChanged -= (EventHandler<NetworkChangedEventArgs>)Delegate.CreateDelegate(
                 typeof(EventHandler<NetworkChangedEventArgs>), theForm, "Adapter_NetworkChanged");
-        }
-
-        private static void WaitFor(Func<bool> theCondition)
-        {
-            DateTime anEnd = DateTime.Now.AddSeconds(20);
-            while (!theCondition())
-            {
-                Assert.True(DateTime.Now < anEnd, "timed out");
-                // Answers reach the form's list through Invoke, as in the dialog's message loop
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
-        }
-
-        private static T Get<T>(object theForm, string theField)
-        {
-            return (T)theForm.GetType().GetField(theField, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(theForm);
-        }
-
-        private static void Invoke(object theForm, string theHandler, EventArgs theArgs)
-        {
-            theForm.GetType().GetMethod(theHandler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(theForm, new object[] { theForm, theArgs });
         }
 
         /// <summary>A camera's multicast DNS answer: PTR, then SRV (port 8081), TXT (the serial) and A records.</summary>

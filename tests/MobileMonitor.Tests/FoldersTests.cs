@@ -36,14 +36,14 @@ namespace MobileMonitor.Tests
 
             using (MainForm form = new MainForm())
             {
-                LibraryBox box = Modal.Field<LibraryBox>(form, "libraryBox");
+                LibraryBox box = FormDriver.Get<LibraryBox>(form, "libraryBox");
                 Folder picked = library.Root.Subfolders.Single(f => f.Name == parent);
-                Modal.Answer(() => Modal.Click(form, "menuItemNewFolder_Click"),
+                Modal.Answer(() => FormDriver.Click(form, "menuItemNewFolder_Click"),
                     dialog =>
                     {
-                        Modal.Field<TextBox>(dialog, "textBoxFolderName").Text = child;
+                        FormDriver.Get<TextBox>(dialog, "textBoxFolderName").Text = child;
                         ((AddFolderForm)dialog).CurrentFolder = picked;
-                        Modal.Click(dialog, "menuItemAdd_Click");
+                        FormDriver.Click(dialog, "menuItemAdd_Click");
                     });
 
                 Folder made = library.Root.Subfolders.Single(f => f.Name == parent);
@@ -51,11 +51,11 @@ namespace MobileMonitor.Tests
                 Assert.False(library.Root.ContainsFolder(child));
 
                 Select(box, parent);
-                Modal.Click(form, "menuItemOpen_Click");
+                FormDriver.Click(form, "menuItemOpen_Click");
                 Assert.Same(made, box.CurrentFolder);
                 Assert.Contains(box.Items, item => item.Contents is Folder && ((Folder)item.Contents).Name == child);
 
-                Modal.Click(form, "menuItemUp_Click");
+                FormDriver.Click(form, "menuItemUp_Click");
                 Assert.Same(library.Root, box.CurrentFolder);
             }
         }
@@ -70,8 +70,8 @@ namespace MobileMonitor.Tests
             using (MainForm form = new MainForm())
             {
 
-                Modal.Answer(() => Modal.Click(form, "menuItemNewFolder_Click"),
-                    dialog => Modal.Click(dialog, "menuItemAdd_Click"),
+                Modal.Answer(() => FormDriver.Click(form, "menuItemNewFolder_Click"),
+                    dialog => FormDriver.Click(dialog, "menuItemAdd_Click"),
                     message =>
                     {
                         Assert.Equal(Resources.AddFolderForm_Validation_Name, Modal.MessageText(message));
@@ -80,8 +80,8 @@ namespace MobileMonitor.Tests
                     dialog =>
                     {
                         Assert.IsType<AddFolderForm>(dialog);
-                        Modal.Field<TextBox>(dialog, "textBoxFolderName").Text = name;
-                        Modal.Click(dialog, "menuItemAdd_Click");
+                        FormDriver.Get<TextBox>(dialog, "textBoxFolderName").Text = name;
+                        FormDriver.Click(dialog, "menuItemAdd_Click");
                     },
                     message =>
                     {

@@ -60,10 +60,10 @@ namespace MobileMonitor.Tests
             return (T)theObject.GetType().GetField(theField, Private).GetValue(theObject);
         }
 
-        /// <summary>Invokes a private handler such as menuItemOk_Click.</summary>
-        public static void Click(object theForm, string theHandler)
+        /// <summary>Invokes a private handler such as menuItemOk_Click, with empty or the given event data.</summary>
+        public static void Click(object theForm, string theHandler, EventArgs theArgs = null)
         {
-            theForm.GetType().GetMethod(theHandler, Private).Invoke(theForm, new object[] { null, EventArgs.Empty });
+            theForm.GetType().GetMethod(theHandler, Private).Invoke(theForm, new object[] { theForm, theArgs ?? EventArgs.Empty });
         }
 
         /// <summary>A key down on theControl: dialog-key processing first, then the control's window procedure.</summary>

@@ -29,10 +29,10 @@ namespace MobileMonitor.Tests
 
         private static void Rename(MainForm form, LibraryBox box, string name)
         {
-            Modal.Click(form, "menuItemRename_Click");
+            FormDriver.Click(form, "menuItemRename_Click");
             Assert.True(box.Renaming);
-            Modal.Field<TextBox>(box, "textBoxChangeName").Text = name;
-            Modal.Click(form, "menuItemSave_Click");
+            FormDriver.Get<TextBox>(box, "textBoxChangeName").Text = name;
+            FormDriver.Click(form, "menuItemSave_Click");
         }
 
         [Fact]
@@ -46,7 +46,7 @@ namespace MobileMonitor.Tests
             using (MainForm form = new MainForm())
             {
 
-                LibraryBox box = Modal.Field<LibraryBox>(form, "libraryBox");
+                LibraryBox box = FormDriver.Get<LibraryBox>(form, "libraryBox");
                 box.SetDirectory(folder);
 
                 FoldersTests.Select(box, "A");
@@ -76,7 +76,7 @@ namespace MobileMonitor.Tests
         {
             move.GetType().GetField("destinationFolder", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(move, destination);
-            Modal.Click(move, "menuItemMove_Click");
+            FormDriver.Click(move, "menuItemMove_Click");
         }
 
         [Fact]
@@ -90,25 +90,25 @@ namespace MobileMonitor.Tests
             using (MainForm form = new MainForm())
             {
 
-                LibraryBox box = Modal.Field<LibraryBox>(form, "libraryBox");
+                LibraryBox box = FormDriver.Get<LibraryBox>(form, "libraryBox");
                 box.SetDirectory(folder);
 
                 FoldersTests.Select(box, c => c is Device);
-                Modal.Answer(() => Modal.Click(form, "menuItemMove_Click"),
+                Modal.Answer(() => FormDriver.Click(form, "menuItemMove_Click"),
                     move => Pick(move, b));
                 Assert.Equal(new[] { device.DatabaseId }, b.Devices);
                 Assert.Empty(folder.Devices);
                 Assert.DoesNotContain(box.Items, item => item.Contents is Device);
 
                 FoldersTests.Select(box, "A");
-                Modal.Answer(() => Modal.Click(form, "menuItemMove_Click"),
+                Modal.Answer(() => FormDriver.Click(form, "menuItemMove_Click"),
                     move => Pick(move, a.Subfolders[0]),
                     message =>
                     {
                         Assert.Equal(Resources.MoveItemForm_Error_Move, Modal.MessageText(message));
                         Modal.Ok(message);
                     },
-                    move => Modal.Click(move, "menuItemCancel_Click"));
+                    move => FormDriver.Click(move, "menuItemCancel_Click"));
                 Assert.Same(folder, a.Parent);
             }
         }
@@ -124,13 +124,13 @@ namespace MobileMonitor.Tests
             using (MainForm form = new MainForm())
             {
 
-                LibraryBox box = Modal.Field<LibraryBox>(form, "libraryBox");
+                LibraryBox box = FormDriver.Get<LibraryBox>(form, "libraryBox");
                 FoldersTests.Select(box, folder.Name);
-                Modal.Answer(() => Modal.Click(form, "menuItemDelete_Click"), message => Modal.Press(message, "No"));
+                Modal.Answer(() => FormDriver.Click(form, "menuItemDelete_Click"), message => Modal.Press(message, "No"));
                 Assert.Contains(folder, library.Root.Subfolders);
 
                 FoldersTests.Select(box, folder.Name);
-                Modal.Answer(() => Modal.Click(form, "menuItemDelete_Click"), message => Modal.Press(message, "Yes"));
+                Modal.Answer(() => FormDriver.Click(form, "menuItemDelete_Click"), message => Modal.Press(message, "Yes"));
                 Assert.DoesNotContain(folder, library.Root.Subfolders);
                 Assert.DoesNotContain(box.Items, item => item.Contents is Folder && ((Folder)item.Contents).Name == folder.Name);
             }

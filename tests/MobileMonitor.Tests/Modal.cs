@@ -107,25 +107,13 @@ namespace MobileMonitor.Tests
         /// <summary>The text a message box shows (Mono's MessageBoxForm keeps it in msgbox_text).</summary>
         public static string MessageText(Form messageBox)
         {
-            return Field<string>(messageBox, "msgbox_text");
+            return FormDriver.Get<string>(messageBox, "msgbox_text");
         }
 
         /// <summary>A step that checks for a message box and presses OK.</summary>
         public static void Ok(Form messageBox)
         {
             Press(messageBox, "OK");
-        }
-
-        public static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
-        /// <summary>Calls a private event handler, such as a menu item's Click.</summary>
-        public static void Click(object owner, string handler)
-        {
-            owner.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(owner, new object[] { owner, EventArgs.Empty });
         }
     }
 }

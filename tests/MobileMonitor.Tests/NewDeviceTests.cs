@@ -13,13 +13,13 @@ namespace MobileMonitor.Tests
         /// <summary>Fills the Add Device dialog; a null user keeps the master credentials.</summary>
         internal static void Fill(Form dialog, string name, string address, int port, int videoPort, string user, string password)
         {
-            Modal.Field<TextBox>(dialog, "textBoxName").Text = name;
-            Modal.Field<TextBox>(dialog, "textBoxAddress").Text = address;
-            Modal.Field<NumericTextBox>(dialog, "numericTextBoxHttpPort").Text = port.ToString();
-            Modal.Field<NumericTextBox>(dialog, "numericTextBoxVideoPort").Text = videoPort.ToString();
-            Modal.Field<CheckBox>(dialog, "checkBoxUseMasterCredentials").Checked = user == null;
-            Modal.Field<TextBox>(dialog, "textBoxUsername").Text = user ?? string.Empty;
-            Modal.Field<TextBox>(dialog, "textBoxPassword").Text = password ?? string.Empty;
+            FormDriver.Get<TextBox>(dialog, "textBoxName").Text = name;
+            FormDriver.Get<TextBox>(dialog, "textBoxAddress").Text = address;
+            FormDriver.Get<NumericTextBox>(dialog, "numericTextBoxHttpPort").Text = port.ToString();
+            FormDriver.Get<NumericTextBox>(dialog, "numericTextBoxVideoPort").Text = videoPort.ToString();
+            FormDriver.Get<CheckBox>(dialog, "checkBoxUseMasterCredentials").Checked = user == null;
+            FormDriver.Get<TextBox>(dialog, "textBoxUsername").Text = user ?? string.Empty;
+            FormDriver.Get<TextBox>(dialog, "textBoxPassword").Text = password ?? string.Empty;
         }
 
         [Fact]
@@ -34,12 +34,12 @@ namespace MobileMonitor.Tests
             using (MainForm form = new MainForm())
             {
 
-                Modal.Field<LibraryBox>(form, "libraryBox").SetDirectory(folder);
-                Modal.Answer(() => Modal.Click(form, "menuItemNewDevice_Click"),
+                FormDriver.Get<LibraryBox>(form, "libraryBox").SetDirectory(folder);
+                Modal.Answer(() => FormDriver.Click(form, "menuItemNewDevice_Click"),
                     dialog =>
                     {
                         Fill(dialog, "Gate", camera.Address, camera.Port, 2, Cameras.Credential(2).UserName, "wrong");
-                        Modal.Click(dialog, "menuItemAdd_Click");
+                        FormDriver.Click(dialog, "menuItemAdd_Click");
                     },
                     message =>
                     {
@@ -48,15 +48,15 @@ namespace MobileMonitor.Tests
                     },
                     dialog =>
                     {
-                        Modal.Field<TextBox>(dialog, "textBoxPassword").Text = Cameras.Credential(2).Password;
-                        Modal.Click(dialog, "menuItemAdd_Click");
+                        FormDriver.Get<TextBox>(dialog, "textBoxPassword").Text = Cameras.Credential(2).Password;
+                        FormDriver.Click(dialog, "menuItemAdd_Click");
                     });
 
                 Device added = library.FindDevice(folder.Devices.Single());
                 Assert.Equal("Gate", added.LocalName);
                 Assert.Equal(Cameras.Serial(2), added.SerialNumber);
                 Assert.Equal(Cameras.Credential(2).Password, added.Password);
-                Assert.Contains(Modal.Field<LibraryBox>(form, "libraryBox").Items, item => item.Contents is Device && ((Device)item.Contents).LocalName == "Gate");
+                Assert.Contains(FormDriver.Get<LibraryBox>(form, "libraryBox").Items, item => item.Contents is Device && ((Device)item.Contents).LocalName == "Gate");
             }
         }
 
@@ -69,7 +69,7 @@ namespace MobileMonitor.Tests
                 dialog =>
                 {
                     Fill(dialog, name, address, camera.Port, videoPort, null, null);
-                    Modal.Click(dialog, "menuItemAdd_Click");
+                    FormDriver.Click(dialog, "menuItemAdd_Click");
                 },
                 message =>
                 {
@@ -81,12 +81,12 @@ namespace MobileMonitor.Tests
             using (MainForm form = new MainForm())
             {
 
-                Modal.Answer(() => Modal.Click(form, "menuItemNewDevice_Click"), new Action<Form>[0]
+                Modal.Answer(() => FormDriver.Click(form, "menuItemNewDevice_Click"), new Action<Form>[0]
                     .Concat(mistake("", camera.Address, 1, Resources.AddDeviceForm_Validation_Name))
                     .Concat(mistake("Door", "", 1, Resources.AddDeviceForm_Validation_Address))
                     .Concat(mistake("Door", camera.Address, 2, Resources.AddDeviceForm_Validation_Result_Port))
                     .Concat(mistake("Door", "10.77.0.99", 1, Resources.AddDeviceForm_Validation_Result_NotAccessible))
-                    .Concat(new Action<Form>[] { dialog => Modal.Click(dialog, "menuItemCancel_Click") })
+                    .Concat(new Action<Form>[] { dialog => FormDriver.Click(dialog, "menuItemCancel_Click") })
                     .ToArray());
             }
         }

@@ -16,9 +16,9 @@ namespace MobileMonitor.Tests
         {
             return dialog =>
             {
-                Modal.Field<NumericTextBox>(dialog, "numericTextBoxHttpPort").Text = port;
-                Modal.Field<ComboBox>(dialog, "comboBoxDefaultVideoScale").SelectedIndex = scale;
-                Modal.Click(dialog, "menuItemOk_Click");
+                FormDriver.Get<NumericTextBox>(dialog, "numericTextBoxHttpPort").Text = port;
+                FormDriver.Get<ComboBox>(dialog, "comboBoxDefaultVideoScale").SelectedIndex = scale;
+                FormDriver.Click(dialog, "menuItemOk_Click");
             };
         }
 
@@ -39,13 +39,13 @@ namespace MobileMonitor.Tests
                 using (MainForm form = new MainForm())
                 {
                     // A refused port, then Cancel, leaves the settings as they were.
-                    Modal.Answer(() => Modal.Click(form, "menuItemSettings_Click"),
+                    Modal.Answer(() => FormDriver.Click(form, "menuItemSettings_Click"),
                         Enter("0", 1), refused, Enter("70000", 1), refused,
-                        dialog => Modal.Click(dialog, "menuItemCancel_Click"));
+                        dialog => FormDriver.Click(dialog, "menuItemCancel_Click"));
                     Assert.Equal(port, settings.DefaultPort);
                     Assert.Equal(scaleToFit, settings.DefaultScaleToFit);
 
-                    Modal.Answer(() => Modal.Click(form, "menuItemSettings_Click"), Enter("8081", 1));
+                    Modal.Answer(() => FormDriver.Click(form, "menuItemSettings_Click"), Enter("8081", 1));
                 }
 
                 ApplicationSettings read = new ApplicationSettings();
@@ -67,12 +67,12 @@ namespace MobileMonitor.Tests
             using (MainForm form = new MainForm())
             {
                 string[] values = null;
-                Modal.Answer(() => Modal.Click(form, "menuItemInformation_Click"),
+                Modal.Answer(() => FormDriver.Click(form, "menuItemInformation_Click"),
                     dialog =>
                     {
-                        values = Modal.Field<ListView>(dialog, "listView").Items.Cast<ListViewItem>()
+                        values = FormDriver.Get<ListView>(dialog, "listView").Items.Cast<ListViewItem>()
                             .Select(item => item.SubItems[1].Text).ToArray();
-                        Modal.Click(dialog, "menuItemOk_Click");
+                        FormDriver.Click(dialog, "menuItemOk_Click");
                     });
                 Assert.Equal(PlatformInfo.GetPlatformType(), values[2]);
                 Assert.Equal(PlatformInfo.GetOemInfo(), values[3]);
@@ -81,11 +81,11 @@ namespace MobileMonitor.Tests
                 Assert.Equal(Screen.PrimaryScreen.Bounds.Width + "x" + Screen.PrimaryScreen.Bounds.Height, values.Last());
 
                 string version = null;
-                Modal.Answer(() => Modal.Click(form, "menuItemAbout_Click"),
+                Modal.Answer(() => FormDriver.Click(form, "menuItemAbout_Click"),
                     dialog =>
                     {
-                        version = Modal.Field<Label>(dialog, "labelVersion").Text;
-                        Modal.Click(dialog, "menuItemOk_Click");
+                        version = FormDriver.Get<Label>(dialog, "labelVersion").Text;
+                        FormDriver.Click(dialog, "menuItemOk_Click");
                     });
                 Assert.Contains(typeof(MainForm).Assembly.GetName().Version.ToString(), version);
             }
