@@ -442,6 +442,11 @@ namespace MobileMonitor.UI
 			{
 				// no operation, undefined behaviour from CF runtime
 			}
+			catch (InvalidOperationException)
+			{
+				// The desktop framework throws this instead once the form is closed; a tap's
+				// job does not hold the menu, so the form can close before it answers.
+			}
 		}
 
 		private void DCIrisJobResult(bool theSuccess)
@@ -465,6 +470,11 @@ namespace MobileMonitor.UI
 			catch (ObjectDisposedException)
 			{
 				// no operation, undefined behaviour from CF runtime
+			}
+			catch (InvalidOperationException)
+			{
+				// The desktop framework throws this instead once the form is closed; the iris
+				// restore that closing starts answers after that.
 			}
 		}
 

@@ -495,6 +495,11 @@ namespace MobileMonitor.UI
                 // An exception could occur if the app is shut down because the 
                 // threadpool could call PTZJobResult after the app has shut down
             }
+            catch (InvalidOperationException)
+            {
+                // The desktop framework throws this instead once the form is closed; a tap's
+                // job does not hold the menu, so the form can close before it answers.
+            }
         }
 
         #endregion

@@ -1,5 +1,7 @@
+using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using MobileMonitor.Data;
 using MobileMonitor.Settings;
@@ -93,6 +95,29 @@ namespace MobileMonitor.Tests
                     Assert.True(Until(() => menu.Enabled));
                     Assert.Equal(before, ServiceMgr.Instance.DeviceActions.IsDCIrisEnabled(device));
                 });
+            }
+        }
+
+        [Fact]
+        public void AJobsAnswerAfterTheMonitorHasClosedIsDropped()
+        {
+            MonitorForm form = new MonitorForm(LibraryCamera(1), MonitorMode.Monitor);
+            using (form)
+            {
+                RunModal(form, form.ShowDialog, () => Assert.True(Until(() => Get<MenuItem>(form, "menuItemMenu").Enabled)));
+            }
+            // The iris restore that closing starts, and a tap's PTZ job, answer on a worker thread.
+            foreach (string aCallback in new[] { "DCIrisJobResult", "PTZJobResult" })
+            {
+                Exception aFailure = null;
+                System.Threading.Thread aWorker = new System.Threading.Thread(delegate()
+                {
+                    try { typeof(MonitorForm).GetMethod(aCallback, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { true }); }
+                    catch (TargetInvocationException anException) { aFailure = anException.InnerException; }
+                });
+                aWorker.Start();
+                Assert.True(Until(() => !aWorker.IsAlive));
+                Assert.Null(aFailure);
             }
         }
     }
