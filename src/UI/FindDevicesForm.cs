@@ -419,9 +419,9 @@ namespace MobileMonitor.UI
         {
             // find the device in the list
             Item foundDevice = null;
-            // Devices are matched by DatabaseId. An update for a device not yet in the list adds
-            // it as new.
-            foundDevice = devicesListControl.Items.FirstOrDefault(item => (item.Contents as Device).DatabaseId == device.DatabaseId);
+            // Devices are matched by serial number, as the discovery cache matches them. An update
+            // for a device not yet in the list adds it as new.
+            foundDevice = devicesListControl.Items.FirstOrDefault(item => (item.Contents as Device).SerialNumber == device.SerialNumber);
 
             if (foundDevice != null)
             {

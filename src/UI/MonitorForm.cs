@@ -45,7 +45,9 @@ namespace MobileMonitor.UI
 					menuItemAdd.Enabled = true;
 					break;
 			}
-			if (theMode == MonitorMode.Monitor)
+			// A found device has its own user name once credentials are given for it in Find
+			// devices.
+			if (theMode == MonitorMode.Monitor || !string.IsNullOrEmpty(theDevice.UserName))
 			{
 				// A device without its own user name falls back to the application-wide
 				// credentials.

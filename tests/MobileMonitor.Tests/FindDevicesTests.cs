@@ -181,6 +181,9 @@ namespace MobileMonitor.Tests
             ApplicationSettings settings = ServiceMgr.Instance.ApplicationSettings;
             bool onlyNew = settings.ShowOnlyNewDevices;
             settings.ShowOnlyNewDevices = false;
+            // Credentials given from the main window leave the library's device, with its own id,
+            // in the discovery cache; found again, the camera is still listed once.
+            ServiceMgr.Instance.DiscoveredDevices.UpdateDevice(FormDriver.LibraryCamera(2));
             using (FindDevicesForm form = new FindDevicesForm())
             {
                 DevicesListControl list = FormDriver.Get<DevicesListControl>(form, "devicesListControl");
@@ -204,6 +207,63 @@ namespace MobileMonitor.Tests
                     ServiceMgr.Instance.DiscoverDevices.Stop();
                 }
             }
+        }
+
+        [Fact]
+        public void PreviewOfACameraGivenCredentialsHereShowsVideoAndAddsIt()
+        {
+            ApplicationSettings settings = ServiceMgr.Instance.ApplicationSettings;
+            bool onlyNew = settings.ShowOnlyNewDevices;
+            settings.ShowOnlyNewDevices = false;
+            DeviceDatabase library = ServiceMgr.Instance.Library;
+            List<string> known = library.Devices.Keys.ToList();
+            DevicesListControl list = null;
+            try
+            {
+                using (MainForm main = new MainForm())
+                {
+                    Modal.Answer(() => FormDriver.Click(main, "menuItemFindDevices_Click"),
+                        find =>
+                        {
+                            list = FormDriver.Get<DevicesListControl>(find, "devicesListControl");
+                            Predicate<Item> second = item => ((Device)item.Contents).SerialNumber == Cameras.Serial(2);
+                            Assert.True(FormDriver.Until(() => list.Items.Exists(second), 20000), "timed out");
+                            // A tap on the row: the mouse down picks the index, the click the device
+                            list.SelectedIndex = list.Items.FindIndex(second);
+                            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { EventArgs.Empty });
+                            FormDriver.Click(find, "menuItemCredentials_Click");
+                        },
+                        credentials =>
+                        {
+                            FormDriver.Get<CheckBox>(credentials, "checkBoxUseMasterCredentials").Checked = false;
+                            FormDriver.Get<TextBox>(credentials, "textBoxUsername").Text = Cameras.Credential(2).UserName;
+                            FormDriver.Get<TextBox>(credentials, "textBoxPassword").Text = Cameras.Credential(2).Password;
+                            FormDriver.Click(credentials, "menuItemOk_Click");
+                        },
+                        find =>
+                        {
+                            Assert.True(FormDriver.Until(() => list.SelectedDevice.DeviceStatus == DeviceStatus.Ok));
+                            FormDriver.Click(find, "menuItemViewInMonitor_Click");
+                        },
+                        monitor =>
+                        {
+                            CameraControl camera = FormDriver.Get<CameraControl>(Assert.IsType<MonitorForm>(monitor), "cameraControl");
+                            Assert.True(FormDriver.Until(() => camera.IsRunning && camera.ImageWidth > 0), "no frames");
+                            FormDriver.Click(monitor, "menuItemAdd_Click");
+                        });
+                }
+            }
+            finally
+            {
+                settings.ShowOnlyNewDevices = onlyNew;
+                // Closing the dialog stops discovery on the thread pool; the next Start must come after.
+                Thread[] workers = FormDriver.Get<Thread[]>(ServiceMgr.Instance.DiscoverDevices, "myWorkerThreads");
+                FormDriver.Until(() => !workers.Any(worker => worker.IsAlive), 30000);
+            }
+
+            Device added = library.Devices.Values.Single(device => !known.Contains(device.DatabaseId));
+            Assert.Equal(Cameras.Serial(2), added.SerialNumber);
+            Assert.Equal(Cameras.Credential(2).Password, added.Password);
         }
 
         private static bool IsCamera(Device theDevice)

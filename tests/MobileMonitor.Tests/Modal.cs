@@ -10,8 +10,9 @@ namespace MobileMonitor.Tests
     /// <summary>
     /// Drives the modal dialogs a window's handler opens, as a user would: each step is given the
     /// topmost shown, enabled form (a dialog or a message box) once it is up, in order. A step that
-    /// is refused leaves its dialog open for the next step. A dialog still open 30 seconds after
-    /// the steps run out, or a step that throws, closes every dialog and fails the test.
+    /// is refused leaves its dialog open for the next step; one that waits keeps the next step from
+    /// its dialog, though not from a dialog it opens, until it returns. A dialog still open 30
+    /// seconds after the steps run out, or a step that throws, closes every dialog and fails the test.
     /// </summary>
     internal static class Modal
     {
@@ -19,6 +20,7 @@ namespace MobileMonitor.Tests
         {
             int next = 0;
             bool pending = false;
+            var busy = new System.Collections.Generic.HashSet<Form>();
             System.Text.StringBuilder trace = new System.Text.StringBuilder();
             Exception failure = null;
             Stopwatch clock = Stopwatch.StartNew();
@@ -39,7 +41,7 @@ namespace MobileMonitor.Tests
                 }
                 Form top = shown.LastOrDefault();
                 trace.Append(top == null ? "-" : top.Text + (top.Enabled ? "" : "(disabled)")).Append(pending ? "p;" : ";");
-                if (pending || top == null || !top.Enabled)
+                if (pending || top == null || !top.Enabled || busy.Contains(top))
                 {
                     return;
                 }
@@ -58,6 +60,7 @@ namespace MobileMonitor.Tests
                     {
                         pending = false;
                         clock.Restart();
+                        busy.Add(top);
                         try
                         {
                             step(top);
@@ -66,6 +69,7 @@ namespace MobileMonitor.Tests
                         {
                             failure = failure ?? e;
                         }
+                        busy.Remove(top);
                     }));
                 }
             };
