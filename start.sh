@@ -12,5 +12,5 @@ if [ -z "$DISPLAY" ]; then
 fi
 echo "cameras: $MM_CAM1_ADDRESS:$MM_CAM1_PORT ($MM_CAM1_USER/$MM_CAM1_PASSWORD)," \
   "$MM_CAM2_ADDRESS:$MM_CAM2_PORT ($MM_CAM2_USER/$MM_CAM2_PASSWORD)"
-ip netns exec "$MM_NETNS" env MONO_IOMAP=all mono src/bin/Debug/net48/MobileMonitor.exe
+ip netns exec "$MM_NETNS" env MONO_IOMAP=all MONO_HELP_VIEWER="$PWD/stubs/help-viewer.sh" mono src/bin/Debug/net48/MobileMonitor.exe
 bash stubs/netns.sh stop
