@@ -68,11 +68,7 @@ namespace MobileMonitor.Tests
                         FormDriver.Get<TextBox>(dialog, "textBoxPassword").Text = "wrong";
                         FormDriver.Click(dialog, "menuItemOk_Click");
                     },
-                    message =>
-                    {
-                        Assert.Equal(Resources.DeviceCredentialsForm_CredentialsMismatch, Modal.MessageText(message));
-                        Modal.Ok(message);
-                    },
+                    Modal.Ok(Resources.DeviceCredentialsForm_CredentialsMismatch),
                     dialog =>
                     {
                         FormDriver.Get<TextBox>(dialog, "textBoxPassword").Text = Cameras.Credential(2).Password;

@@ -72,22 +72,14 @@ namespace MobileMonitor.Tests
 
                 Modal.Answer(() => FormDriver.Click(form, "menuItemNewFolder_Click"),
                     dialog => FormDriver.Click(dialog, "menuItemAdd_Click"),
-                    message =>
-                    {
-                        Assert.Equal(Resources.AddFolderForm_Validation_Name, Modal.MessageText(message));
-                        Modal.Ok(message);
-                    },
+                    Modal.Ok(Resources.AddFolderForm_Validation_Name),
                     dialog =>
                     {
                         Assert.IsType<AddFolderForm>(dialog);
                         FormDriver.Get<TextBox>(dialog, "textBoxFolderName").Text = name;
                         FormDriver.Click(dialog, "menuItemAdd_Click");
                     },
-                    message =>
-                    {
-                        Assert.Equal(Resources.MainForm_CreateFolderFail, Modal.MessageText(message));
-                        Modal.Ok(message);
-                    });
+                    Modal.Ok(Resources.MainForm_CreateFolderFail));
             }
 
             Assert.Single(library.Root.Subfolders, f => f.Name == name);

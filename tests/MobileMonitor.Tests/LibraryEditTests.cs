@@ -58,11 +58,7 @@ namespace MobileMonitor.Tests
 
                 FoldersTests.Select(box, "C");
                 Modal.Answer(() => Rename(form, box, "B"),
-                    message =>
-                    {
-                        Assert.Equal(Resources.LibraryBox_Rename_NotUniqueName, Modal.MessageText(message));
-                        Modal.Ok(message);
-                    });
+                    Modal.Ok(Resources.LibraryBox_Rename_NotUniqueName));
                 Assert.False(box.Renaming);
             }
 
@@ -103,11 +99,7 @@ namespace MobileMonitor.Tests
                 FoldersTests.Select(box, "A");
                 Modal.Answer(() => FormDriver.Click(form, "menuItemMove_Click"),
                     move => Pick(move, a.Subfolders[0]),
-                    message =>
-                    {
-                        Assert.Equal(Resources.MoveItemForm_Error_Move, Modal.MessageText(message));
-                        Modal.Ok(message);
-                    },
+                    Modal.Ok(Resources.MoveItemForm_Error_Move),
                     move => FormDriver.Click(move, "menuItemCancel_Click"));
                 Assert.Same(folder, a.Parent);
             }

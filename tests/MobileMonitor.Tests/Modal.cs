@@ -119,5 +119,15 @@ namespace MobileMonitor.Tests
         {
             Press(messageBox, "OK");
         }
+
+        /// <summary>A step that checks for a message box showing theText and presses OK.</summary>
+        public static Action<Form> Ok(string theText)
+        {
+            return messageBox =>
+            {
+                Xunit.Assert.Equal(theText, MessageText(messageBox));
+                Ok(messageBox);
+            };
+        }
     }
 }

@@ -41,11 +41,7 @@ namespace MobileMonitor.Tests
                         Fill(dialog, "Gate", camera.Address, camera.Port, 2, Cameras.Credential(2).UserName, "wrong");
                         FormDriver.Click(dialog, "menuItemAdd_Click");
                     },
-                    message =>
-                    {
-                        Assert.Equal(Resources.DeviceCredentialsForm_CredentialsMismatch, Modal.MessageText(message));
-                        Modal.Ok(message);
-                    },
+                    Modal.Ok(Resources.DeviceCredentialsForm_CredentialsMismatch),
                     dialog =>
                     {
                         FormDriver.Get<TextBox>(dialog, "textBoxPassword").Text = Cameras.Credential(2).Password;
@@ -71,11 +67,7 @@ namespace MobileMonitor.Tests
                     Fill(dialog, name, address, camera.Port, videoPort, null, null);
                     FormDriver.Click(dialog, "menuItemAdd_Click");
                 },
-                message =>
-                {
-                    Assert.Equal(expected, Modal.MessageText(message));
-                    Modal.Ok(message);
-                }
+                Modal.Ok(expected)
             };
 
             using (MainForm form = new MainForm())

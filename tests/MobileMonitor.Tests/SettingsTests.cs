@@ -28,11 +28,7 @@ namespace MobileMonitor.Tests
             ApplicationSettings settings = ServiceMgr.Instance.ApplicationSettings;
             int port = settings.DefaultPort;
             bool scaleToFit = settings.DefaultScaleToFit;
-            Action<Form> refused = message =>
-            {
-                Assert.Equal(Resources.Port_Validation, Modal.MessageText(message));
-                Modal.Ok(message);
-            };
+            Action<Form> refused = Modal.Ok(Resources.Port_Validation);
 
             try
             {
