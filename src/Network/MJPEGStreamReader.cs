@@ -246,7 +246,9 @@ namespace MobileMonitor.Network {
 					// at once.
 					myIsRunning = true;
 
-					// Start the worker thread
+					// Start the worker thread; the stopped event is reset here, so a Stop that comes
+					// before the worker runs still waits for it
+					myStoppedEvent.Reset();
 					Thread aWork = new Thread(new ThreadStart(this.ThreadWorker));
 					// A background thread does not keep the process alive if Stop is never called.
 					aWork.IsBackground = true;
@@ -294,9 +296,6 @@ namespace MobileMonitor.Network {
 				// to marshal to the UI thread themselves.
 				StreamStateChanged(this, new StreamStateEventArgs(StreamState.Reading));
 			}
-
-			// Reset thread stopped event
-			myStoppedEvent.Reset();
 
 			// Create stream state object that will indicate if stream was succesful or broken
 			StreamState aStreamState = StreamState.Stopped;
@@ -585,12 +584,11 @@ namespace MobileMonitor.Network {
 			// Check if buffer is valid
 			if (aBuffer.Buffer != null) {
 				try {
-					// Create bitmap from buffer data
-					System.IO.MemoryStream aDataStream = new System.IO.MemoryStream(aBuffer.Buffer, 0, aBuffer.Size, false);
-					aFrame = new Bitmap(aDataStream);
-
-					// Close input stream
-					aDataStream.Close();
+					// Create bitmap from a copy of the buffer data; a bitmap reads its stream for as long
+					// as it lives, so the stream stays open and the pooled buffer is left to the reader
+					byte[] aData = new byte[aBuffer.Size];
+					Buffer.BlockCopy(aBuffer.Buffer, 0, aData, 0, aBuffer.Size);
+					aFrame = new Bitmap(new System.IO.MemoryStream(aData, false));
 
 					// Buffer is valid
 					aValidBuffer = true;
