@@ -48,6 +48,7 @@ namespace MobileMonitor.Network
 
         public DeviceStatus SetOutputActive(Device theDevice, int thePort, bool theActive)
         {
+            WebResponse webResponse = null;
             try
             {
                 // if the LocalName is used as argument, error message saying No such host is known is returned
@@ -71,13 +72,15 @@ namespace MobileMonitor.Network
                 webRequest.Credentials = this.myManager.Library.GetAnyCredentials(theDevice.DatabaseId);
                 webRequest.PreAuthenticate = true;
 
-                WebResponse webResponse = webRequest.GetResponse();
+                webResponse = webRequest.GetResponse();
                 webResponse.Close();
 
                 return DeviceStatus.Ok;
             }
             catch (WebException aWebException)
             {
+                // An error reply's response is closed in finally as well
+                webResponse = webResponse ?? aWebException.Response;
                 // Authentication failure
                 if (aWebException.Status == WebExceptionStatus.ProtocolError && ((int)((HttpWebResponse)aWebException.Response).StatusCode) == 401)
                 {
@@ -86,6 +89,13 @@ namespace MobileMonitor.Network
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                if (webResponse != null)
+                {
+                    webResponse.Close();
+                }
             }
 
             return DeviceStatus.NotAccessible;
@@ -115,6 +125,7 @@ namespace MobileMonitor.Network
             string IP = ServiceMgr.Instance.Adapter.GetCommunicationAddress(theDevice);
             string anURL = string.Format(CultureInfo.InvariantCulture, theURL, IP, theDevice.Port, aCheckActive);
 
+            WebResponse webResponse = null;
             try
             {
                 // Ok, we're ready to fire the web request This is done synchronously and when this
@@ -124,7 +135,7 @@ namespace MobileMonitor.Network
                 webRequest.Credentials = this.myManager.Library.GetAnyCredentials(theDevice.DatabaseId);
                 webRequest.PreAuthenticate = true;
 
-                WebResponse webResponse = webRequest.GetResponse();
+                webResponse = webRequest.GetResponse();
                 StreamReader reader = new StreamReader(webResponse.GetResponseStream());
 
                 IList<bool> anIOList = new List<bool>();
@@ -144,6 +155,8 @@ namespace MobileMonitor.Network
             }
             catch (WebException aWebException)
             {
+                // An error reply's response is closed in finally as well
+                webResponse = webResponse ?? aWebException.Response;
                 // Authentication failure
                 if (aWebException.Status == WebExceptionStatus.ProtocolError && ((int)((HttpWebResponse)aWebException.Response).StatusCode) == 401)
                 {
@@ -152,6 +165,13 @@ namespace MobileMonitor.Network
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                if (webResponse != null)
+                {
+                    webResponse.Close();
+                }
             }
 
             return new bool[0];

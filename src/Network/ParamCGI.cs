@@ -48,6 +48,7 @@ namespace MobileMonitor.Network {
 
 			// Set default out result
 			theParameters = null;
+			WebResponse aResponse = null;
 
 			// Enclose the request in try/finally to handle any exceptions and to make sure close resource when leaving the method
 			try {
@@ -63,7 +64,7 @@ namespace MobileMonitor.Network {
 				aWebRequest.PreAuthenticate = true;
 
 				// Perform request
-				WebResponse aResponse = aWebRequest.GetResponse();
+				aResponse = aWebRequest.GetResponse();
 
 				// Save the response
 				StreamReader aStreamData = new StreamReader(aResponse.GetResponseStream());
@@ -92,6 +93,8 @@ namespace MobileMonitor.Network {
 			}
 			// Exception
 			catch (WebException aWebException) {
+				// An error reply's response is closed in finally as well
+				aResponse = aResponse ?? aWebException.Response;
 				// A 401 reply is reported separately so callers can tell wrong credentials from an
 				// unreachable device; every other failure becomes NotAccessible.
 				if (aWebException.Status == WebExceptionStatus.ProtocolError) {
@@ -101,6 +104,9 @@ namespace MobileMonitor.Network {
 				}
 			}
 			catch (Exception) { }
+			finally {
+				if (aResponse != null) aResponse.Close();
+			}
 
 			// Some error happened and device is not an Axis camera or we are not authroized
 			return DeviceStatus.NotAccessible;
@@ -118,6 +124,7 @@ namespace MobileMonitor.Network {
 		public DeviceStatus SetParameter(String theAddress, Int32 thePort, string deviceKey, string theURL, string theValue, out Boolean theResult) {
 			// Set default out result
 			theResult = false;
+			WebResponse aResponse = null;
 
 			// Enclose the request in try/finally to handle any exceptions and to make sure close resource when leaving the method
 			try {
@@ -131,7 +138,7 @@ namespace MobileMonitor.Network {
 				aWebRequest.PreAuthenticate = true;
 
 				// Perform request
-				WebResponse aResponse = aWebRequest.GetResponse();
+				aResponse = aWebRequest.GetResponse();
 
 				// Save the response
 				StreamReader aStreamData = new StreamReader(aResponse.GetResponseStream());
@@ -149,6 +156,8 @@ namespace MobileMonitor.Network {
 			}
 			// Exception
 			catch (WebException aWebException) {
+				// An error reply's response is closed in finally as well
+				aResponse = aResponse ?? aWebException.Response;
 				if (aWebException.Status == WebExceptionStatus.ProtocolError) {
 					if (((HttpWebResponse)aWebException.Response).StatusCode == HttpStatusCode.Unauthorized) {
 						return DeviceStatus.CredentialsMismatch;
@@ -156,6 +165,9 @@ namespace MobileMonitor.Network {
 				}
 			}
 			catch (Exception) { }
+			finally {
+				if (aResponse != null) aResponse.Close();
+			}
 
 			// Some error happened
 			return DeviceStatus.NotAccessible;

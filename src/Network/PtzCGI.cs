@@ -125,6 +125,7 @@ namespace MobileMonitor.Network {
 		/// <param name="theURL">The URL.</param>
 		/// <param name="deviceKey">Database ID of the device.</param>
 		private DeviceStatus PerformePtzOperation(string theURL, string deviceKey) {
+			WebResponse aResponse = null;
 			// Enclose the request in try/finally to handle any exceptions and to make sure close resource when leaving the method
 			try {
 				// Create request request and set timeout and credentials
@@ -136,7 +137,7 @@ namespace MobileMonitor.Network {
 				aWebRequest.Headers["Cookie"] = "ptz_ctl_id=41993";
 
 				// Perform request
-				WebResponse aResponse = aWebRequest.GetResponse();
+				aResponse = aWebRequest.GetResponse();
 
 				// Close the response
 				aResponse.Close();
@@ -146,11 +147,16 @@ namespace MobileMonitor.Network {
 			}
 			// Exception
 			catch (WebException aWebException) {
+				// An error reply's response is closed in finally as well
+				aResponse = aResponse ?? aWebException.Response;
 				if (aWebException.Status == WebExceptionStatus.ProtocolError && ((HttpWebResponse)aWebException.Response).StatusCode == HttpStatusCode.Unauthorized) {
 					return DeviceStatus.CredentialsMismatch;
 				}
 			}
 			catch (Exception) {
+			}
+			finally {
+				if (aResponse != null) aResponse.Close();
 			}
 			// Some error happened
 			return DeviceStatus.NotAccessible;

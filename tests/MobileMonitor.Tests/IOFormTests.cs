@@ -1,5 +1,11 @@
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
+using MobileMonitor.Data;
 using MobileMonitor.Properties;
 using MobileMonitor.UI;
 using Xunit;
@@ -42,6 +48,52 @@ namespace MobileMonitor.Tests
                     Assert.True(Until(() => menu.Enabled));
                     Assert.All(State(2), state => Assert.Equal(Resources.Inactive, state));
                 });
+            }
+        }
+
+        /// <summary>
+        /// A device answering a line without "=" is not read, and its connection is released: after
+        /// two such answers, as many as the connections to one host, the next poll still reaches it.
+        /// </summary>
+        [Fact]
+        public void AnAnswerWithoutAnEqualsSignLeavesTheNextPollItsConnection()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Thread device = new Thread(() =>
+            {
+                try
+                {
+                    foreach (string answer in new[] { "1 active", "1 active", "1=active" })
+                    {
+                        using (TcpClient client = listener.AcceptTcpClient())
+                        using (NetworkStream stream = client.GetStream())
+                        {
+                            StreamReader request = new StreamReader(stream, Encoding.ASCII);
+                            while (request.ReadLine() != "") { }
+                            byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\nContent-Length: "
+                                + (answer.Length + 2) + "\r\n\r\n" + answer + "\r\n");
+                            stream.Write(reply, 0, reply.Length);
+                        }
+                    }
+                }
+                catch (SocketException)
+                {
+                    // The listener stopped before the last poll came
+                }
+            });
+            device.IsBackground = true;
+            device.Start();
+            Device camera = new Device { Address = "127.0.0.1", Port = ((IPEndPoint)listener.LocalEndpoint).Port, SerialNumber = "02AA000000F1", HttpApiVersion = 3, NumberOfInputs = 1 };
+            try
+            {
+                Assert.Empty(ServiceMgr.Instance.IoCGI.GetActiveState(camera));
+                Assert.Empty(ServiceMgr.Instance.IoCGI.GetActiveState(camera));
+                Assert.Equal(new[] { true }, ServiceMgr.Instance.IoCGI.GetActiveState(camera));
+            }
+            finally
+            {
+                listener.Stop();
             }
         }
     }
