@@ -68,7 +68,11 @@ namespace MobileMonitor.Data
 
         public void UpdateAllDevices()
         {
-            var copy = new List<Device>(devices);
+            List<Device> copy;
+            lock (syncRoot)
+            {
+                copy = new List<Device>(devices);
+            }
             foreach (var device in copy)
             {
                 UpdateDevice(device);

@@ -76,7 +76,10 @@ namespace MobileMonitor.Network
                 this.myOldEvents.Clear();
                 this.myIsRunning = true;
 
-                Thread aThread = new Thread(new ThreadStart(this.WorkerThread));
+                // The worker is given its own client, so that after a Stop and a new Start it
+                // still closes the old client and not the new one.
+                UdpClient aUdpClient = this.myUdpClient;
+                Thread aThread = new Thread(delegate() { this.WorkerThread(aUdpClient); });
                 aThread.IsBackground = true;
                 aThread.Start();
 
@@ -96,6 +99,8 @@ namespace MobileMonitor.Network
         public void Stop()
         {
             this.myIsRunning = false;
+            // Wakes the pulse thread, so that it sees the flag and ends
+            this.myRequestAnnouncePulse.Set();
 
             try
             {
@@ -112,7 +117,10 @@ namespace MobileMonitor.Network
         /// </summary>
         public void Refresh()
         {
-            this.myOldEvents.Clear();
+            lock (this.myOldEvents)
+            {
+                this.myOldEvents.Clear();
+            }
             this.myRequestAnnouncePulse.Set();
         }
 
@@ -167,7 +175,8 @@ namespace MobileMonitor.Network
         /// <summary>
         /// Thread for listing for announce packages
         /// </summary>
-        private void WorkerThread()
+        /// <param name="theUdpClient">The client this thread listens on</param>
+        private void WorkerThread(UdpClient theUdpClient)
         {
             try
             {
@@ -175,32 +184,36 @@ namespace MobileMonitor.Network
 
                 while (this.myIsRunning)
                 {
-                    byte[] aReceivedMessage = this.myUdpClient.Receive(ref aEndPoint);
+                    byte[] aReceivedMessage = theUdpClient.Receive(ref aEndPoint);
 
                     BonjourEventArgs aBonjourEventArgs = ParseBonjourPacket(aReceivedMessage);
                     if (aBonjourEventArgs != null)
                     {
                         BonjourEventArgs aOldBonjourEventArgs = null;
 
-                        // Check whether we already sent this bonjour event
-                        if (this.myOldEvents.TryGetValue(aBonjourEventArgs.SerialNumber, out aOldBonjourEventArgs))
+                        // Refresh clears the dictionary from another thread, so it is used under its lock
+                        lock (this.myOldEvents)
                         {
-                            // If changed, remove from list -> send event again
-                            if (!aOldBonjourEventArgs.Compare(aBonjourEventArgs))
+                            // Check whether we already sent this bonjour event
+                            if (this.myOldEvents.TryGetValue(aBonjourEventArgs.SerialNumber, out aOldBonjourEventArgs))
                             {
-                                this.myOldEvents.Remove(aBonjourEventArgs.SerialNumber);
-                                aOldBonjourEventArgs = null;    // Set it to null, to allow to send the event
+                                // If changed, remove from list -> send event again
+                                if (!aOldBonjourEventArgs.Compare(aBonjourEventArgs))
+                                {
+                                    this.myOldEvents.Remove(aBonjourEventArgs.SerialNumber);
+                                    aOldBonjourEventArgs = null;    // Set it to null, to allow to send the event
+                                }
                             }
-                        }
 
-                        if (aOldBonjourEventArgs == null)
-                        {
-                            this.myOldEvents.Add(aBonjourEventArgs.SerialNumber, aBonjourEventArgs);
-
-                            // Send event
-                            if (this.DiscoveryUpdate != null)
+                            if (aOldBonjourEventArgs == null)
                             {
-                                this.DiscoveryUpdate(this, aBonjourEventArgs);
+                                this.myOldEvents.Add(aBonjourEventArgs.SerialNumber, aBonjourEventArgs);
+
+                                // Send event
+                                if (this.DiscoveryUpdate != null)
+                                {
+                                    this.DiscoveryUpdate(this, aBonjourEventArgs);
+                                }
                             }
                         }
                     }
@@ -213,8 +226,8 @@ namespace MobileMonitor.Network
             // Clean up
             try
             {
-                this.myUdpClient.DropMulticastGroup(BonjourMulticastAddress);
-                this.myUdpClient.Close();
+                theUdpClient.DropMulticastGroup(BonjourMulticastAddress);
+                theUdpClient.Close();
             }
             catch (Exception)
             {

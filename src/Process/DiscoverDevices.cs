@@ -69,10 +69,14 @@ namespace MobileMonitor.Process
             // Bonjour is stopped first so no new announcements are queued while the workers shut
             // down.
             this.myBonjour.Stop();
-            this.myShutdown = true;
             // The event is manual-reset, so one Set wakes every waiting worker, and each then sees
-            // myShutdown and exits.
-            this.myQueuePulse.Set();
+            // myShutdown and exits. Both are done under the queue lock, so a worker cannot reset
+            // the event between them.
+            lock (this.myWorkQueue)
+            {
+                this.myShutdown = true;
+                this.myQueuePulse.Set();
+            }
 
             foreach (var t in this.myWorkerThreads)
             {
@@ -142,20 +146,28 @@ namespace MobileMonitor.Process
                         return;
                     }
 
-                    var newDevice = new Device();
-
-                    newDevice.Address = e.IPAddress;
-                    newDevice.AutoIPAddress = e.AutoIPAddress;
-                    newDevice.SerialNumber = e.SerialNumber;
-                    // A port of 0 means the announcement gave no port, so the configured default
-                    // is used.
-                    newDevice.Port = e.Port != 0 ? e.Port : this.myManager.ApplicationSettings.DefaultPort;
-
-                    // The device is recorded only when Update returns true, using the instance
-                    // Update may have replaced.
-                    if (myManager.DeviceActions.Update(ref newDevice, null))
+                    // An event that fails to process is dropped, and the worker goes on with the
+                    // next one.
+                    try
                     {
-                        this.myManager.DiscoveredDevices.UpdateDevice(newDevice);
+                        var newDevice = new Device();
+
+                        newDevice.Address = e.IPAddress;
+                        newDevice.AutoIPAddress = e.AutoIPAddress;
+                        newDevice.SerialNumber = e.SerialNumber;
+                        // A port of 0 means the announcement gave no port, so the configured default
+                        // is used.
+                        newDevice.Port = e.Port != 0 ? e.Port : this.myManager.ApplicationSettings.DefaultPort;
+
+                        // The device is recorded only when Update returns true, using the instance
+                        // Update may have replaced.
+                        if (myManager.DeviceActions.Update(ref newDevice, null))
+                        {
+                            this.myManager.DiscoveredDevices.UpdateDevice(newDevice);
+                        }
+                    }
+                    catch (Exception)
+                    {
                     }
                 }
             }

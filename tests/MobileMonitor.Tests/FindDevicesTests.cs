@@ -51,6 +51,77 @@ namespace MobileMonitor.Tests
         }
 
         [Fact]
+        public void DiscoveryGoesOnAfterTwoEventsFailToProcess()
+        {
+            int failures = 0;
+            var found = new HashSet<string>();
+            // A listener that fails, as one whose list has gone, for the first two events: one
+            // for each worker
+            EventHandler<DeviceUpdateEventArgs> handler = (sender, e) =>
+            {
+                lock (found)
+                {
+                    if (failures++ < 2) throw new InvalidOperationException();
+                    found.Add(e.Device.SerialNumber);
+                }
+            };
+            ServiceMgr.Instance.DiscoveredDevices.DeviceUpdate += handler;
+            try
+            {
+                Assert.True(ServiceMgr.Instance.DiscoverDevices.Start());
+                try
+                {
+                    Assert.True(FormDriver.Until(() => { lock (found) return failures >= 2; }, 20000), "timed out");
+                    ServiceMgr.Instance.DiscoverDevices.Refresh();
+                    Assert.True(FormDriver.Until(() => { lock (found) return found.Contains(Cameras.Serial(1)) && found.Contains(Cameras.Serial(2)); }, 20000), "not found again");
+                }
+                finally
+                {
+                    ServiceMgr.Instance.DiscoverDevices.Stop();
+                }
+            }
+            finally
+            {
+                ServiceMgr.Instance.DiscoveredDevices.DeviceUpdate -= handler;
+                ServiceMgr.Instance.DiscoveredDevices.ClearAllDevices();
+            }
+        }
+
+        [Fact]
+        public void BonjourStartedAgainListensOnWhenTheOldListenerEnds()
+        {
+            var found = new HashSet<string>();
+            var restarted = new ManualResetEvent(false);
+            Thread old = null;
+            Bonjour bonjour = new Bonjour();
+            bonjour.DiscoveryUpdate += (sender, e) =>
+            {
+                if (Interlocked.CompareExchange(ref old, Thread.CurrentThread, null) == null || old == Thread.CurrentThread)
+                {
+                    // The first listener is busy with an answer while discovery is stopped and
+                    // started again, and then ends on it
+                    restarted.WaitOne();
+                    throw new InvalidOperationException();
+                }
+                lock (found) found.Add(e.SerialNumber);
+            };
+            Assert.True(bonjour.Start());
+            try
+            {
+                Assert.True(FormDriver.Until(() => old != null, 20000), "timed out");
+                bonjour.Stop();
+                Assert.True(bonjour.Start());
+                restarted.Set();
+                Assert.True(FormDriver.Until(() => { lock (found) return found.Contains(Cameras.Serial(1)) && found.Contains(Cameras.Serial(2)); }, 20000), "not found again");
+            }
+            finally
+            {
+                restarted.Set();
+                bonjour.Stop();
+            }
+        }
+
+        [Fact]
         public void BonjourIgnoresAnAnswerWithoutSerialOrAddress()
         {
             MethodInfo parse = typeof(Bonjour).GetMethod("ParseBonjourPacket", BindingFlags.NonPublic | BindingFlags.Static);
