@@ -106,10 +106,12 @@ namespace MobileMonitor.Settings
         {
             try
             {
-                StreamReader reader = new StreamReader(GetFileName());
                 XmlSerializer serializer = new XmlSerializer(typeof(ApplicationSettingsXml));
-                ApplicationSettingsXml data = (ApplicationSettingsXml)serializer.Deserialize(reader);
-                reader.Close();
+                ApplicationSettingsXml data;
+                using (StreamReader reader = new StreamReader(GetFileName()))
+                {
+                    data = (ApplicationSettingsXml)serializer.Deserialize(reader);
+                }
                 // Both strings are decoded before any property is assigned, so a malformed Base64
                 // value throws FormatException and leaves every setting unchanged.
                 byte[] dataPassword = Convert.FromBase64String(data.Password);
@@ -145,13 +147,12 @@ namespace MobileMonitor.Settings
         /// <summary>
         /// Overwrites Settings.xml, and file errors are swallowed, so a failed save goes
         /// unreported. A null UserName or Password throws from Encoding.GetBytes instead of being
-        /// caught.
+        /// caught, before the file is opened.
         /// </summary>
         public void SaveSettings()
         {
             try
             {
-                StreamWriter writer = new StreamWriter(GetFileName());
                 XmlSerializer serializer = new XmlSerializer(typeof(ApplicationSettingsXml));
                 ApplicationSettingsXml data = new ApplicationSettingsXml();
                 data.DefaultPort = DefaultPort;
@@ -166,8 +167,10 @@ namespace MobileMonitor.Settings
                 data.ShowOnlyNewDevices = ShowOnlyNewDevices;
                 data.ShowFocusIndicator = ShowFocusIndicator;
                 data.DPadState = DPadState;
-                serializer.Serialize(writer, data);
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(GetFileName()))
+                {
+                    serializer.Serialize(writer, data);
+                }
             }
             catch (DirectoryNotFoundException)
             {
