@@ -100,6 +100,10 @@ namespace MobileMonitor.UI
 		{
 			if (disposing)
 			{
+				// The reader's worker and connection outlive the control unless stopped here.
+				myReader.StreamStateChanged -= MJPEGStreamReader_StreamStateChanged;
+				myReader.Stop();
+
 				if (myFrameTimer != null)
 				{
 					myFrameTimer.Dispose();
@@ -170,8 +174,9 @@ namespace MobileMonitor.UI
 			{
 				myClearAll = true;
 				IsChangingCamera = false;
-				// Timer delay derived from FPS: 1000/25 gives a 40 ms gap between frame reads.
-				myFrameTimer.Change(1000/myReader.FPS, Timeout.Infinite);
+				// Timer delay derived from FPS: 1000/25 gives a 40 ms gap between frame reads; an FPS
+				// of zero or less is read as one frame a second.
+				myFrameTimer.Change(1000/Math.Max(1, myReader.FPS), Timeout.Infinite);
 
 				return true;
 			}
@@ -461,9 +466,8 @@ namespace MobileMonitor.UI
 				}
 
 				// Re-arming happens even when the reader is stopped, so polling continues until
-				// the timer is disposed. An FPS of zero throws DivideByZeroException here, which
-				// is not caught.
-				myFrameTimer.Change(1000/myReader.FPS, Timeout.Infinite);
+				// the timer is disposed. An FPS of zero or less polls once a second, as in Start.
+				myFrameTimer.Change(1000/Math.Max(1, myReader.FPS), Timeout.Infinite);
 			}
 			catch(NullReferenceException)
 			{
@@ -525,11 +529,10 @@ namespace MobileMonitor.UI
 					// allowed.
 					if (theImage.Width > Width || theImage.Height > Height || myAllowMagnification)
 					{
-						// Width is the limiting side only for a landscape image on a portrait
-						// control; otherwise height sets the scale. Example: a 640x480 image on a
-						// 240x320 control gives 240/640 = 0.375, drawn as 240x180 and centred at y
-						// = 70.
-						if (theImage.Width > theImage.Height && Width < Height)
+						// The side with the smaller ratio of control to image sets the scale, so the
+						// whole image fits. Example: a 640x480 image on a 240x320 control gives
+						// 240/640 = 0.375, drawn as 240x180 and centred at y = 70.
+						if ((Double)Width / (Double)theImage.Width < (Double)Height / (Double)theImage.Height)
 						{
 							aScale = (Double)Width / (Double)theImage.Width;
 						}
@@ -650,7 +653,10 @@ namespace MobileMonitor.UI
 
 				aGraphics.DrawImage(image, aTargetRect, aSourceRect, GraphicsUnit.Pixel);
 
-				aGraphics.DrawRectangle(new Pen(Color.DarkGray, 4), aTargetRect);
+				using (Pen aPen = new Pen(Color.DarkGray, 4))
+				{
+					aGraphics.DrawRectangle(aPen, aTargetRect);
+				}
 
 				// The red rectangle shows the visible part of the image inside the overview, kept
 				// within the overview's bounds.
@@ -661,22 +667,24 @@ namespace MobileMonitor.UI
 					aRectHeight = aTargetHeight;
 				}
 
-				// The offset is divided by 6, which matches the overview scale only when the image
-				// height equals the control height.
-				Int32 aRectX		 = (Int32)(aTargetX + myXPosition / 6);
+				// The offset is scaled from the image to the overview, as the image is.
+				Int32 aRectX		 = (Int32)(aTargetX + myXPosition * aTargetWidth / image.Width);
 				if (aRectX + aRectWidth >= aTargetX + aTargetWidth)
 				{
 					aRectX = aTargetX + aTargetWidth - aRectWidth;
 				}
 
-				Int32 aRectY		 = (Int32)(aTargetY + myYPosition / 6);
+				Int32 aRectY		 = (Int32)(aTargetY + myYPosition * aTargetHeight / image.Height);
 				if (aRectY + aRectHeight >= aTargetY + aTargetHeight)
 				{
 					aRectY = aTargetY + aTargetHeight - aRectHeight;
 				}
 
 				Rectangle aRect = new Rectangle(aRectX, aRectY, aRectWidth, aRectHeight);
-				aGraphics.DrawRectangle(new Pen(Color.Red, 2), aRect);
+				using (Pen aPen = new Pen(Color.Red, 2))
+				{
+					aGraphics.DrawRectangle(aPen, aRect);
+				}
 			}
 		}
 
@@ -701,7 +709,10 @@ namespace MobileMonitor.UI
 
 		protected override void OnPaintBackground(PaintEventArgs e)
 		{
-			e.Graphics.DrawRectangle(new Pen(Color.DarkGray), this.ClientRectangle);
+			using (Pen aPen = new Pen(Color.DarkGray))
+			{
+				e.Graphics.DrawRectangle(aPen, this.ClientRectangle);
+			}
 		}
 
 		#endregion UI Event Handlers

@@ -50,6 +50,48 @@ namespace MobileMonitor.Tests
             server.Stop();
         }
 
+        /// <summary>
+        /// A frame rate of zero still shows frames (one a second), and disposing the control
+        /// ends its stream.
+        /// </summary>
+        [Fact]
+        public void AZeroFrameRateStillShowsFramesAndDisposingTheControlEndsTheStream()
+        {
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            new Thread(() => ServeOneFrameThenClose(server)) { IsBackground = true }.Start();
+
+            using (Form form = new Form())
+            {
+                CameraControl camera = new CameraControl { Address = "127.0.0.1", Port = ((IPEndPoint)server.LocalEndpoint).Port, Fps = 0 };
+                form.Controls.Add(camera);
+                form.Show();
+                Assert.True(camera.Start());
+                Assert.True(Until(() => camera.ImageWidth == 320, 2500));
+
+                camera.Dispose();
+                Assert.False(camera.IsRunning);
+            }
+            server.Stop();
+        }
+
+        [Fact]
+        public void AWideImageIsScaledToFitWholeOnALandscapeControl()
+        {
+            using (CameraControl camera = new CameraControl { Size = new Size(300, 250) })
+            using (Bitmap screen = new Bitmap(302, 252))
+            using (Bitmap frame = new Bitmap(640, 360))
+            {
+                using (Graphics graphics = Graphics.FromImage(frame)) graphics.Clear(Color.White);
+                typeof(CameraControl).GetField("myGraphics", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(camera, Graphics.FromImage(screen));
+                typeof(CameraControl).GetMethod("PaintBitmap", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(camera, new object[] { frame });
+
+                // 640x360 fitted to the width is 300x168, with black bands above and below it.
+                Assert.Equal(Color.Black.ToArgb(), screen.GetPixel(150, 20).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), screen.GetPixel(150, 125).ToArgb());
+            }
+        }
+
         [Fact]
         public void AFrameThatArrivesAfterTheControlIsDisposedIsDropped()
         {
