@@ -96,7 +96,7 @@ namespace MobileMonitor.UI
 
         /// <summary>
         /// Hold stops the timer. Continue goes straight to the next camera instead of waiting a
-        /// full interval.
+        /// full interval; the timer starts again when that camera's stream start reports back.
         /// </summary>
         private void menuItemHold_Click(object sender, EventArgs e)
         {
@@ -111,7 +111,6 @@ namespace MobileMonitor.UI
             {
                 menuItemHold.Text = Resources.Hold;
                 Step(true);
-                sequenceTimer.Enabled = true;
             }
         }
 
@@ -265,12 +264,13 @@ namespace MobileMonitor.UI
 
 
         /// <summary>
-        /// A tap recentres a PTZ camera on the tapped point. The image size goes with it so the
-        /// point can be related to the picture.
+        /// A tap recentres a PTZ camera on the tapped point, unless a camera switch or another
+        /// camera job holds the menu. The image size goes with it so the point can be related to
+        /// the picture.
         /// </summary>
         private void cameraControl_MouseUp(object sender, MouseEventArgs e)
         {
-            if (currentDevice.PtzEnabled && cameraControl.DPadState == DPadState.Ptz)
+            if (menuItemMenu.Enabled && currentDevice.PtzEnabled && cameraControl.DPadState == DPadState.Ptz)
             {
                 ServiceMgr.Instance.JobStarter.AsyncPtzCenter(currentDevice, new Point(e.X, e.Y), cameraControl.ImageWidth, cameraControl.ImageHeight, PTZJobResult);
             }
@@ -465,7 +465,8 @@ namespace MobileMonitor.UI
                     cameraControl.DPadState = DPadState.DigitalPtz;
                     break;
             }
-            // The mode change is saved so that it lasts across sessions.
+            // The mode change is saved so that it lasts across camera switches and sessions.
+            ServiceMgr.Instance.ApplicationSettings.DPadState = cameraControl.DPadState;
             ServiceMgr.Instance.ApplicationSettings.SaveSettings();
         }
 

@@ -40,13 +40,15 @@ namespace MobileMonitor.UI
         }
 
         /// <summary>
-        /// Does nothing when no item is selected.
+        /// Does nothing when no item is selected. The index stays, so SelectedItem is taken again
+        /// from the items that are left.
         /// </summary>
         public void RemoveSelectedDevice()
         {
             if (this.SelectedItem != null)
             {
                 Items.Remove(this.SelectedItem);
+                this.SequenceList_SelectedIndexChanged(this, EventArgs.Empty);
                 this.ReloadView();
             }
         }
@@ -101,22 +103,34 @@ namespace MobileMonitor.UI
         /// </summary>
         protected override void OnPaintBackground(PaintEventArgs e)
         {
-            e.Graphics.DrawRectangle(new Pen(this.ForeColor), 0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1);
+            using (Pen aPen = new Pen(this.ForeColor))
+            {
+                e.Graphics.DrawRectangle(aPen, 0, 0, this.ClientSize.Width - 1, this.ClientSize.Height - 1);
+            }
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             using (Graphics offScreen = Graphics.FromImage(this.OffScreen))
+            using (ImageAttributes ia = new ImageAttributes())
             {
-                ImageAttributes ia = new ImageAttributes();
-                // The text starts 23 pixels in at 96 dpi. The cast truncates the scale factor: 192
-                // dpi gives 46, but 131 dpi gives 1.36, which becomes 1, so the offset stays 23.
-                int x = 23 * (int)(this.AutoScaleDimensions.Width / 96);
+                // The text starts 23 pixels in at 96 dpi and scales with the dpi: 131 dpi gives 31,
+                // past the 24-pixel icon, and 192 dpi gives 46.
+                int x = (int)(23 * this.AutoScaleDimensions.Width / 96);
                 int y = 0;
 
-                offScreen.FillRectangle(new SolidBrush(this.BackColor), this.ClientRectangle);
+                using (SolidBrush aBrush = new SolidBrush(this.BackColor))
+                {
+                    offScreen.FillRectangle(aBrush, this.ClientRectangle);
+                }
                 // Icon pixels in the window colour are drawn transparent.
                 ia.SetColorKey(SystemColors.Window, SystemColors.Window);
+
+                // The icon is loaded again on each paint, so the one loaded before is released.
+                if (this.deviceBmp != null)
+                {
+                    this.deviceBmp.Dispose();
+                }
 
                 // The icon size follows the dpi: 96 uses 16x16, 131 uses 24x24, 192 uses 32x32,
                 // and anything else uses 16x16.
@@ -151,7 +165,10 @@ namespace MobileMonitor.UI
                         this.PaintSelectedItem(offScreen, y);
                         // Draws a 3-pixel window-colour line under the selected row, stopping
                         // short of the scroll bar.
-                        offScreen.DrawLine(new Pen(SystemColors.Window, 3.0F), 0, y + this.ItemHeight, this.ClientSize.Width - (this.VerticalScrollBar.Visible ? this.VerticalScrollBar.Width : 1) - 1, y + this.ItemHeight);
+                        using (Pen aPen = new Pen(SystemColors.Window, 3.0F))
+                        {
+                            offScreen.DrawLine(aPen, 0, y + this.ItemHeight, this.ClientSize.Width - (this.VerticalScrollBar.Visible ? this.VerticalScrollBar.Width : 1) - 1, y + this.ItemHeight);
+                        }
                         brushColor = SystemColors.HighlightText;
                     }
                     else
@@ -163,7 +180,10 @@ namespace MobileMonitor.UI
                     DrawIcon(offScreen, y, this.deviceBmp, ia);
 
                     // Paint Text
-                    offScreen.DrawString(((Device)this.Items[itemIndex].Contents).LocalName, this.Font, new SolidBrush(brushColor), x, y + 3);
+                    using (SolidBrush aBrush = new SolidBrush(brushColor))
+                    {
+                        offScreen.DrawString(((Device)this.Items[itemIndex].Contents).LocalName, this.Font, aBrush, x, y + 3);
+                    }
 
                     y += this.ItemHeight;
                 }
@@ -182,7 +202,10 @@ namespace MobileMonitor.UI
 
         private void PaintSelectedItem(Graphics offScreen, int itemTop)
         {
-            offScreen.FillRectangle(new SolidBrush(SystemColors.Highlight), 0, itemTop, this.ClientSize.Width - (this.VerticalScrollBar.Visible ? this.VerticalScrollBar.Width : 2), this.ItemHeight);
+            using (SolidBrush aBrush = new SolidBrush(SystemColors.Highlight))
+            {
+                offScreen.FillRectangle(aBrush, 0, itemTop, this.ClientSize.Width - (this.VerticalScrollBar.Visible ? this.VerticalScrollBar.Width : 2), this.ItemHeight);
+            }
         }
 
 

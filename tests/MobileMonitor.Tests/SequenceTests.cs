@@ -1,6 +1,10 @@
+using System;
+using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MobileMonitor.Data;
+using MobileMonitor.Settings;
 using MobileMonitor.UI;
 using Xunit;
 using static MobileMonitor.Tests.FormDriver;
@@ -22,6 +26,11 @@ namespace MobileMonitor.Tests
                 {
                     int drawn = (int)typeof(OwnerDrawnListBox).GetProperty("DrawCount", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
                     Assert.Equal(2, drawn);
+                    // Each paint loads the icon again and releases the one before.
+                    Bitmap icon = Get<Bitmap>(list, "deviceBmp");
+                    list.Refresh();
+                    Assert.NotSame(icon, Get<Bitmap>(list, "deviceBmp"));
+                    Assert.Throws<ArgumentException>(() => icon.Width);
                     list.SelectedIndex = 1;
                     Click(form, "menuItemMoveUp_Click");
                     Click(form, "menuItemOk_Click");
@@ -32,11 +41,26 @@ namespace MobileMonitor.Tests
         }
 
         [Fact]
+        public void RemovingACameraThenMovingTheNextOneDownKeepsTheOthers()
+        {
+            Device[] devices = { new Device { LocalName = "A" }, new Device { LocalName = "B" }, new Device { LocalName = "C" } };
+            using (SequenceListControl list = new SequenceListControl())
+            {
+                foreach (Device device in devices) list.AddDevice(device);
+                list.SelectedIndex = 0;
+                list.RemoveSelectedDevice();
+                list.MoveSelectedDeviceDown();
+                Assert.Equal(new object[] { devices[2], devices[1] }, list.Items.Select(item => item.Contents));
+            }
+        }
+
+        [Fact]
         public void SequenceShowsEachCameraInTurnAndHoldsThroughNextAndPrevious()
         {
             Device first = LibraryCamera(1), second = LibraryCamera(2);
             Sequence sequence = new Sequence { Name = "Run", Interval = 2 };
             sequence.Devices.AddRange(new[] { first.DatabaseId, second.DatabaseId });
+            ServiceMgr.Instance.ApplicationSettings.DPadState = DPadState.DigitalPtz;
             using (SequenceForm form = new SequenceForm { Sequence = sequence })
             {
                 CameraControl camera = Get<CameraControl>(form, "cameraControl");
@@ -60,11 +84,17 @@ namespace MobileMonitor.Tests
                     Assert.True(Until(() => menu.Enabled));
                     Assert.Equal(second.LocalName, form.Text);
                     Assert.False(timer.Enabled);
+                    Press(camera, Keys.Enter);
+                    Assert.Equal(DPadState.Ptz, camera.DPadState);
 
+                    // Continue switches at once; the timer waits for the new camera's start.
                     Click(form, "menuItemHold_Click");
+                    Assert.False(timer.Enabled);
                     Assert.True(Until(() => menu.Enabled));
                     Assert.Equal(first.LocalName, form.Text);
                     Assert.True(timer.Enabled);
+                    // The D-pad mode chosen with Enter lasts through the camera switch.
+                    Assert.Equal(DPadState.Ptz, camera.DPadState);
                 });
             }
         }
