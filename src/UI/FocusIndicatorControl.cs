@@ -134,11 +134,11 @@ namespace MobileMonitor.UI
         /// </summary>
         public void ResetIndicator()
         {
-            // This does not call Invalidate, so the display keeps its old bars until the next
-            // repaint.
             myInitialAverageSize = 0;
             myPeakAverageSize = 0;
             myCurrentAverageSize = 0;
+
+            Invalidate();
         }
 
         /// <summary>
@@ -150,7 +150,6 @@ namespace MobileMonitor.UI
             myHighBrush = new SolidBrush(HighColor);
             myLowBrush = new SolidBrush(LowColor);
             myPeakPen = new Pen(PeakColor);
-            // The background brush takes BackColor as it is at construction time.
             myBackBrush = new SolidBrush(BackColor);
         }
 
@@ -162,6 +161,14 @@ namespace MobileMonitor.UI
         private void FocusIndicatorControl_Paint(object sender, PaintEventArgs e)
         {
             Rectangle clientBounds = ClientRectangle;
+
+            // The colors may be set after construction, so the pens and brushes take them as they
+            // are now.
+            myBorderPen.Color = BorderColor;
+            myHighBrush.Color = HighColor;
+            myLowBrush.Color = LowColor;
+            myPeakPen.Color = PeakColor;
+            myBackBrush.Color = BackColor;
 
             // The width and height are reduced by one because DrawRectangle draws one pixel past
             // the given size.

@@ -197,8 +197,8 @@ namespace MobileMonitor.UI
                 listViewIO.Items.Add(item);
             }
 
-            UpdateMenuText();
             EnableMenus(true);
+            UpdateMenuText();
         }
 
         /// <summary>
@@ -301,8 +301,8 @@ namespace MobileMonitor.UI
                         listViewIO.Items[i].SubItems.Add(states[i] ? Message.Active : Message.Inactive);
                     }
 
-                    UpdateMenuText();
                     EnableMenus(true);
+                    UpdateMenuText();
                 }
             }
             catch (ObjectDisposedException)

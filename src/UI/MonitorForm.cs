@@ -201,8 +201,8 @@ namespace MobileMonitor.UI
 		private void menuItemActivateDCIris_Click(object sender, EventArgs e)
 		{
 			EnableMenus(false);
-			// The check mark is flipped before the job runs, and a failed job does not flip it
-			// back.
+			// The check mark is flipped before the job runs, and DCIrisJobResult flips it back
+			// when the job fails.
 			menuItemActivateDCIris.Checked = !menuItemActivateDCIris.Checked;
 			ServiceMgr.Instance.JobStarter.AsyncSetDCIris(myDevice, menuItemActivateDCIris.Checked, DCIrisJobResult);
 			UpdateMenuState();
@@ -260,9 +260,9 @@ namespace MobileMonitor.UI
 
 		private void cameraControl_MouseUp(object sender, MouseEventArgs e)
 		{
-			// A tap re-centres the camera only in Ptz mode, using the tap point scaled against the
-			// image size.
-			if (myDevice.PtzEnabled && cameraControl.DPadState == DPadState.Ptz)
+			// A tap re-centres the camera only in Ptz mode and while no other camera job holds
+			// the menu, using the tap point scaled against the image size.
+			if (menuItemMenu.Enabled && myDevice.PtzEnabled && cameraControl.DPadState == DPadState.Ptz)
 			{
 				ServiceMgr.Instance.JobStarter.AsyncPtzCenter(myDevice, new Point(e.X, e.Y),
 					cameraControl.ImageWidth, cameraControl.ImageHeight, PTZJobResult);
@@ -403,6 +403,7 @@ namespace MobileMonitor.UI
 					break;
 			}
 			// Settings are saved after every press of Enter, even when the state did not change.
+			ServiceMgr.Instance.ApplicationSettings.DPadState = cameraControl.DPadState;
 			ServiceMgr.Instance.ApplicationSettings.SaveSettings();
 		}
 
@@ -465,6 +466,7 @@ namespace MobileMonitor.UI
 					UpdateMenuState();
 					if (!theSuccess)
 					{
+						menuItemActivateDCIris.Checked = !menuItemActivateDCIris.Checked;
 						MessageBox.Show(Resources.DCIris_Failed, Text, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
 					}
 				}

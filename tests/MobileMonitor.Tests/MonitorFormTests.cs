@@ -57,6 +57,7 @@ namespace MobileMonitor.Tests
 
                     Press(camera, Keys.Enter);
                     Assert.Equal(DPadState.Ptz, camera.DPadState);
+                    Assert.Equal(DPadState.Ptz, ServiceMgr.Instance.ApplicationSettings.DPadState);
                     // An arrow in Ptz mode starts a move on the camera; the menu waits for it.
                     Press(camera, Keys.Right);
                     Assert.False(menu.Enabled);
@@ -67,6 +68,23 @@ namespace MobileMonitor.Tests
                     Press(camera, Keys.Enter);
                     Assert.Equal(DPadState.DigitalPtz, camera.DPadState);
                 });
+            }
+        }
+
+        [Fact]
+        public void TheFocusIndicatorDrawsInColorsSetAfterItIsMade()
+        {
+            using (FocusIndicatorControl indicator = new FocusIndicatorControl { BackColor = Color.White, HighColor = Color.Yellow })
+            using (Bitmap drawn = new Bitmap(indicator.Width, indicator.Height))
+            using (Graphics graphics = Graphics.FromImage(drawn))
+            {
+                indicator.CurrentAverageSize = 100;
+                indicator.CurrentAverageSize = 200;
+                Click(indicator, "FocusIndicatorControl_Paint", new PaintEventArgs(graphics, indicator.ClientRectangle));
+
+                // Double the first size fills the right half with the high color.
+                Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(indicator.Width / 4, indicator.Height / 2).ToArgb());
+                Assert.Equal(Color.Yellow.ToArgb(), drawn.GetPixel(indicator.Width * 3 / 4, indicator.Height / 2).ToArgb());
             }
         }
 
