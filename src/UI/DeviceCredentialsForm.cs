@@ -82,6 +82,11 @@ namespace MobileMonitor.UI
 
             NetworkCredential tempCredential;
 
+            // Each showing takes its own snapshot and checks its entry again.
+            oldCredentials.Clear();
+            oldStatus.Clear();
+            isValidated = false;
+
             foreach (Device device in Devices)
             {
                 // An empty entry is still added so that oldCredentials[i] and oldStatus[i] stay

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using System.Windows.Forms;
 using MobileMonitor.Data;
 using MobileMonitor.Properties;
@@ -93,6 +94,38 @@ namespace MobileMonitor.Tests
                     });
                 Assert.Null(library.FindDevice(first.DatabaseId).UserName);
                 Assert.Null(library.GetDeviceCredentials(first.DatabaseId));
+            }
+        }
+
+        [Fact]
+        public void CredentialsShownAgainStartFromTheDevicesNewOnesAndCheckAgain()
+        {
+            Device device = Cameras.Second;
+            NetworkCredential right = Cameras.Credential(2);
+            using (DeviceCredentialsForm dialog = new DeviceCredentialsForm())
+            {
+                dialog.Devices.Add(device);
+                Modal.Answer(() => dialog.ShowDialog(),
+                    form =>
+                    {
+                        FormDriver.Get<CheckBox>(form, "checkBoxUseMasterCredentials").Checked = false;
+                        FormDriver.Get<TextBox>(form, "textBoxUsername").Text = right.UserName;
+                        FormDriver.Get<TextBox>(form, "textBoxPassword").Text = right.Password;
+                        FormDriver.Click(form, "menuItemOk_Click");
+                    });
+                Assert.Equal(right.Password, device.Password);
+
+                Modal.Answer(() => dialog.ShowDialog(),
+                    form =>
+                    {
+                        Assert.Equal(right.UserName, FormDriver.Get<TextBox>(form, "textBoxUsername").Text);
+                        FormDriver.Get<TextBox>(form, "textBoxPassword").Text = "wrong";
+                        FormDriver.Click(form, "menuItemOk_Click");
+                    },
+                    Modal.Ok(Resources.DeviceCredentialsForm_CredentialsMismatch),
+                    form => FormDriver.Click(form, "menuItemCancel_Click"));
+                Assert.Equal(right.UserName, device.UserName);
+                Assert.Equal(right.Password, device.Password);
             }
         }
     }
