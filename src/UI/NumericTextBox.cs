@@ -16,7 +16,8 @@ namespace MobileMonitor.UI
         {
             get
             {
-                // Empty text reads as 0.
+                // Empty text reads as 0, and so does text that the key filter lets through but
+                // that is no whole number, such as "80.5" or "8,080".
                 if (String.IsNullOrEmpty(Text))
                     return 0;
 
@@ -33,6 +34,10 @@ namespace MobileMonitor.UI
                     else
                         return Int32.MaxValue;
                 }   
+                catch (FormatException)
+                {
+                    return 0;
+                }
             }
         }
 

@@ -34,9 +34,10 @@ namespace MobileMonitor.Tests
             {
                 using (MainForm form = new MainForm())
                 {
-                    // A refused port, then Cancel, leaves the settings as they were.
+                    // A refused port, or one with a separator, then Cancel, leaves the settings
+                    // as they were.
                     Modal.Answer(() => FormDriver.Click(form, "menuItemSettings_Click"),
-                        Enter("0", 1), refused, Enter("70000", 1), refused,
+                        Enter("0", 1), refused, Enter("70000", 1), refused, Enter("80.80", 1), refused,
                         dialog => FormDriver.Click(dialog, "menuItemCancel_Click"));
                     Assert.Equal(port, settings.DefaultPort);
                     Assert.Equal(scaleToFit, settings.DefaultScaleToFit);
