@@ -273,19 +273,20 @@ namespace MobileMonitor.UI
 				case Keys.Down:
 					if (this.SelectedIndex < this.VScrollBar.Maximum && this.selectedIndex < this.Items.Count - 1)
 					{
+						this.SelectedIndex++;
 						this.Refresh();
 					}
 					break;
 				case Keys.Up:
 					if (this.SelectedIndex > this.VScrollBar.Minimum && this.SelectedIndex > 0)
 					{
+						this.SelectedIndex--;
 						this.Refresh();
 					}
 					break;
 				case Keys.PageDown:
-					// The new index is capped at the scroll bar maximum rather than at the item
-					// count.
-					this.SelectedIndex = Math.Min( this.VScrollBar.Maximum, this.SelectedIndex + this.DrawCount );
+					// The new index is capped at the last item.
+					this.SelectedIndex = Math.Min( this.Items.Count - 1, this.SelectedIndex + this.DrawCount );
 					this.Refresh();
 					break;
 				case Keys.PageUp:
@@ -305,6 +306,14 @@ namespace MobileMonitor.UI
 			// The base call runs after the selection has moved, so KeyDown handlers see the new
 			// index.
 			base.OnKeyDown( e );
+		}
+
+		protected override bool IsInputKey( Keys keyData )
+		{
+			// The desktop framework would spend the Up and Down keys on moving the focus; here they
+			// reach OnKeyDown, as on the Compact Framework.
+			Keys key = keyData & Keys.KeyCode;
+			return key == Keys.Up || key == Keys.Down || base.IsInputKey( keyData );
 		}
 
 		protected override void OnResize( EventArgs e )

@@ -93,6 +93,40 @@ namespace MobileMonitor.Tests
         }
 
         [Fact]
+        public void ArrowAndPageKeysMoveTheSortChoiceWithinItsItems()
+        {
+            ApplicationSettings settings = ServiceMgr.Instance.ApplicationSettings;
+            SortParameter order = settings.DeviceListSortOrder;
+            try
+            {
+                using (MainForm main = new MainForm())
+                {
+                    Modal.Answer(() => FormDriver.Click(main, "menuItemFindDevices_Click"),
+                        find =>
+                        {
+                            SortByControl sort = FormDriver.Get<SortByControl>(find, "sortByControl");
+                            sort.SelectedIndex = (int)SortParameter.Name;
+                            Assert.True(sort.Focus());
+                            FormDriver.Press(sort, Keys.Down);
+                            Assert.Equal(SortParameter.IPAddress, settings.DeviceListSortOrder);
+                            FormDriver.Press(sort, Keys.Up);
+                            Assert.Equal(SortParameter.Name, settings.DeviceListSortOrder);
+                            FormDriver.Press(sort, Keys.PageDown);
+                            Assert.Equal(sort.Items.Count - 1, sort.SelectedIndex);
+                            FormDriver.Click(find, "menuItemCancel_Click");
+                        });
+                }
+            }
+            finally
+            {
+                settings.DeviceListSortOrder = order;
+                settings.SaveSettings();
+                Thread[] workers = FormDriver.Get<Thread[]>(ServiceMgr.Instance.DiscoverDevices, "myWorkerThreads");
+                FormDriver.Until(() => !workers.Any(worker => worker.IsAlive), 30000);
+            }
+        }
+
+        [Fact]
         public void ListOptionsSavesTheChosenSortOrderInfoRowAndFilter()
         {
             var settings = new ApplicationSettings();
