@@ -76,7 +76,8 @@ namespace MobileMonitor.UI
             if(IsUpdating)
                 return;
 
-            e.Graphics.DrawRectangle(new Pen(ForeColor), 0, 0, ClientSize.Width-2, ClientSize.Height-1 );
+            using (Pen borderPen = new Pen(ForeColor))
+                e.Graphics.DrawRectangle(borderPen, 0, 0, ClientSize.Width-2, ClientSize.Height-1 );
         }
 
         protected override
@@ -86,15 +87,18 @@ namespace MobileMonitor.UI
                 return;
 
             // Rows are drawn into the OffScreen bitmap first and copied to the screen in one call,
-            // which avoids flicker.
+            // which avoids flicker. The two fonts serve every row of the paint.
             using (Graphics offScreen = Graphics.FromImage(OffScreen))
+            using (Font nameFont = new Font("Arial", FONT_SIZE, FontStyle.Bold))
+            using (Font infoFont = new Font("Arial", FONT_SIZE-1, FontStyle.Regular))
+            using (ImageAttributes attributeImage = new ImageAttributes())
             {
 
                 int itemTop = 0;
                 int nextItemtop = 1;
 
-                offScreen.FillRectangle(new SolidBrush(BackColor), ClientRectangle);
-                ImageAttributes attributeImage = new ImageAttributes();
+                using (SolidBrush backBrush = new SolidBrush(BackColor))
+                    offScreen.FillRectangle(backBrush, ClientRectangle);
                 // Pixels in the Window color become transparent, so the padlock bitmap's
                 // background does not cover the row highlight.
                 attributeImage.SetColorKey(SystemColors.Window, SystemColors.Window);
@@ -136,16 +140,18 @@ namespace MobileMonitor.UI
                             itemColor = ForeColor;
 
                         // Bottom line
-						offScreen.DrawLine(new Pen(splitterLineColor), 0, itemTop + ItemHeight,
-						                      ClientSize.Width - (VerticalScrollBar.Visible ? VerticalScrollBar.Width : 1) - 1,
-						                      itemTop + ItemHeight);
+                        using (Pen splitterPen = new Pen(splitterLineColor))
+                            offScreen.DrawLine(splitterPen, 0, itemTop + ItemHeight,
+							                      ClientSize.Width - (VerticalScrollBar.Visible ? VerticalScrollBar.Width : 1) - 1,
+							                      itemTop + ItemHeight);
 
-                        Font fontToUse = new Font("Arial", FONT_SIZE, FontStyle.Bold);
+                        Font fontToUse = nameFont;
+                        SolidBrush itemBrush = new SolidBrush(itemColor);
 
                         string textToDraw = ((Device)(Items[itemIndex].Contents)).LocalName;
 
                         DrawDeviceInfoText(true, offScreen, textToDraw,
-                                          new SolidBrush(itemColor), fontToUse,
+                                          itemBrush, fontToUse,
                                           nextItemtop);
 
                         // The info line starts one text height below the name line, in a font one
@@ -153,12 +159,13 @@ namespace MobileMonitor.UI
                         nextItemtop += this.textHeight;
 
                      
-                        fontToUse = new Font("Arial", FONT_SIZE-1, FontStyle.Regular);
+                        fontToUse = infoFont;
                         textToDraw = GetInfoText(this.InfoText,itemIndex);
 
                         DrawDeviceInfoText(true, offScreen, textToDraw,
-                                          new SolidBrush(itemColor), fontToUse,
+                                          itemBrush, fontToUse,
                                           nextItemtop);
+                        itemBrush.Dispose();
 
                         // A padlock marks every device whose status is not Ok; ValidateDevices
                         // refuses to add these.
@@ -245,10 +252,11 @@ namespace MobileMonitor.UI
             if((this.SelectedItems.Contains(Items[currentIndex])  && this.SelectMultiple) ||
                 (this.SelectedIndex == currentIndex && !this.SelectMultiple) )
             {
-				offScreen.FillRectangle(new SolidBrush(color), 0,
-				                            itemTop + 1,
-				                            ClientSize.Width - (VerticalScrollBar.Visible ? VerticalScrollBar.Width - 1 : 1),
-				                            ItemHeight - 1);
+                using (SolidBrush fillBrush = new SolidBrush(color))
+                    offScreen.FillRectangle(fillBrush, 0,
+					                            itemTop + 1,
+					                            ClientSize.Width - (VerticalScrollBar.Visible ? VerticalScrollBar.Width - 1 : 1),
+					                            ItemHeight - 1);
             }
 
             // A dashed frame marks the focused row in both modes, whether or not the row is
@@ -262,6 +270,7 @@ namespace MobileMonitor.UI
                         itemTop + 1,
                         ClientSize.Width - (VerticalScrollBar.Visible ? VerticalScrollBar.Width : 0 ),
                         ItemHeight - 3);
+                selectedItem.Dispose();
 
             }
         }
@@ -271,18 +280,18 @@ namespace MobileMonitor.UI
            
             // The padlock size and the text offset follow the screen DPI. Any DPI other than 96,
             // 131 or 192 falls back to the 16-pixel icon.
-            if(AutoScaleDimensions.Height == 96)		// 96 DPI = 100% of normal size
+            if(CurrentAutoScaleDimensions.Height == 96)		// 96 DPI = 100% of normal size
             {
                 bmpLock = MobileMonitor.Properties.Resources.AMM_padlock16x16;
                 this.drawOffset = 17;
             }
 
-            else if(AutoScaleDimensions.Height == 131)
+            else if(CurrentAutoScaleDimensions.Height == 131)
             {
                 bmpLock = MobileMonitor.Properties.Resources.AMM_padlock24x24;
                 this.drawOffset = 26;
             }
-            else if(AutoScaleDimensions.Height == 192)	// 192 DPI = 200% of normal size
+            else if(CurrentAutoScaleDimensions.Height == 192)	// 192 DPI = 200% of normal size
             {
                 bmpLock = MobileMonitor.Properties.Resources.AMM_padlock32x32;
                 this.drawOffset = 35;
