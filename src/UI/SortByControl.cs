@@ -53,17 +53,18 @@ namespace MobileMonitor.UI
             // MaxDropDownHeight then holds at most MaxDropDownItems rows.
             ItemHeight = Utils.MeasureFontHeight(this, 1.2);
             MaxDropDownHeight = ItemHeight * Math.Min(Items.Count, MaxDropDownItems);
-            // The control is as wide as the widest of the four labels, so no entry is clipped in
-            // the open list.
             MaxDropDownWidth = Items.Max((item) => Utils.MeasureFontWidth(this, item));
-            Width = MaxDropDownWidth;
 
             // The scale factor is integer-divided, so only whole multiples of 96 change the size:
             // 96 gives 1 (4x8 triangle, padding 7), 192 gives 2 (8x16, padding 14), and 120 still
             // gives 1.
-            triangleHeight = 4 * (int)(AutoScaleDimensions.Width / 96);
-            triangleWidth = 8 * (int)(AutoScaleDimensions.Width / 96);
-            padding = 7 * (int)(AutoScaleDimensions.Width / 96);
+            triangleHeight = 4 * (int)(CurrentAutoScaleDimensions.Width / 96);
+            triangleWidth = 8 * (int)(CurrentAutoScaleDimensions.Width / 96);
+            padding = 7 * (int)(CurrentAutoScaleDimensions.Width / 96);
+
+            // The control is as wide as the widest of the four labels with a padding each side of
+            // it and the triangle, so no entry is clipped in the open list or the header.
+            Width = MaxDropDownWidth + padding + triangleWidth + padding;
         }
 
         #endregion Constructors
@@ -95,8 +96,10 @@ namespace MobileMonitor.UI
 
                 if (ShowDropDown)
                 {
-                    graphicsContext.FillRectangle(new SolidBrush(SystemColors.Window), 0, ControlHeight, ClientSize.Width, ClientSize.Height - ControlHeight);
-                    graphicsContext.DrawLine(new Pen(ForeColor), 0, ControlHeight, ClientSize.Width, ControlHeight);
+                    using (SolidBrush windowBrush = new SolidBrush(SystemColors.Window))
+                        graphicsContext.FillRectangle(windowBrush, 0, ControlHeight, ClientSize.Width, ClientSize.Height - ControlHeight);
+                    using (Pen linePen = new Pen(ForeColor))
+                        graphicsContext.DrawLine(linePen, 0, ControlHeight, ClientSize.Width, ControlHeight);
 
                     for (int i = 0; i < Items.Count; i++)
                     {
@@ -104,14 +107,16 @@ namespace MobileMonitor.UI
 
                         if (SelectedIndex == i)
                         {
-                            graphicsContext.FillRectangle(new SolidBrush(SystemColors.Highlight), 0, top, ClientSize.Width, ItemHeight);
+                            using (SolidBrush highlightBrush = new SolidBrush(SystemColors.Highlight))
+                                graphicsContext.FillRectangle(highlightBrush, 0, top, ClientSize.Width, ItemHeight);
                             textColor = SystemColors.HighlightText;
                         }
                         else
                         {
                             textColor = SystemColors.ControlText;
                         }
-                        graphicsContext.DrawString(Items[i], Font, new SolidBrush(textColor), padding, top);
+                        using (SolidBrush textBrush = new SolidBrush(textColor))
+                            graphicsContext.DrawString(Items[i], Font, textBrush, padding, top);
                         top += ItemHeight;
                     }
                 }
@@ -135,7 +140,8 @@ namespace MobileMonitor.UI
                 Color color = SystemColors.ControlText;
                 // The text is right-aligned so that it ends one padding before the triangle, and
                 // the triangle is one padding from the right edge.
-                graphicsContext.DrawString(text, Font, new SolidBrush(color), ClientSize.Width - width - padding - triangleWidth - padding, 1);
+                using (SolidBrush textBrush = new SolidBrush(color))
+                    graphicsContext.DrawString(text, Font, textBrush, ClientSize.Width - width - padding - triangleWidth - padding, 1);
 
                 // Drawing dropdown triangle
                 Point[] triangleVertices = new Point[]
@@ -166,6 +172,13 @@ namespace MobileMonitor.UI
 
         protected override void OnPaintBackground(PaintEventArgs e)
         {
+            // The pen is made again when DropDownBorderColor has changed since it was made.
+            if (borderPen.Color != DropDownBorderColor)
+            {
+                borderPen.Dispose();
+                borderPen = new Pen(DropDownBorderColor, 1);
+            }
+
             // The rectangle is one pixel smaller than ClientSize, because the right and bottom
             // edges would otherwise fall outside the control.
             e.Graphics.DrawRectangle(borderPen, 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
@@ -181,7 +194,8 @@ namespace MobileMonitor.UI
                     new Point(ClientSize.Width - 1, ControlHeight)
                 };
 
-                e.Graphics.DrawLines(new Pen(ForeColor), points);
+                using (Pen outlinePen = new Pen(ForeColor))
+                    e.Graphics.DrawLines(outlinePen, points);
             }
         }
 
