@@ -517,10 +517,11 @@ namespace MobileMonitor.UI
         {
             // Only a one-pixel border is drawn here; the interior comes from OnPaint, which blits
             // the buffer at (1, 1) inside it.
-            e.Graphics.DrawRectangle(new System.Drawing.Pen(this.ForeColor), 
-                0, 0, 
-                this.ClientSize.Width - 1, 
-                this.ClientSize.Height - 1);
+            using (System.Drawing.Pen borderPen = new System.Drawing.Pen(this.ForeColor))
+                e.Graphics.DrawRectangle(borderPen, 
+                    0, 0, 
+                    this.ClientSize.Width - 1, 
+                    this.ClientSize.Height - 1);
         }
 
         /// <summary>
@@ -529,8 +530,8 @@ namespace MobileMonitor.UI
         protected override void OnPaint(PaintEventArgs e)
         {
             using (Graphics g = Graphics.FromImage(OffScreen))
+            using (ImageAttributes ia = new ImageAttributes())
             {
-                ImageAttributes ia = new ImageAttributes();
                 Color color;
                 // The scale factor is truncated to an integer: 96 gives 23, 131 still gives 23,
                 // and 192 gives 46.
@@ -541,7 +542,8 @@ namespace MobileMonitor.UI
 
                 // First clear the buffer by drawing a filled rectangle
                 // at the size of the client area
-                g.FillRectangle(new SolidBrush(this.BackColor), this.ClientRectangle);
+                using (SolidBrush backBrush = new SolidBrush(this.BackColor))
+                    g.FillRectangle(backBrush, this.ClientRectangle);
 
                 // Define transparent color
                 ia.SetColorKey(SystemColors.Window, SystemColors.Window);
@@ -561,12 +563,13 @@ namespace MobileMonitor.UI
                         PaintSelectedItem(g, itemTop);
 
                         // Add space between selected items and everything else.
-                        g.DrawLine(
-                            new System.Drawing.Pen(SystemColors.Window, 3),
-                            0,
-                            itemTop + ItemHeight,
-                            this.ClientSize.Width - (this.VerticalScrollBar.Visible ? this.VerticalScrollBar.Width : 1) - 1,
-                            itemTop + ItemHeight);
+                        using (System.Drawing.Pen gapPen = new System.Drawing.Pen(SystemColors.Window, 3))
+                            g.DrawLine(
+                                gapPen,
+                                0,
+                                itemTop + ItemHeight,
+                                this.ClientSize.Width - (this.VerticalScrollBar.Visible ? this.VerticalScrollBar.Width : 1) - 1,
+                                itemTop + ItemHeight);
 
                         color = SystemColors.HighlightText;
                     }
@@ -597,31 +600,33 @@ namespace MobileMonitor.UI
                     // edit box.
                     if (!this.Renaming || this.SelectedIndex != i)
                     {
+                        SolidBrush textBrush = new SolidBrush(color);
                         switch (this.Items[i].SelectedType)
                         {
                             case SelectedType.Folder:
                                 g.DrawString(((Folder)this.Items[i].Contents).Name, // Draw the text string.
                                     this.Font, // Set the current font.
-                                    new SolidBrush(color), // Set the text color to the forecolor. 
+                                    textBrush, // Set the text color to the forecolor. 
                                     left, // Set the left-most position.
                                     itemTop + 3); // Center string vertically in the item.
                                 break;
                             case SelectedType.Device:
                                 g.DrawString(((Device)this.Items[i].Contents).LocalName, // Draw the text string.
                                     this.Font, // Set the current font.
-                                    new SolidBrush(color), // Set the text color to the forecolor. 
+                                    textBrush, // Set the text color to the forecolor. 
                                     left, // Set the left-most position.
                                     itemTop + 3); // Center string vertically in the item.
                                 break;
                             case SelectedType.Sequence:
                                 g.DrawString(((Sequence)this.Items[i].Contents).Name, // Draw the text string.
                                     this.Font, // Set the current font.
-                                    new SolidBrush(color), // Set the text color to the forecolor. 
+                                    textBrush, // Set the text color to the forecolor. 
                                     left, // Set the left-most position.
                                     itemTop + 3); // Center string vertically in the item.
                                 break;
                             default: break;
                         }
+                        textBrush.Dispose();
                     }
                 }
 
@@ -661,12 +666,13 @@ namespace MobileMonitor.UI
         private void PaintSelectedItem(Graphics offScreen, int itemTop)
         {
             // Fill in the entire item for selected items in color Highlight
-            offScreen.FillRectangle(
-                new SolidBrush(SystemColors.Highlight), 
-                0, // starts at the very left
-                itemTop, // top of the window + lastItemTop
-                ClientSize.Width - (this.VerticalScrollBar.Visible ? this.VerticalScrollBar.Width : 2),
-                ItemHeight);
+            using (SolidBrush highlightBrush = new SolidBrush(SystemColors.Highlight))
+                offScreen.FillRectangle(
+                    highlightBrush, 
+                    0, // starts at the very left
+                    itemTop, // top of the window + lastItemTop
+                    ClientSize.Width - (this.VerticalScrollBar.Visible ? this.VerticalScrollBar.Width : 2),
+                    ItemHeight);
         }
         /// <summary>
         /// Load Bitmaps used to represent devices, folders and sequences
