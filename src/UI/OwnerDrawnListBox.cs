@@ -154,6 +154,7 @@ namespace MobileMonitor.UI
 		{
 			UpdateItemList();
             Refresh();
+            base.OnResize(e);
 		}
         
 
@@ -353,12 +354,13 @@ namespace MobileMonitor.UI
 
 	                    // The buffer is only replaced when its size no longer matches the client
 	                    // area less a 2-pixel margin, and the old bitmap is disposed first so it
-	                    // does not hold on to memory.
+	                    // does not hold on to memory. Each side is kept at least 1 pixel, since a
+	                    // Bitmap cannot have a zero or negative size.
 	                    if (OffScreen == null || (OffScreen.Width != ClientSize.Width - scrollWidth - 2 || OffScreen.Height != this.ClientSize.Height - 2))
 	                    {
 	                        if (OffScreen != null)
 	                            OffScreen.Dispose();
-	                        OffScreen = new Bitmap(ClientSize.Width - scrollWidth - 2, this.ClientSize.Height - 2);
+	                        OffScreen = new Bitmap(Math.Max(ClientSize.Width - scrollWidth - 2, 1), Math.Max(this.ClientSize.Height - 2, 1));
 	                    }
 	                }
 	                else
@@ -372,7 +374,7 @@ namespace MobileMonitor.UI
 	                    {
 	                        if (OffScreen != null)
 	                            OffScreen.Dispose();
-	                        OffScreen = new Bitmap(ClientSize.Width - 2, this.ClientSize.Height - 2);
+	                        OffScreen = new Bitmap(Math.Max(ClientSize.Width - 2, 1), Math.Max(this.ClientSize.Height - 2, 1));
 	                    }
 	                }
 
