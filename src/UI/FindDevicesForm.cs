@@ -115,13 +115,13 @@ namespace MobileMonitor.UI
                 // allow the user to enter any credentials
                 dlg.IsAllowingFaultyCredentials = true;
 
-                // In single-select mode SelectedDevice may be null when nothing has been selected
-                // yet.
+                // In single-select mode SelectedDevice is null until a device has been selected;
+                // no device is then passed, and the dialog does not show.
                 if(devicesListControl.SelectMultiple)
                 {
                     dlg.Devices = this.SelectedDevices;
                 }
-                else
+                else if(devicesListControl.SelectedDevice != null)
                 {
                     dlg.Devices.Add(devicesListControl.SelectedDevice);
                 }

@@ -93,7 +93,7 @@ namespace MobileMonitor.Tests
         }
 
         [Fact]
-        public void ArrowAndPageKeysMoveTheSortChoiceWithinItsItems()
+        public void SortKeysStayWithinTheItemsAndCredentialsWithNoDeviceSelectedShowNoDialog()
         {
             ApplicationSettings settings = ServiceMgr.Instance.ApplicationSettings;
             SortParameter order = settings.DeviceListSortOrder;
@@ -113,6 +113,9 @@ namespace MobileMonitor.Tests
                             Assert.Equal(SortParameter.Name, settings.DeviceListSortOrder);
                             FormDriver.Press(sort, Keys.PageDown);
                             Assert.Equal(sort.Items.Count - 1, sort.SelectedIndex);
+
+                            // Credentials with no device selected show no dialog.
+                            FormDriver.Click(find, "menuItemCredentials_Click");
                             FormDriver.Click(find, "menuItemCancel_Click");
                         });
                 }
