@@ -253,7 +253,7 @@ namespace MobileMonitor.UI
 
 		protected override void OnClick( EventArgs e )
 		{
-			// Taking focus on a tap lets the key handling below receive page, home and end keys.
+			// Taking focus on a tap lets the key handling below receive arrow, page, home and end keys.
 			base.Focus();
 			base.OnClick( e );
 		}

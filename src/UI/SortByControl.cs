@@ -238,8 +238,9 @@ namespace MobileMonitor.UI
                 components.Dispose();
             }
 
-            // The brushes and pen are GDI objects made in the constructor; they are set to null so
-            // a second Dispose does nothing.
+            // The brushes and pen are GDI objects kept for the control's life (the pen is made
+            // again when the border color changes); they are set to null so a second Dispose does
+            // nothing.
             if (disposing && backgroundBrush != null)
             {
                 backgroundBrush.Dispose();
