@@ -292,12 +292,11 @@ namespace MobileMonitor.UI
 
             lock(devicesListControl)
             {
+                // A new device may already be listed, from an update handled after a Refresh
+                // cleared the list, so it is matched by serial number as an updated one is.
                 switch(e.UpdateType)
                 {
                     case DeviceUpdateType.New:
-                        AddNewDevice(e.Device);
-                        break;
-
                     case DeviceUpdateType.Updated:
                         UpdateDevice(e.Device);
                         break;

@@ -533,9 +533,9 @@ namespace MobileMonitor.UI
             using (ImageAttributes ia = new ImageAttributes())
             {
                 Color color;
-                // The scale factor is truncated to an integer: 96 gives 23, 131 still gives 23,
-                // and 192 gives 46.
-                int left = 23 * (int)(this.AutoScaleDimensions.Width / 96f);
+                // The text starts 23 pixels in at 96 dpi and scales with the dpi: 131 gives 31, past
+                // the 24-pixel icon, and 192 gives 46.
+                int left = (int)(23 * this.AutoScaleDimensions.Width / 96f);
                 int itemTop = 0;
 
                 Bitmap bitmapToDraw;

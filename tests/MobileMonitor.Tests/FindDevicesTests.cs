@@ -306,7 +306,13 @@ namespace MobileMonitor.Tests
                     FormDriver.Click(form, "menuItemRefresh_Click", EventArgs.Empty);
                     Assert.Empty(list.SelectedItems);
                     Assert.Equal(-1, list.SelectedIndex);
-                    Assert.True(FormDriver.Until(bothListed, 20000), "timed out");
+                    // An update sent before the Refresh and handled after it lists camera 2 before
+                    // it is found again; once found, it is still listed once.
+                    FormDriver.Click(form, "DeviceList_DeviceUpdate", new DeviceUpdateEventArgs(FormDriver.LibraryCamera(2), DeviceUpdateType.New));
+                    List<Device> found = FormDriver.Get<List<Device>>(ServiceMgr.Instance.DiscoveredDevices, "devices");
+                    Assert.True(FormDriver.Until(() => found.FindAll(IsCamera).Count == 2, 20000), "timed out");
+                    FormDriver.Settle();
+                    Assert.True(bothListed());
                 }
                 finally
                 {
