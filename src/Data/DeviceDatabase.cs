@@ -56,6 +56,8 @@ namespace MobileMonitor.Data
                     foreach (string key in theFolder.Devices)
                     {
                         Devices.Remove(key);
+                        // A sequence holds no camera that is gone from the library.
+                        foreach (Sequence aSequence in Sequences.Values) aSequence.Devices.RemoveAll(device => device == key);
                     }
                     foreach (Guid id in theFolder.Sequences)
                     {
@@ -202,6 +204,8 @@ namespace MobileMonitor.Data
                 {
                     theFolder.Devices.Remove(id);
                     Devices.Remove(id);
+                    // A sequence holds no camera that is gone from the library.
+                    foreach (Sequence aSequence in Sequences.Values) aSequence.Devices.RemoveAll(device => device == id);
                     return true;
                 }
                 return false;

@@ -221,6 +221,12 @@ namespace MobileMonitor.Network
             }
             catch (Exception)
             {
+                // A listener that ends while its client is still the current one lets Start run
+                // again; after a Stop and a new Start the flag is the new listener's.
+                if (theUdpClient == this.myUdpClient)
+                {
+                    this.myIsRunning = false;
+                }
             }
 
             // Clean up

@@ -42,6 +42,10 @@ namespace MobileMonitor.Tests
             Device device;
             Sequence sequence;
             Folder folder = MakeFolder(out device, out sequence);
+            // A sequence outside the folder that holds its camera
+            Sequence round = new Sequence { Name = "Round" };
+            round.Devices.Add(device.DatabaseId);
+            library.AddSequence(round, library.Root);
 
             using (MainForm form = new MainForm())
             {
@@ -112,6 +116,10 @@ namespace MobileMonitor.Tests
             Device device;
             Sequence sequence;
             Folder folder = MakeFolder(out device, out sequence);
+            // A sequence outside the folder that holds its camera
+            Sequence round = new Sequence { Name = "Round" };
+            round.Devices.Add(device.DatabaseId);
+            library.AddSequence(round, library.Root);
 
             using (MainForm form = new MainForm())
             {
@@ -129,6 +137,8 @@ namespace MobileMonitor.Tests
 
             Assert.Null(library.FindDevice(device.DatabaseId));
             Assert.Null(library.FindSequence(sequence.Id));
+            Assert.Empty(library.FindSequence(round.Id).Devices);
+            library.RemoveSequence(round, library.Root);
         }
 
         [Fact]
