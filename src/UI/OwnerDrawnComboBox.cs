@@ -327,7 +327,7 @@ namespace MobileMonitor.UI
 
 			// The off-screen image is rebuilt on every resize, whether the list is open or closed.
 			this.UpdateItemList();
-
+			base.OnResize( e );
 		}
 
 		private void ScrollValueChanged( object sender, EventArgs e )
