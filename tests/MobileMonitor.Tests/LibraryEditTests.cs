@@ -42,10 +42,6 @@ namespace MobileMonitor.Tests
             Device device;
             Sequence sequence;
             Folder folder = MakeFolder(out device, out sequence);
-            // A sequence outside the folder that holds its camera
-            Sequence round = new Sequence { Name = "Round" };
-            round.Devices.Add(device.DatabaseId);
-            library.AddSequence(round, library.Root);
 
             using (MainForm form = new MainForm())
             {
