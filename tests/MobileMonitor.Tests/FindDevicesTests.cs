@@ -195,8 +195,7 @@ namespace MobileMonitor.Tests
             {
                 settings.DeviceListSortOrder = order;
                 settings.SaveSettings();
-                Thread[] workers = FormDriver.Get<Thread[]>(ServiceMgr.Instance.DiscoverDevices, "myWorkerThreads");
-                FormDriver.Until(() => !workers.Any(worker => worker.IsAlive), 30000);
+                WaitForDiscoveryToStop();
             }
         }
 
@@ -370,9 +369,7 @@ namespace MobileMonitor.Tests
             finally
             {
                 settings.ShowOnlyNewDevices = onlyNew;
-                // Closing the dialog stops discovery on the thread pool; the next Start must come after.
-                Thread[] workers = FormDriver.Get<Thread[]>(ServiceMgr.Instance.DiscoverDevices, "myWorkerThreads");
-                FormDriver.Until(() => !workers.Any(worker => worker.IsAlive), 30000);
+                WaitForDiscoveryToStop();
             }
 
             Device added = library.Devices.Values.Single(device => !known.Contains(device.DatabaseId));
@@ -383,6 +380,13 @@ namespace MobileMonitor.Tests
         private static bool IsCamera(Device theDevice)
         {
             return theDevice.SerialNumber == Cameras.Serial(1) || theDevice.SerialNumber == Cameras.Serial(2);
+        }
+
+        /// <summary>Closing Find devices stops discovery on the thread pool; the next Start must come after.</summary>
+        private static void WaitForDiscoveryToStop()
+        {
+            Thread[] workers = FormDriver.Get<Thread[]>(ServiceMgr.Instance.DiscoverDevices, "myWorkerThreads");
+            FormDriver.Until(() => !workers.Any(worker => worker.IsAlive), 30000);
         }
 
         /// <summary>Undoes the form's subscriptions, which only its closing would otherwise remove.</summary>
