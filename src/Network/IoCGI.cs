@@ -21,12 +21,12 @@ namespace MobileMonitor.Network
 
         public IList<bool> GetInputActiveState(Device theDevice)
         {
-            return this.GetActiveState("http://{0}:{1}/axis-cgi/io/input.cgi?checkactive={2}", theDevice, theDevice.NumberOfInputs);
+            return this.GetActiveState(HttpAPI.IO_Active_Input_URL, theDevice, theDevice.NumberOfInputs);
         }
 
         public IList<bool> GetOutputActiveState(Device theDevice)
         {
-            return this.GetActiveState("http://{0}:{1}/axis-cgi/io/output.cgi?checkactive={2}", theDevice, theDevice.NumberOfOutputs);
+            return this.GetActiveState(HttpAPI.IO_Active_Output_URL, theDevice, theDevice.NumberOfOutputs);
         }
 
         public IList<bool> GetActiveState(Device theDevice)
@@ -39,7 +39,7 @@ namespace MobileMonitor.Network
             // newer versions of API have no dedicated ports for I/O
             else if (theDevice.HttpApiVersion == 3)
             {
-                return this.GetActiveState("http://{0}:{1}/axis-cgi/io/port.cgi?checkactive={2}", theDevice, theDevice.NumberOfInputs + theDevice.NumberOfOutputs);
+                return this.GetActiveState(HttpAPI.Vapix3_IO_Active_URL, theDevice, theDevice.NumberOfInputs + theDevice.NumberOfOutputs);
             }
 
             // Something is wrong if the HttpApiVersion is not 2 or 3
@@ -59,12 +59,12 @@ namespace MobileMonitor.Network
                 if (theDevice.HttpApiVersion == 2)
                 {
                     // port numbering starts at zero, therefore we must subtract the input port count
-                    anURL = string.Format(CultureInfo.InvariantCulture, "http://{0}:{1}/axis-cgi/io/output.cgi?action={2}:{3}", IP, theDevice.Port, thePort + 1 - theDevice.NumberOfInputs, theActive ? "/" : "\\");
+                    anURL = string.Format(CultureInfo.InvariantCulture, HttpAPI.IO_Set_Output_URL, IP, theDevice.Port, thePort + 1 - theDevice.NumberOfInputs, theActive ? HttpAPI.IO_Set_Active : HttpAPI.IO_Set_Inactive);
                 }
                 else if (theDevice.HttpApiVersion == 3)
                 {
                     // number zero is reserved for the power supply, therefore we must add one to the range
-                    anURL = string.Format(CultureInfo.InvariantCulture, "http://{0}:{1}/axis-cgi/io/output.cgi?action={2}:{3}", IP, theDevice.Port, thePort + 1, theActive ? "/" : "\\");
+                    anURL = string.Format(CultureInfo.InvariantCulture, HttpAPI.IO_Set_Output_URL, IP, theDevice.Port, thePort + 1, theActive ? HttpAPI.IO_Set_Active : HttpAPI.IO_Set_Inactive);
                 }
 
                 WebRequest webRequest = WebRequest.Create(anURL);
@@ -82,7 +82,7 @@ namespace MobileMonitor.Network
                 // An error reply's response is closed in finally as well
                 webResponse = webResponse ?? aWebException.Response;
                 // Authentication failure
-                if (aWebException.Status == WebExceptionStatus.ProtocolError && ((int)((HttpWebResponse)aWebException.Response).StatusCode) == 401)
+                if (aWebException.Status == WebExceptionStatus.ProtocolError && ((HttpWebResponse)aWebException.Response).StatusCode == HttpStatusCode.Unauthorized)
                 {
                     return DeviceStatus.CredentialsMismatch;
                 }
@@ -145,7 +145,7 @@ namespace MobileMonitor.Network
                 while ((aLine = reader.ReadLine()) != null && aCount < theIOCount)
                 {
                     string[] anInput = aLine.Split(new char[] { '=' });
-                    anIOList.Add(anInput[1] == "active");
+                    anIOList.Add(anInput[1] == HttpAPI.IO_State_Active);
 
                     aCount++;
                 }
@@ -158,7 +158,7 @@ namespace MobileMonitor.Network
                 // An error reply's response is closed in finally as well
                 webResponse = webResponse ?? aWebException.Response;
                 // Authentication failure
-                if (aWebException.Status == WebExceptionStatus.ProtocolError && ((int)((HttpWebResponse)aWebException.Response).StatusCode) == 401)
+                if (aWebException.Status == WebExceptionStatus.ProtocolError && ((HttpWebResponse)aWebException.Response).StatusCode == HttpStatusCode.Unauthorized)
                 {
                     return new bool[0];
                 }

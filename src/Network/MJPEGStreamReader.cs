@@ -189,26 +189,26 @@ namespace MobileMonitor.Network {
 			// value is formatted as an empty string, giving for example "&resolution=" in the
 			// query.
 			String aURL = String.Format(CultureInfo.InvariantCulture,
-				"http://{0}:{1}/axis-cgi/mjpg/video.cgi?fps={2}",
+				HttpAPI.VideoCGI,
 				myAddress, myPort.ToString(CultureInfo.InvariantCulture), myFPS.ToString(CultureInfo.InvariantCulture));
 
 			if (myHideOverlay) {
-				aURL = aURL + "&date=0&clock=0&text=0";
+				aURL = aURL + HttpAPI.VideoCGI_HideOverlay;
 			}
 			aURL = aURL + String.Format(CultureInfo.InvariantCulture,
-				"&resolution={0}", myResolution);
+				HttpAPI.VideoCGI_Resolution, myResolution);
 
 			// Rotation is left out only when it equals the CameraSetting resource string, so the
 			// camera keeps its own rotation in that case.
 			if (myRotation != Properties.Resources.CameraSetting) {
 				aURL = aURL + String.Format(CultureInfo.InvariantCulture,
-				"&rotation={0}", myRotation);
+				HttpAPI.VideoCGI_Rotation, myRotation);
 			}
 
 			aURL = aURL + String.Format(CultureInfo.InvariantCulture,
-				"&compression={0}", myCompression);
+				HttpAPI.VideoCGI_Compression, myCompression);
 
-			aURL = aURL + String.Format(CultureInfo.InvariantCulture, "&camera={0}", myChannel);
+			aURL = aURL + String.Format(CultureInfo.InvariantCulture, HttpAPI.VideoCGI_Channel, myChannel);
 			
 			return aURL;
 		}

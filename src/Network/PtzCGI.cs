@@ -37,20 +37,20 @@ namespace MobileMonitor.Network {
 				case PtzMoveDirection.Up:
 					// A value of 180 in either direction is passed so that the camera moves to the
 					// end of its range on that axis.
-					aMoveValue = "180";
-					aPrefix = "http://{0}:{1}/axis-cgi/com/ptz.cgi?tilt={2}";
+					aMoveValue = HttpAPI.PTZ_MoveToEdge_Max;
+					aPrefix = HttpAPI.PTZ_MoveToEdge_Tilt_URL;
 					break;
 				case PtzMoveDirection.Down:
-					aMoveValue = "-180";
-					aPrefix = "http://{0}:{1}/axis-cgi/com/ptz.cgi?tilt={2}";
+					aMoveValue = HttpAPI.PTZ_MoveToEdge_Min;
+					aPrefix = HttpAPI.PTZ_MoveToEdge_Tilt_URL;
 					break;
 				case PtzMoveDirection.Left:
-					aMoveValue = "-180";
-					aPrefix = "http://{0}:{1}/axis-cgi/com/ptz.cgi?pan={2}";
+					aMoveValue = HttpAPI.PTZ_MoveToEdge_Min;
+					aPrefix = HttpAPI.PTZ_MoveToEdge_Pan_URL;
 					break;
 				case PtzMoveDirection.Right:
-					aMoveValue = "180";
-					aPrefix = "http://{0}:{1}/axis-cgi/com/ptz.cgi?pan={2}";
+					aMoveValue = HttpAPI.PTZ_MoveToEdge_Max;
+					aPrefix = HttpAPI.PTZ_MoveToEdge_Pan_URL;
 					break;
 			}
 
@@ -59,7 +59,7 @@ namespace MobileMonitor.Network {
 			}
 			else {
 				// Any direction not listed above sends pan and tilt back to zero.
-				theURL = String.Format(CultureInfo.InvariantCulture, "http://{0}:{1}/axis-cgi/com/ptz.cgi?pan=0&tilt=0", theAddress, thePort);
+				theURL = String.Format(CultureInfo.InvariantCulture, HttpAPI.PTZ_MoveToEdge_Center_URL, theAddress, thePort);
 			}
 			return this.PerformePtzOperation(theURL, deviceKey);
 		}	//	End of MoveToEdge
@@ -77,7 +77,7 @@ namespace MobileMonitor.Network {
 		public DeviceStatus Center(String theAddress, Int32 thePort, string deviceKey, Int32 posX, Int32 posY, Int32 imageWidht, Int32 imageHeight) {
 			// The position is given in pixels of an image of the stated size.
 			String theURL = String.Format(CultureInfo.InvariantCulture, 
-				"http://{0}:{1}/axis-cgi/com/ptz.cgi?center={2},{3}&imagewidth={4}&imageheight={5}", theAddress, thePort,
+				HttpAPI.PTZ_Center, theAddress, thePort,
 				posX, posY, imageWidht, imageHeight);
 			return this.PerformePtzOperation(theURL, deviceKey);
 		}	//	End of Center
@@ -91,7 +91,7 @@ namespace MobileMonitor.Network {
 		/// <param name="theZoom">The zoom.</param>
 		public DeviceStatus RZoom(String theAddress, Int32 thePort, string deviceKey, Int32 theZoom) {
 			String theURL = String.Format(CultureInfo.InvariantCulture,
-				"http://{0}:{1}/axis-cgi/com/ptz.cgi?rzoom={2}", theAddress, thePort, theZoom);
+				HttpAPI.PTZ_rzoom, theAddress, thePort, theZoom);
 			return this.PerformePtzOperation(theURL, deviceKey);
 		}	//	End of RZoom
 
@@ -106,14 +106,14 @@ namespace MobileMonitor.Network {
 			string aDirection = null;
 
 			switch (theDirection) {
-				case PtzMoveDirection.Up:		aDirection = "up";		break;
-				case PtzMoveDirection.Down:		aDirection = "down";	break;
-				case PtzMoveDirection.Left:		aDirection = "left";	break;
-				case PtzMoveDirection.Right:	aDirection = "right";	break;
+				case PtzMoveDirection.Up:		aDirection = HttpAPI.PTZ_Move_Up;		break;
+				case PtzMoveDirection.Down:		aDirection = HttpAPI.PTZ_Move_Down;	break;
+				case PtzMoveDirection.Left:		aDirection = HttpAPI.PTZ_Move_Left;	break;
+				case PtzMoveDirection.Right:	aDirection = HttpAPI.PTZ_Move_Right;	break;
 			}
 			// An unlisted direction leaves the value null and sends an empty move parameter.
 			String theURL = String.Format(CultureInfo.InvariantCulture,
-				"http://{0}:{1}/axis-cgi/com/ptz.cgi?move={2}", theAddress, thePort, aDirection);
+				HttpAPI.PTZ_Move_URL, theAddress, thePort, aDirection);
 			return this.PerformePtzOperation(theURL, deviceKey);
 		}	//	End of Move
 		#endregion
@@ -130,7 +130,7 @@ namespace MobileMonitor.Network {
 			try {
 				// Create request request and set timeout and credentials
 				WebRequest aWebRequest = WebRequest.Create(theURL);
-				aWebRequest.Timeout = 12000;
+				aWebRequest.Timeout = HttpAPI.WebRequest_Timeout;
 				aWebRequest.Credentials = myManager.Library.GetAnyCredentials(deviceKey);
 				aWebRequest.PreAuthenticate = true;
 				// Every PTZ request sends the same fixed cookie value.

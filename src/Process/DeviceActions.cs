@@ -67,9 +67,7 @@ namespace MobileMonitor.Process
                 // Send param request to requested device
                 Dictionary<string, string> aParameters;
                 DeviceStatus aStatus = ParamCGI.GetParameters(aAddress, theDevice.Port, aCredentials,
-                    "http://{0}:{1}/axis-cgi/admin/param.cgi?action=list&group=Brand.ProdShortName,Brand.ProdType,Brand.Brand,ImageSource.NbrOfSources," +
-                    "Properties.Image.Rotation,Properties.Image.Resolution,Properties.ImageSource.DCIris,Properties.System.SerialNumber,Network.UPnP.FriendlyName,Output,Input," +
-                    "Properties.Firmware.Version,Properties.PTZ.PTZ,ImageSource.I0.DCIris.Enabled,Properties.API.HTTP.Version", out aParameters);
+                    HttpAPI.DeviceInfoURL, out aParameters);
 
                 if (string.IsNullOrEmpty(theDevice.LocalName))
                 {
@@ -84,7 +82,7 @@ namespace MobileMonitor.Process
                     // A missing brand, a brand other than "AXIS", a missing serial number or a
                     // missing source count make the method return false without storing the
                     // status.
-                    if (aParameters.TryGetValue("Brand.Brand", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_Brand, out aBrand))
                     {
                         // Check if device is actually an AXIS device
                         if (aBrand != "AXIS") return false;
@@ -92,26 +90,26 @@ namespace MobileMonitor.Process
                     else return false;
 
                     // Try to set device properties
-                    if (aParameters.TryGetValue("Properties.System.SerialNumber", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_SerialNumber, out aBrand))
                     {
                         // The serial number is stored in upper case.
                         theDevice.SerialNumber = aBrand.ToUpper(CultureInfo.CurrentCulture);
                     }
                     else return false;
 
-                    if (aParameters.TryGetValue("Properties.ImageSource.DCIris", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_DCIris, out aBrand))
                     {
                         theDevice.HaveDCIris = aBrand.ToLower(CultureInfo.InvariantCulture) == "yes";
                     }
 
                     // Firmware version
-                    if (aParameters.TryGetValue("Properties.Firmware.Version", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_FirmwareVersion, out aBrand))
                     {
                         theDevice.FirmwareVersion = aBrand;
                     }
 
                     // Http API version
-                    if (aParameters.TryGetValue("Properties.API.HTTP.Version", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_HTTP_API_version, out aBrand))
                     {
                         try
                         {
@@ -126,14 +124,14 @@ namespace MobileMonitor.Process
                     }
 
                     // Friendly name supported by new Axis devices
-                    if (aParameters.TryGetValue("Network.UPnP.FriendlyName", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_FriendlyName, out aBrand))
                     {
                         theDevice.FriendlyName = aBrand;
                     }
 
                     // I/O Ports. Updating is only useful when user is viewing or editing the device, since it is only used when the
                     // whole device is downloaded on demand.
-                    if (aParameters.TryGetValue("root.Input.NbrOfInputs", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_NbrOfInputs, out aBrand))
                     {
                         try
                         {
@@ -144,7 +142,7 @@ namespace MobileMonitor.Process
                             theDevice.NumberOfInputs = 0;
                         }
                     }
-                    if (aParameters.TryGetValue("root.Output.NbrOfOutputs", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_NbrOfOutputs, out aBrand))
                     {
                         try
                         {
@@ -157,7 +155,7 @@ namespace MobileMonitor.Process
                     }
 
                     // Number of available sources, do not use it anyway
-                    if (aParameters.TryGetValue("ImageSource.NbrOfSources", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_NbrOfSources, out aBrand))
                     {
                         try
                         {
@@ -171,25 +169,25 @@ namespace MobileMonitor.Process
                     else return false;
 
                     // Brand name
-                    if (aParameters.TryGetValue("Brand.ProdShortName", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_ProdShortName, out aBrand))
                     {
                         theDevice.ProdShortName = aBrand;
                     }
 
                     // Product type
-                    if (aParameters.TryGetValue("Brand.ProdType", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_ProdType, out aBrand))
                     {
                         theDevice.ProdType = aBrand;
                     }
 
                     // PTZ supported
-                    if (aParameters.TryGetValue("Properties.PTZ.PTZ", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_PTZ, out aBrand))
                     {
                         theDevice.PtzEnabled = aBrand.ToLower(CultureInfo.InvariantCulture) == "yes";
                     }
 
                     // Resolution
-                    if (aParameters.TryGetValue("Properties.Image.Resolution", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_Resolution, out aBrand))
                     {
                         // The options are cleared and rebuilt each time so values from a previous
                         // update are not kept.
@@ -201,7 +199,7 @@ namespace MobileMonitor.Process
                     }
 
                     // Rotation
-                    if (aParameters.TryGetValue("Properties.Image.Rotation", out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_Rotation, out aBrand))
                     {
                         theDevice.RotationOptions.Clear();
                         foreach (String aRotation in aBrand.Split(','))
@@ -240,14 +238,14 @@ namespace MobileMonitor.Process
             {
                 Dictionary<string, string> aParameters;
                 DeviceStatus aStatus = ParamCGI.GetParameters(aAddress, theDevice.Port, manager.Library.GetAnyCredentials(theDevice.DatabaseId),
-                    "http://{0}:{1}/axis-cgi/admin/param.cgi?action=list&group=ImageSource.I0.DCIris.Enabled", out aParameters);
+                    HttpAPI.DCIrisEnabled, out aParameters);
 
                 String aBrand;
-                if (aStatus == DeviceStatus.Ok && aParameters.TryGetValue("ImageSource.I0.DCIris.Enabled", out aBrand))
+                if (aStatus == DeviceStatus.Ok && aParameters.TryGetValue(HttpAPI.Param_DCIrisEnabled, out aBrand))
                 {
                     // The comparison is case-sensitive, unlike the DC-Iris property read in
                     // Update.
-                    return aBrand == "yes";
+                    return aBrand == HttpAPI.DCIris_Enabled;
                 }
             }
             return false;
@@ -274,10 +272,10 @@ namespace MobileMonitor.Process
             switch (device.HttpApiVersion)
             {
                 case 2:
-                    aUrlFormat = "http://{0}:{1}/axis-cgi/admin/param.cgi?action=list&group=Input,Output";
+                    aUrlFormat = HttpAPI.DeviceIONames;
                     break;
                 case 3:
-                    aUrlFormat = "http://{0}:{1}/axis-cgi/admin/param.cgi?action=list&group=Input,Output,IOPort";
+                    aUrlFormat = HttpAPI.Vapix3_IO_Ports;
                     break;
                 default:
                     return new List<Port>();
@@ -310,24 +308,24 @@ namespace MobileMonitor.Process
             List<Port> aResult = new List<Port>();
 
             // Use max values to determine the number of certain IO devices
-            int aPortCount = TryParseParameter(parameters, "root.Input.NbrOfInputs");
-            aPortCount += TryParseParameter(parameters, "root.Output.NbrOfOutputs");
+            int aPortCount = TryParseParameter(parameters, HttpAPI.Param_NbrOfInputs);
+            aPortCount += TryParseParameter(parameters, HttpAPI.Param_NbrOfOutputs);
 
             // Add parameters for all ports
             for (int i = 0; i < aPortCount; ++i)
             {
                 String aIndex = i.ToString(CultureInfo.InvariantCulture);
                 string aIOString = string.Format(CultureInfo.InvariantCulture,
-                    "root.IOPort.I{0}.Direction", aIndex);
+                    HttpAPI.Vapix3_IO_Direction, aIndex);
                 string aInputName = string.Format(CultureInfo.InvariantCulture,
-                    "root.IOPort.I{0}.Input.Name", aIndex);
+                    HttpAPI.Vapix3_IO_InputName, aIndex);
                 string aOutputName = string.Format(CultureInfo.InvariantCulture,
-                    "root.IOPort.I{0}.Output.Name", aIndex);
+                    HttpAPI.Vapix3_IO_OutputName, aIndex);
                 Port aPort = new Port();
                 // Try to get the direction
                 if (parameters.ContainsKey(aIOString))
                 {
-                    aPort.Direction = parameters[aIOString] == "input" ? PortDirection.Input : PortDirection.Output;
+                    aPort.Direction = parameters[aIOString] == HttpAPI.Vapix3_IO_Input ? PortDirection.Input : PortDirection.Output;
                     // Try to get its name
                     if (parameters.ContainsKey(aInputName))
                     {
@@ -361,7 +359,7 @@ namespace MobileMonitor.Process
             List<Port> aResult = new List<Port>();
             // Inputs are listed before outputs; an index with no name entry is skipped rather than
             // ending the loop.
-            int anIn = TryParseParameter(parameters, "root.Input.NbrOfInputs");
+            int anIn = TryParseParameter(parameters, HttpAPI.Param_NbrOfInputs);
             if (anIn > 0)
             {
                 // Add parameters for all inputs
@@ -369,7 +367,7 @@ namespace MobileMonitor.Process
                 {
                     String aIndex = i.ToString(CultureInfo.InvariantCulture);
                     string anInput = string.Format(CultureInfo.InvariantCulture,
-                        "root.Input.I{0}.Name", aIndex);
+                        HttpAPI.Param_InputName, aIndex);
                     if (parameters.ContainsKey(anInput))
                     {
                         aResult.Add(new Port() { Direction = PortDirection.Input, Name = parameters[anInput] });
@@ -378,7 +376,7 @@ namespace MobileMonitor.Process
             }
 
             // Add outputs
-            int anOut = TryParseParameter(parameters, "root.Output.NbrOfOutputs");
+            int anOut = TryParseParameter(parameters, HttpAPI.Param_NbrOfOutputs);
             if (anOut > 0)
             {
                 // Add parameters for all outputs
@@ -386,7 +384,7 @@ namespace MobileMonitor.Process
                 {
                     String aIndex = i.ToString(CultureInfo.InvariantCulture);
                     string anInput = string.Format(CultureInfo.InvariantCulture,
-                        "root.Output.O{0}.Name", aIndex);
+                        HttpAPI.Param_OutputName, aIndex);
                     if (parameters.ContainsKey(anInput))
                     {
                         aResult.Add(new Port() { Direction = PortDirection.Output, Name = parameters[anInput] });

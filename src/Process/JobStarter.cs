@@ -201,7 +201,7 @@ namespace MobileMonitor.Process
 
             // The template's {0} and {1} are filled with the address and port, and {2} with "yes"
             // or "no".
-            DeviceStatus result = myManager.ParamCGI.SetParameter(ServiceMgr.Instance.Adapter.GetCommunicationAddress(state.Device), state.Device.Port, state.Device.DatabaseId, "http://{0}:{1}/axis-cgi/admin/param.cgi?action=update&ImageSource.I0.DCIris.Enabled={2}", state.IsEnabled ? "yes" : "no", out authenticated);
+            DeviceStatus result = myManager.ParamCGI.SetParameter(ServiceMgr.Instance.Adapter.GetCommunicationAddress(state.Device), state.Device.Port, state.Device.DatabaseId, HttpAPI.DCIrisURL, state.IsEnabled ? HttpAPI.DCIris_Enabled : HttpAPI.DCIris_Disabled, out authenticated);
             if (result == DeviceStatus.Ok)
             {
                 // Discovered devices are refreshed only when the request was authenticated, not on
