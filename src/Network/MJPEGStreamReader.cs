@@ -473,7 +473,7 @@ namespace MobileMonitor.Network {
 		}
 
 		/// <summary>Callback that breaks worker thread if frame read timeout has expired.</summary>
-		/// <param name="theState">It's a null, still must conform to the signature of the TimerEventHandler.</param>
+		/// <param name="theState">It's a null, still must conform to the signature of the TimerCallback.</param>
 		private void FrameTimeoutCallback(object theState) {
 			try {
 				// The flag is cleared first, so that handlers of the state change see the stream
@@ -557,14 +557,14 @@ namespace MobileMonitor.Network {
 					return 0;
 				}
 				else {
-					int anAverageSpeed = 0;
-					foreach (int aSpeed in myFrameSamples) {
-						anAverageSpeed += aSpeed;
+					int anAverageSize = 0;
+					foreach (int aSize in myFrameSamples) {
+						anAverageSize += aSize;
 					}
 					// Integer division truncates; for example, samples totalling 123457 bytes
 					// average to 12345.
-					anAverageSpeed /= FrameSampleCount;
-					return anAverageSpeed;
+					anAverageSize /= FrameSampleCount;
+					return anAverageSize;
 				}
 			}
 		}

@@ -78,42 +78,42 @@ namespace MobileMonitor.Process
 
                 if (aStatus == DeviceStatus.Ok)
                 {
-                    String aBrand;
+                    String aValue;
                     // A missing brand, a brand other than "AXIS", a missing serial number or a
                     // missing source count make the method return false without storing the
                     // status.
-                    if (aParameters.TryGetValue(HttpAPI.Param_Brand, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_Brand, out aValue))
                     {
                         // Check if device is actually an AXIS device
-                        if (aBrand != "AXIS") return false;
+                        if (aValue != "AXIS") return false;
                     }
                     else return false;
 
                     // Try to set device properties
-                    if (aParameters.TryGetValue(HttpAPI.Param_SerialNumber, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_SerialNumber, out aValue))
                     {
                         // The serial number is stored in upper case.
-                        theDevice.SerialNumber = aBrand.ToUpper(CultureInfo.CurrentCulture);
+                        theDevice.SerialNumber = aValue.ToUpper(CultureInfo.CurrentCulture);
                     }
                     else return false;
 
-                    if (aParameters.TryGetValue(HttpAPI.Param_DCIris, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_DCIris, out aValue))
                     {
-                        theDevice.HaveDCIris = aBrand.ToLower(CultureInfo.InvariantCulture) == "yes";
+                        theDevice.HaveDCIris = aValue.ToLower(CultureInfo.InvariantCulture) == "yes";
                     }
 
                     // Firmware version
-                    if (aParameters.TryGetValue(HttpAPI.Param_FirmwareVersion, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_FirmwareVersion, out aValue))
                     {
-                        theDevice.FirmwareVersion = aBrand;
+                        theDevice.FirmwareVersion = aValue;
                     }
 
                     // Http API version
-                    if (aParameters.TryGetValue(HttpAPI.Param_HTTP_API_version, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_HTTP_API_version, out aValue))
                     {
                         try
                         {
-                            theDevice.HttpApiVersion = Int32.Parse(aBrand, CultureInfo.InvariantCulture);
+                            theDevice.HttpApiVersion = Int32.Parse(aValue, CultureInfo.InvariantCulture);
                         }
                         catch (Exception)
                         {
@@ -124,29 +124,29 @@ namespace MobileMonitor.Process
                     }
 
                     // Friendly name supported by new Axis devices
-                    if (aParameters.TryGetValue(HttpAPI.Param_FriendlyName, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_FriendlyName, out aValue))
                     {
-                        theDevice.FriendlyName = aBrand;
+                        theDevice.FriendlyName = aValue;
                     }
 
                     // I/O Ports. Updating is only useful when user is viewing or editing the device, since it is only used when the
                     // whole device is downloaded on demand.
-                    if (aParameters.TryGetValue(HttpAPI.Param_NbrOfInputs, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_NbrOfInputs, out aValue))
                     {
                         try
                         {
-                            theDevice.NumberOfInputs = Int32.Parse(aBrand, CultureInfo.InvariantCulture);
+                            theDevice.NumberOfInputs = Int32.Parse(aValue, CultureInfo.InvariantCulture);
                         }
                         catch (Exception)
                         {
                             theDevice.NumberOfInputs = 0;
                         }
                     }
-                    if (aParameters.TryGetValue(HttpAPI.Param_NbrOfOutputs, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_NbrOfOutputs, out aValue))
                     {
                         try
                         {
-                            theDevice.NumberOfOutputs = Int32.Parse(aBrand, CultureInfo.InvariantCulture);
+                            theDevice.NumberOfOutputs = Int32.Parse(aValue, CultureInfo.InvariantCulture);
                         }
                         catch (Exception)
                         {
@@ -155,11 +155,11 @@ namespace MobileMonitor.Process
                     }
 
                     // Number of available sources, do not use it anyway
-                    if (aParameters.TryGetValue(HttpAPI.Param_NbrOfSources, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_NbrOfSources, out aValue))
                     {
                         try
                         {
-                            theDevice.NumberOfSources = Int32.Parse(aBrand, CultureInfo.InvariantCulture);
+                            theDevice.NumberOfSources = Int32.Parse(aValue, CultureInfo.InvariantCulture);
                         }
                         catch (Exception)
                         {
@@ -169,40 +169,40 @@ namespace MobileMonitor.Process
                     else return false;
 
                     // Brand name
-                    if (aParameters.TryGetValue(HttpAPI.Param_ProdShortName, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_ProdShortName, out aValue))
                     {
-                        theDevice.ProdShortName = aBrand;
+                        theDevice.ProdShortName = aValue;
                     }
 
                     // Product type
-                    if (aParameters.TryGetValue(HttpAPI.Param_ProdType, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_ProdType, out aValue))
                     {
-                        theDevice.ProdType = aBrand;
+                        theDevice.ProdType = aValue;
                     }
 
                     // PTZ supported
-                    if (aParameters.TryGetValue(HttpAPI.Param_PTZ, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_PTZ, out aValue))
                     {
-                        theDevice.PtzEnabled = aBrand.ToLower(CultureInfo.InvariantCulture) == "yes";
+                        theDevice.PtzEnabled = aValue.ToLower(CultureInfo.InvariantCulture) == "yes";
                     }
 
                     // Resolution
-                    if (aParameters.TryGetValue(HttpAPI.Param_Resolution, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_Resolution, out aValue))
                     {
                         // The options are cleared and rebuilt each time so values from a previous
                         // update are not kept.
                         theDevice.ResolutionOptions.Clear();
-                        foreach (String aResolution in aBrand.Split(','))
+                        foreach (String aResolution in aValue.Split(','))
                         {
                             theDevice.ResolutionOptions.Add(aResolution);
                         }
                     }
 
                     // Rotation
-                    if (aParameters.TryGetValue(HttpAPI.Param_Rotation, out aBrand))
+                    if (aParameters.TryGetValue(HttpAPI.Param_Rotation, out aValue))
                     {
                         theDevice.RotationOptions.Clear();
-                        foreach (String aRotation in aBrand.Split(','))
+                        foreach (String aRotation in aValue.Split(','))
                         {
                             theDevice.RotationOptions.Add(aRotation);
                         }
@@ -240,12 +240,12 @@ namespace MobileMonitor.Process
                 DeviceStatus aStatus = ParamCGI.GetParameters(aAddress, theDevice.Port, manager.Library.GetAnyCredentials(theDevice.DatabaseId),
                     HttpAPI.DCIrisEnabled, out aParameters);
 
-                String aBrand;
-                if (aStatus == DeviceStatus.Ok && aParameters.TryGetValue(HttpAPI.Param_DCIrisEnabled, out aBrand))
+                String aValue;
+                if (aStatus == DeviceStatus.Ok && aParameters.TryGetValue(HttpAPI.Param_DCIrisEnabled, out aValue))
                 {
                     // The comparison is case-sensitive, unlike the DC-Iris property read in
                     // Update.
-                    return aBrand == HttpAPI.DCIris_Enabled;
+                    return aValue == HttpAPI.DCIris_Enabled;
                 }
             }
             return false;
@@ -383,11 +383,11 @@ namespace MobileMonitor.Process
                 for (int i = 0; i < anOut; ++i)
                 {
                     String aIndex = i.ToString(CultureInfo.InvariantCulture);
-                    string anInput = string.Format(CultureInfo.InvariantCulture,
+                    string anOutput = string.Format(CultureInfo.InvariantCulture,
                         HttpAPI.Param_OutputName, aIndex);
-                    if (parameters.ContainsKey(anInput))
+                    if (parameters.ContainsKey(anOutput))
                     {
-                        aResult.Add(new Port() { Direction = PortDirection.Output, Name = parameters[anInput] });
+                        aResult.Add(new Port() { Direction = PortDirection.Output, Name = parameters[anOutput] });
                     }
                 }
             }

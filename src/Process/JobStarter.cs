@@ -190,29 +190,28 @@ namespace MobileMonitor.Process
         void WorkerIsDCIrisEnabled(object theState)
         {
             IsDCIrisEnabled state = (IsDCIrisEnabled)theState;
-            bool param = ServiceMgr.Instance.DeviceActions.IsDCIrisEnabled(state.Device);
-            state.Callback(param);
+            state.Callback(ServiceMgr.Instance.DeviceActions.IsDCIrisEnabled(state.Device));
         }
 
         void WorkerSetDCIris(object theState)
         {
             SetDCIrisState state = (SetDCIrisState)theState;
-            bool authenticated;
+            bool accepted;
 
             // The template's {0} and {1} are filled with the address and port, and {2} with "yes"
             // or "no".
-            DeviceStatus result = myManager.ParamCGI.SetParameter(ServiceMgr.Instance.Adapter.GetCommunicationAddress(state.Device), state.Device.Port, state.Device.DatabaseId, HttpAPI.DCIrisURL, state.IsEnabled ? HttpAPI.DCIris_Enabled : HttpAPI.DCIris_Disabled, out authenticated);
+            DeviceStatus result = myManager.ParamCGI.SetParameter(ServiceMgr.Instance.Adapter.GetCommunicationAddress(state.Device), state.Device.Port, state.Device.DatabaseId, HttpAPI.DCIrisURL, state.IsEnabled ? HttpAPI.DCIris_Enabled : HttpAPI.DCIris_Disabled, out accepted);
             if (result == DeviceStatus.Ok)
             {
-                // Discovered devices are refreshed only when the request was authenticated, not on
+                // Discovered devices are refreshed only when the device accepted the update, not on
                 // every Ok result.
-                if (authenticated)
+                if (accepted)
                 {
                     myManager.DiscoveredDevices.UpdateDevice(state.Device);
                 }
             }
-            // Success requires both an Ok status and an authenticated request.
-            state.Callback((result == DeviceStatus.Ok) && authenticated); 
+            // Success requires both an Ok status and an accepted update.
+            state.Callback((result == DeviceStatus.Ok) && accepted); 
         }
 
         #region Nested classes

@@ -144,16 +144,16 @@ namespace MobileMonitor.Process
             // candidate.
             int smalestDifference = int.MinValue;
 
-            int currentArea;
+            int areaDifference;
             foreach (string resolution in videoResolutionsList)
             {
-                currentArea = GetPixelArea(resolution) - referenceArea;
-                if (currentArea <= 0)
+                areaDifference = GetPixelArea(resolution) - referenceArea;
+                if (areaDifference <= 0)
                 {
-                    if (currentArea > smalestDifference)
+                    if (areaDifference > smalestDifference)
                     {
                         nearestResolution = resolution;
-                        smalestDifference = currentArea;
+                        smalestDifference = areaDifference;
                     }
                 }
             }
