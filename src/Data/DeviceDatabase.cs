@@ -413,8 +413,7 @@ namespace MobileMonitor.Data
         {
             lock (syncRoot)
             {
-                DeviceDatabaseXml deviceDatabaseXml = XmlConverter.ToDeviceDatabaseXml(this);
-                deviceDatabaseXml.Save();
+                XmlConverter.ToDeviceDatabaseXml(this).Save();
             }
         }
 

@@ -35,14 +35,14 @@ namespace MobileMonitor.Data
             }
 
             DeviceUpdateType updateType;
-            Device tempDevice;
+            Device existingDevice;
 
             lock (syncRoot)
             {
-                tempDevice = FindDevice(theDevice.SerialNumber);
-                if (tempDevice != null)
+                existingDevice = FindDevice(theDevice.SerialNumber);
+                if (existingDevice != null)
                 {
-                    devices.Remove(tempDevice);
+                    devices.Remove(existingDevice);
                     updateType = DeviceUpdateType.Updated;
                 }
                 else

@@ -156,7 +156,7 @@ namespace MobileMonitor.Data
         {
             return sequenceXmlList == null?
                 null :
-                sequenceXmlList.Select(sequenceXml => ToSequence(sequenceXml)).ToDictionary(sequenceXml => sequenceXml.Id, sequenceXml => sequenceXml);
+                sequenceXmlList.Select(sequenceXml => ToSequence(sequenceXml)).ToDictionary(sequence => sequence.Id, sequence => sequence);
         }
 
         private static FolderXml ToFolderXml(Folder folder)
@@ -191,9 +191,9 @@ namespace MobileMonitor.Data
             Folder folder = new Folder(xml.Name);
 
             Folder child;
-            foreach (FolderXml childFolder in xml.Subfolders)
+            foreach (FolderXml childXml in xml.Subfolders)
             {
-                child = ToFolder(childFolder);
+                child = ToFolder(childXml);
                 child.Parent = folder;
                 folder.Subfolders.Add(child);
             }
