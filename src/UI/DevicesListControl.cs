@@ -263,14 +263,14 @@ namespace MobileMonitor.UI
             // filled.
             if(currentIndex == SelectedIndex)
             {
-                Pen selectedItem = new Pen(ForeColor, 2);
-                selectedItem.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+                Pen focusPen = new Pen(ForeColor, 2);
+                focusPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
 
-                   offScreen.DrawRectangle(selectedItem, (-2),
+                   offScreen.DrawRectangle(focusPen, (-2),
                         itemTop + 1,
                         ClientSize.Width - (VerticalScrollBar.Visible ? VerticalScrollBar.Width : 0 ),
                         ItemHeight - 3);
-                selectedItem.Dispose();
+                focusPen.Dispose();
 
             }
         }

@@ -30,7 +30,7 @@ namespace MobileMonitor.UI
         private MenuItem menuItemListOptions;
         private MenuItem menuItemRefresh;
         private MenuItem menuItemCredentials;
-        private MenuItem menuItemSelector1;
+        private MenuItem menuItemSeparator1;
         private MenuItem menuItemSelect;
         private MenuItem menuItemSelectAll;
         private SortByControl sortByControl;
@@ -393,9 +393,7 @@ namespace MobileMonitor.UI
             // A preview opens only for a single selection. In multi-select mode this does nothing.
             if (devicesListControl.SelectedIndex > -1 && !devicesListControl.SelectMultiple)
             {
-                Device theDevice = devicesListControl.SelectedDevice;
-
-                using(MonitorForm dlg = new MonitorForm(theDevice, MonitorMode.Preview))
+                using(MonitorForm dlg = new MonitorForm(devicesListControl.SelectedDevice, MonitorMode.Preview))
                 {
                     // Accepting "add" in the preview closes this dialog with OK, so the Closing
                     // handler validates and collects the selection.
@@ -417,14 +415,14 @@ namespace MobileMonitor.UI
         UpdateDevice(Device device)
         {
             // find the device in the list
-            Item foundDevice = null;
+            Item foundItem = null;
             // Devices are matched by serial number, as the discovery cache matches them. An update
             // for a device not yet in the list adds it as new.
-            foundDevice = devicesListControl.Items.FirstOrDefault(item => (item.Contents as Device).SerialNumber == device.SerialNumber);
+            foundItem = devicesListControl.Items.FirstOrDefault(item => (item.Contents as Device).SerialNumber == device.SerialNumber);
 
-            if (foundDevice != null)
+            if (foundItem != null)
             {
-                ((Device)foundDevice.Contents).UpdateDevice(device);
+                ((Device)foundItem.Contents).UpdateDevice(device);
                 devicesListControl.UpdateItemList();
                 devicesListControl.Refresh();
               return;
@@ -532,7 +530,7 @@ namespace MobileMonitor.UI
             this.menuItemMenu = new System.Windows.Forms.MenuItem();
             this.menuItemViewInMonitor = new System.Windows.Forms.MenuItem();
             this.menuItemCredentials = new System.Windows.Forms.MenuItem();
-            this.menuItemSelector1 = new System.Windows.Forms.MenuItem();
+            this.menuItemSeparator1 = new System.Windows.Forms.MenuItem();
             this.menuItemSelect = new System.Windows.Forms.MenuItem();
             this.menuItemSelectMultiple = new System.Windows.Forms.MenuItem();
             this.menuItemSelectAll = new System.Windows.Forms.MenuItem();
@@ -556,7 +554,7 @@ namespace MobileMonitor.UI
             this.menuItemMenu.MenuItems.Add(this.menuItemAdd);
             this.menuItemMenu.MenuItems.Add(this.menuItemViewInMonitor);
             this.menuItemMenu.MenuItems.Add(this.menuItemCredentials);
-            this.menuItemMenu.MenuItems.Add(this.menuItemSelector1);
+            this.menuItemMenu.MenuItems.Add(this.menuItemSeparator1);
             this.menuItemMenu.MenuItems.Add(this.menuItemSelect);
             this.menuItemMenu.MenuItems.Add(this.menuItemListOptions);
             this.menuItemMenu.MenuItems.Add(this.menuItemRefresh);
@@ -572,9 +570,9 @@ namespace MobileMonitor.UI
             this.menuItemCredentials.Text = "Credentials...";
             this.menuItemCredentials.Click += new System.EventHandler(this.menuItemCredentials_Click);
             // 
-            // menuItemSelector1
+            // menuItemSeparator1
             // 
-            this.menuItemSelector1.Text = "-";
+            this.menuItemSeparator1.Text = "-";
             // 
             // menuItemSelect
             // 

@@ -653,7 +653,7 @@ namespace MobileMonitor.UI
             // Icons are drawn at their own pixel size, 5 pixels from the left edge and 2 pixels
             // below the row top.
             Rectangle destRect = new Rectangle(5, itemTop + 2, 
-                (int)bitmapToDraw.Width,(int)bitmapToDraw.Height);
+                bitmapToDraw.Width, bitmapToDraw.Height);
 
             Rectangle r = new Rectangle(0, 0, bitmapToDraw.Width, bitmapToDraw.Height);
 
@@ -681,21 +681,21 @@ namespace MobileMonitor.UI
         {
             // Icon size follows AutoScaleDimensions: 96 gives 16-pixel icons, 131 gives 22 or 24,
             // 192 gives 32, and any other value falls back to 16.
-            if (this.AutoScaleDimensions.Height == (float)96)
+            if (this.AutoScaleDimensions.Height == 96)
             {
                 this.folderBmp = Properties.Resources.FolderClosed_16;
                 this.deviceBmp = Properties.Resources.AMM_camera16x16;
                 this.sequenceBmp = Properties.Resources.AMM_sequence16x16;
             }
             else
-                if (this.AutoScaleDimensions.Height == (float)131)
+                if (this.AutoScaleDimensions.Height == 131)
                 {
                     this.folderBmp = Properties.Resources.FolderClosed_22;
                     this.deviceBmp = Properties.Resources.AMM_camera24x24;
                     this.sequenceBmp = Properties.Resources.AMM_sequence24x24;
                 }
                 else
-                    if (this.AutoScaleDimensions.Height == (float)192)
+                    if (this.AutoScaleDimensions.Height == 192)
                     {
                         this.folderBmp = Properties.Resources.FolderClosed_32;
                         this.deviceBmp = Properties.Resources.AMM_camera32x32;

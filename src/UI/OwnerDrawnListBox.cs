@@ -158,7 +158,7 @@ namespace MobileMonitor.UI
 		}
         
 
-		private void ScrollValueChanged(object o, System.EventArgs e) {
+		private void ScrollValueChanged(object sender, System.EventArgs e) {
 			Refresh();
 		}
 

@@ -14,7 +14,7 @@ namespace MobileMonitor.UI
         #region Fields (2)
 
         private System.ComponentModel.IContainer components = null;
-        private Brush blackBrush;
+        private Brush foreColorBrush;
         private Brush backgroundBrush;
         private Pen borderPen;
         public Color DropDownBorderColor { get; set; }
@@ -39,7 +39,7 @@ namespace MobileMonitor.UI
             // We are drawing the border so we don't want another one
             BorderStyle = BorderStyle.None;
 
-            blackBrush = new SolidBrush(ForeColor);
+            foreColorBrush = new SolidBrush(ForeColor);
             DropDownBorderColor = BackColor;
             borderPen = new Pen(DropDownBorderColor, 1);
 
@@ -83,9 +83,9 @@ namespace MobileMonitor.UI
         protected override void OnPaint(PaintEventArgs e)
         {
             // Extra gap in pixels between the closed header and the first list row.
-            int picSIP = 5;
+            int dropDownGap = 5;
 
-            int top = ControlHeight + picSIP;
+            int top = ControlHeight + dropDownGap;
             // Everything is drawn to the OffScreen image first and copied in one step, to avoid
             // flicker.
             Graphics graphicsContext = Graphics.FromImage(OffScreen);
@@ -137,10 +137,9 @@ namespace MobileMonitor.UI
                 SizeF size = graphicsContext.MeasureString(text, Font);
                 int width = (int)size.Width;
 
-                Color color = SystemColors.ControlText;
                 // The text is right-aligned so that it ends one padding before the triangle, and
                 // the triangle is one padding from the right edge.
-                using (SolidBrush textBrush = new SolidBrush(color))
+                using (SolidBrush textBrush = new SolidBrush(SystemColors.ControlText))
                     graphicsContext.DrawString(text, Font, textBrush, ClientSize.Width - width - padding - triangleWidth - padding, 1);
 
                 // Drawing dropdown triangle
@@ -153,7 +152,7 @@ namespace MobileMonitor.UI
 
                 // The triangle points down and is centred vertically on the first ItemHeight of
                 // the control.
-                graphicsContext.FillPolygon(blackBrush, triangleVertices);
+                graphicsContext.FillPolygon(foreColorBrush, triangleVertices);
 
                 // Drawn at an offset of 1,1 so the one-pixel border from OnPaintBackground stays
                 // visible.
@@ -247,10 +246,10 @@ namespace MobileMonitor.UI
                 backgroundBrush = null;
             }
 
-            if (disposing && blackBrush != null)
+            if (disposing && foreColorBrush != null)
             {
-                blackBrush.Dispose();
-                blackBrush = null;
+                foreColorBrush.Dispose();
+                foreColorBrush = null;
             }
 
             if (disposing && borderPen != null)
