@@ -145,7 +145,7 @@ namespace MobileMonitor.UI
             }
 
             //Check the HTTP port.
-            if (string.IsNullOrEmpty(numericTextBoxHttpPort.Text) || this.numericTextBoxHttpPort.Value < 1 || this.numericTextBoxHttpPort.Value > 65535)
+            if (string.IsNullOrEmpty(numericTextBoxHttpPort.Text) || this.numericTextBoxHttpPort.Value < 1 || this.numericTextBoxHttpPort.Value > ushort.MaxValue)
             {
                 return Properties.Resources.Port_Validation;
             }

@@ -16,7 +16,7 @@ namespace MobileMonitor.UI
         private void InitializeComponent()
         {
             this.mainMenu = new System.Windows.Forms.MainMenu();
-            this.menuItemPlaceHolder = new System.Windows.Forms.MenuItem();
+            this.menuItemOk = new System.Windows.Forms.MenuItem();
             this.menuItemCancel = new System.Windows.Forms.MenuItem();
             this.labelDefaultVideoScale = new System.Windows.Forms.Label();
             this.comboBoxDefaultVideoScale = new System.Windows.Forms.ComboBox();
@@ -26,13 +26,13 @@ namespace MobileMonitor.UI
             // 
             // mainMenu
             // 
-            this.mainMenu.MenuItems.Add(this.menuItemPlaceHolder);
+            this.mainMenu.MenuItems.Add(this.menuItemOk);
             this.mainMenu.MenuItems.Add(this.menuItemCancel);
             // 
-            // menuItemPlaceHolder
+            // menuItemOk
             // 
-            this.menuItemPlaceHolder.Text = "OK";
-            this.menuItemPlaceHolder.Click += new System.EventHandler(this.menuItemOk_Click);
+            this.menuItemOk.Text = "OK";
+            this.menuItemOk.Click += new System.EventHandler(this.menuItemOk_Click);
             // 
             // menuItemCancel
             // 
@@ -103,6 +103,6 @@ namespace MobileMonitor.UI
         private System.Windows.Forms.Label labelDefaultHttpPort;
         private NumericTextBox numericTextBoxHttpPort;
         private System.Windows.Forms.MenuItem menuItemCancel;
-        private System.Windows.Forms.MenuItem menuItemPlaceHolder;
+        private System.Windows.Forms.MenuItem menuItemOk;
     }
 }

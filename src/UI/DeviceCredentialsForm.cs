@@ -212,15 +212,15 @@ namespace MobileMonitor.UI
         private void UpdateCredentialsInputs()
         {
             // The boxes are enabled and editable only while master credentials are not selected.
-            bool useReadOnly = !checkBoxUseMasterCredentials.Checked;
+            bool isEditable = !checkBoxUseMasterCredentials.Checked;
 
-            this.labelPassword.Enabled = useReadOnly;
-            this.labelUsername.Enabled = useReadOnly;
-            this.textBoxUsername.Enabled = useReadOnly;
-            this.textBoxPassword.Enabled = useReadOnly;
+            this.labelPassword.Enabled = isEditable;
+            this.labelUsername.Enabled = isEditable;
+            this.textBoxUsername.Enabled = isEditable;
+            this.textBoxPassword.Enabled = isEditable;
 
-            this.textBoxUsername.ReadOnly = !useReadOnly;
-            this.textBoxPassword.ReadOnly = !useReadOnly;
+            this.textBoxUsername.ReadOnly = !isEditable;
+            this.textBoxPassword.ReadOnly = !isEditable;
         }
 
         // callback function for when a device has been updated

@@ -75,9 +75,8 @@ namespace MobileMonitor.UI
                 AddItem(Message.InformationForm_IPAddress, address);
             }
 
-            NetworkState state = ServiceMgr.Instance.Adapter.NetworkState;
             // Any state other than Normal or AutoIP is shown as no network.
-            switch (state)
+            switch (ServiceMgr.Instance.Adapter.NetworkState)
             {
                 case NetworkState.Normal:
                     AddItem(Message.InformationForm_NetworkState, Message.Adapter_Status_Normal);

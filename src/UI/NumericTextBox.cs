@@ -88,7 +88,7 @@ namespace MobileMonitor.UI
                 // do nothing
             }
             // allow backspace
-            else if (e.KeyChar == (char)8)
+            else if (e.KeyChar == (char)Keys.Back)
             {
                 // do nothing
             }

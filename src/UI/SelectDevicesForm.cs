@@ -104,29 +104,29 @@ namespace MobileMonitor.UI
             if (DialogResult == DialogResult.OK)
             {
                 List<Device> newselected = new List<Device>();
-                bool selectall = false;
-                bool aftident = true;
+                bool includeFolders = false;
+                bool isFirstFolder = true;
                 foreach (Item item in libraryBox.SelectedItems)
                 {
                     if (item.SelectedType == SelectedType.Folder)
                     {
-                        if (selectall)
+                        if (includeFolders)
                         {
                             newselected.AddRange(GetDevicesFromFolderRecursively((Folder)item.Contents));
                         }
                         else
                         {
-                            if (aftident)
+                            if (isFirstFolder)
                             {
                                 if (MessageBox.Show(Resources.SelectDevicesForm_IncludeFolders, Text, MessageBoxButtons.YesNo,
                                     MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                                 {
-                                    selectall = true;
+                                    includeFolders = true;
                                     newselected.AddRange(GetDevicesFromFolderRecursively((Folder)item.Contents));
                                 }
                             }
                         }
-                        aftident = false;
+                        isFirstFolder = false;
                     }
                     else if (item.SelectedType == SelectedType.Device)
                     {
@@ -143,16 +143,16 @@ namespace MobileMonitor.UI
         /// </summary>
         List<Device> GetDevicesFromFolderRecursively(Folder folder)
         {
-            List<Device> rt = new List<Device>();
+            List<Device> devices = new List<Device>();
             foreach (Folder subfolder in folder.Subfolders)
             {
-                rt.AddRange(GetDevicesFromFolderRecursively(subfolder));
+                devices.AddRange(GetDevicesFromFolderRecursively(subfolder));
             }
-            foreach (string device in folder.Devices)
+            foreach (string key in folder.Devices)
             {
-                rt.Add(ServiceMgr.Instance.Library.FindDevice(device));
+                devices.Add(ServiceMgr.Instance.Library.FindDevice(key));
             }
-            return rt;
+            return devices;
         }
     }
 }

@@ -40,8 +40,7 @@ namespace MobileMonitor.UI
                     // highlighted item is anything else.
                     if (libraryBox.SelectedIndex > -1 && libraryBox.SelectedIndex < libraryBox.Items.Count)
                     {
-                        Folder folder = (Folder)libraryBox.SelectedItem.Contents;
-                        libraryBox.SetDirectory(folder);
+                        libraryBox.SetDirectory((Folder)libraryBox.SelectedItem.Contents);
                     }
                     break;
             }
@@ -51,8 +50,7 @@ namespace MobileMonitor.UI
         {
             if (libraryBox.SelectedIndex > -1 && libraryBox.SelectedIndex < libraryBox.Items.Count)
             {
-                Folder folder = (Folder)libraryBox.SelectedItem.Contents;
-                libraryBox.SetDirectory(folder);
+                libraryBox.SetDirectory((Folder)libraryBox.SelectedItem.Contents);
             }
         }
 
