@@ -44,7 +44,7 @@ namespace MobileMonitor.UI
 		private Point					mousePosition;
 
 		private Boolean					showDPadImage;
-		private DPadState				myDPadSate;
+		private DPadState				myDPadState;
 
 		private Timer					navigationWinTimer;
 		private Timer					dPadImageTimer;
@@ -82,7 +82,7 @@ namespace MobileMonitor.UI
 			// Start re-arms it at the stream rate.
 			myFrameTimer    = new Timer(UpdateFrame, null, 0, Timeout.Infinite);
 			navigationWinTimer = new Timer(HideNavigationWindow, null, Timeout.Infinite, Timeout.Infinite);
-			dPadImageTimer  = new Timer(HideDPadIMage, null, Timeout.Infinite, Timeout.Infinite);
+			dPadImageTimer  = new Timer(HideDPadImage, null, Timeout.Infinite, Timeout.Infinite);
 
 			myScaleToFit    = true;
 			IsChangingCamera = true;
@@ -257,13 +257,13 @@ namespace MobileMonitor.UI
 
 		public DPadState DPadState
 		{
-			get { return myDPadSate; }
+			get { return myDPadState; }
 			set
 			{
 				// Assigning the same state does not redisplay the text.
-				if (myDPadSate != value)
+				if (myDPadState != value)
 				{
-					myDPadSate = value;
+					myDPadState = value;
 					 
 					DisplayDPadStateImage();
 				}
@@ -532,13 +532,13 @@ namespace MobileMonitor.UI
 						// The side with the smaller ratio of control to image sets the scale, so the
 						// whole image fits. Example: a 640x480 image on a 240x320 control gives
 						// 240/640 = 0.375, drawn as 240x180 and centred at y = 70.
-						if ((Double)Width / (Double)theImage.Width < (Double)Height / (Double)theImage.Height)
+						if ((Double)Width / theImage.Width < (Double)Height / theImage.Height)
 						{
-							aScale = (Double)Width / (Double)theImage.Width;
+							aScale = (Double)Width / theImage.Width;
 						}
 						else
 						{
-							aScale = (Double)Height / (Double)theImage.Height;
+							aScale = (Double)Height / theImage.Height;
 						}
 					}
 
@@ -645,7 +645,7 @@ namespace MobileMonitor.UI
 				Int32 aTargetHeight  = Height / 6;
 				// The overview is one sixth of the control height, with width keeping the image's
 				// aspect ratio, placed 10 px in from the top right of the visible area.
-				Int32 aTargetWidth   = (Int32)((Single)aTargetHeight * (Single)image.Width / image.Height);
+				Int32 aTargetWidth   = (Int32)((Single)aTargetHeight * image.Width / image.Height);
 				Int32 aTargetX		 = (Int32)(myXPosition + Width - aTargetWidth - 10);
 				Int32 aTargetY		 = (Int32)(myYPosition + 10);
 				Rectangle aTargetRect = new Rectangle(aTargetX, aTargetY, aTargetWidth, aTargetHeight);  
@@ -660,8 +660,8 @@ namespace MobileMonitor.UI
 
 				// The red rectangle shows the visible part of the image inside the overview, kept
 				// within the overview's bounds.
-				Int32 aRectHeight	 = (Int32)((Single)aTargetHeight * (Single)Height / image.Height) + 1;
-				Int32 aRectWidth	 = (Int32)((Single)aTargetWidth * (Single)Width / image.Width);
+				Int32 aRectHeight	 = (Int32)((Single)aTargetHeight * Height / image.Height) + 1;
+				Int32 aRectWidth	 = (Int32)((Single)aTargetWidth * Width / image.Width);
 				if (aRectHeight > aTargetHeight)
 				{
 					aRectHeight = aTargetHeight;
@@ -694,7 +694,7 @@ namespace MobileMonitor.UI
 			{
 				// The direction-pad text is shown for a single frame after the flag is set, then
 				// hidden.
-				HideDPadIMage(null);
+				HideDPadImage(null);
 
 				myGraphics.DrawString(Utils.DPadStateToString(DPadState), Font, myWhiteBrush, 1, 50);
 			}
@@ -795,7 +795,7 @@ namespace MobileMonitor.UI
 			imageMoving = false;
 		}
 
-		private void HideDPadIMage(Object state)
+		private void HideDPadImage(Object state)
 		{
 			showDPadImage = false;
 		}

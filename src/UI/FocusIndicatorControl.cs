@@ -6,22 +6,22 @@ namespace MobileMonitor.UI
     using System.Windows.Forms;
 
     /// <summary>
-    /// A control that shows a change in nutfile average size.
+    /// A control that shows a change in the average JPEG frame size.
     /// </summary>
     public class FocusIndicatorControl : System.Windows.Forms.UserControl
     {
         /// <summary>
-        /// Size of the initial nut file average.
+        /// Size of the initial average JPEG frame.
         /// </summary>
         private int myInitialAverageSize;
 
         /// <summary>
-        /// Largest nut file average seen since the last Reset call.
+        /// Largest average JPEG frame size seen since the last Reset call.
         /// </summary>
         private int myPeakAverageSize;
 
         /// <summary>
-        /// Current size of the nut file average.
+        /// Current average JPEG frame size.
         /// </summary>
         private int myCurrentAverageSize;
 
@@ -36,12 +36,12 @@ namespace MobileMonitor.UI
         private Pen myPeakPen;
 
         /// <summary>
-        /// Solid brush used for increases in nut file size.
+        /// Solid brush used for increases in JPEG frame size.
         /// </summary>
         private SolidBrush myHighBrush;
 
         /// <summary>
-        /// Solid brush used for decreases in nut file size.
+        /// Solid brush used for decreases in JPEG frame size.
         /// </summary>
         private SolidBrush myLowBrush;
 

@@ -487,16 +487,16 @@ namespace MobileMonitor.UI
 			// This runs on the thread pool. Stopping first lets Reconnect restart a stream that is
 			// already running.
 			cameraControl.Stop();
-			AsyncStartVideoSteamResult(cameraControl.Start());
+			AsyncStartVideoStreamResult(cameraControl.Start());
 		}
 
-		private void AsyncStartVideoSteamResult(bool theSuccess)
+		private void AsyncStartVideoStreamResult(bool theSuccess)
 		{
 			try
 			{
 				if (InvokeRequired)
 				{
-					Invoke(new Action<bool>(AsyncStartVideoSteamResult), theSuccess);
+					Invoke(new Action<bool>(AsyncStartVideoStreamResult), theSuccess);
 				}
 				else
 				{

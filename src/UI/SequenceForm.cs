@@ -362,20 +362,20 @@ namespace MobileMonitor.UI
             // The old stream is stopped before Start so that only one stream runs.
             cameraControl.Stop();
 
-            AsyncStartVideoSteamResult(cameraControl.Start());
+            AsyncStartVideoStreamResult(cameraControl.Start());
         }
 
         /// <summary>
         /// This is called on a pool thread, so it re-enters itself through Invoke before touching
         /// controls.
         /// </summary>
-        private void AsyncStartVideoSteamResult(Boolean theSuccess)
+        private void AsyncStartVideoStreamResult(Boolean theSuccess)
         {
             try
             {
                 if (this.InvokeRequired)
                 {
-                    Invoke(new Action<Boolean>(AsyncStartVideoSteamResult), theSuccess);
+                    Invoke(new Action<Boolean>(AsyncStartVideoStreamResult), theSuccess);
                 }
                 else
                 {
