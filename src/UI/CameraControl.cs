@@ -34,6 +34,13 @@ namespace MobileMonitor.UI
 		private Int32?					myYPosition;
 
 		/// <summary>
+		/// The part of the frame that the last paint drew, and where it drew it in the control's
+		/// bitmap; ToImagePoint turns a tap back into the frame's own pixels through them.
+		/// </summary>
+		private Rectangle				myDrawnSource;
+		private Rectangle				myDrawnDestination;
+
+		/// <summary>
 		/// Volatile because it is set from the UI thread and property setters, and read and cleared
 		/// in PaintBitmap.
 		/// </summary>
@@ -85,6 +92,8 @@ namespace MobileMonitor.UI
 			dPadImageTimer  = new Timer(HideDPadImage, null, Timeout.Infinite, Timeout.Infinite);
 
 			myScaleToFit    = true;
+			myDrawnSource   = new Rectangle(0, 0, 1, 1);
+			myDrawnDestination = new Rectangle(0, 0, 1, 1);
 			IsChangingCamera = true;
 
 			OnscreenText     = String.Empty;
@@ -198,6 +207,17 @@ namespace MobileMonitor.UI
 
 			// Shows the direction-pad state for up to 2.5 s unless a frame shows it sooner.
 			dPadImageTimer.Change(2500, Timeout.Infinite);
+		}
+
+		/// <summary>
+		/// Gets the pixel of the frame that the last paint drew at a point of the control. The
+		/// frame's bitmap is drawn at 1,1, inside the control's border.
+		/// </summary>
+		public Point ToImagePoint(Point thePoint)
+		{
+			return new Point(
+				myDrawnSource.X + (thePoint.X - 1 - myDrawnDestination.X) * myDrawnSource.Width / myDrawnDestination.Width,
+				myDrawnSource.Y + (thePoint.Y - 1 - myDrawnDestination.Y) * myDrawnSource.Height / myDrawnDestination.Height);
 		}
 
 		public void MoveImage(Int32 stepX, Int32 stepY)
@@ -550,11 +570,14 @@ namespace MobileMonitor.UI
 					Int32 aX = Width/2 - aDrawWidth /2;
 					Int32 aY = Height/2 - aDrawHeight /2;
 
+					myDrawnSource      = new Rectangle(0, 0, theImage.Width, theImage.Height);
+					myDrawnDestination = new Rectangle(aX, aY, aDrawWidth, aDrawHeight);
+
 					using (Bitmap anImage = new Bitmap(Width, Height))
 					using (Graphics aGraphics = Graphics.FromImage(anImage))
 					{
 						aGraphics.FillRectangle(myBlackBrush, 0, 0, Width, Height);
-						aGraphics.DrawImage(theImage, new Rectangle(aX, aY, aDrawWidth, aDrawHeight), new Rectangle(0, 0, theImage.Width, theImage.Height), GraphicsUnit.Pixel);						
+						aGraphics.DrawImage(theImage, myDrawnDestination, myDrawnSource, GraphicsUnit.Pixel);						
 						myGraphics.DrawImage(anImage, 1, 1);
 					}	
 				}
@@ -599,6 +622,9 @@ namespace MobileMonitor.UI
 
 					Rectangle aSourceRect      = new Rectangle((Int32)myXPosition, (Int32)myYPosition, aImageWidth, aImageHeight);
 					Rectangle aDestinationRect = new Rectangle(aX, aY, aImageWidth, aImageHeight);
+
+					myDrawnSource      = aSourceRect;
+					myDrawnDestination = aDestinationRect;
 
 					// The overview is drawn into the source frame before it is copied out, so it
 					// appears inside the visible area.

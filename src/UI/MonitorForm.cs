@@ -261,10 +261,10 @@ namespace MobileMonitor.UI
 		private void cameraControl_MouseUp(object sender, MouseEventArgs e)
 		{
 			// A tap re-centres the camera only in Ptz mode and while no other camera job holds
-			// the menu, using the tap point scaled against the image size.
+			// the menu, on the pixel of the frame that was drawn under the tap.
 			if (menuItemMenu.Enabled && myDevice.PtzEnabled && cameraControl.DPadState == DPadState.Ptz)
 			{
-				ServiceMgr.Instance.JobStarter.AsyncPtzCenter(myDevice, new Point(e.X, e.Y),
+				ServiceMgr.Instance.JobStarter.AsyncPtzCenter(myDevice, cameraControl.ToImagePoint(new Point(e.X, e.Y)),
 					cameraControl.ImageWidth, cameraControl.ImageHeight, PTZJobResult);
 			}
 		}

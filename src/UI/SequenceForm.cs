@@ -264,15 +264,15 @@ namespace MobileMonitor.UI
 
 
         /// <summary>
-        /// A tap recentres a PTZ camera on the tapped point, unless a camera switch or another
-        /// camera job holds the menu. The image size goes with it so the point can be related to
-        /// the picture.
+        /// A tap recentres a PTZ camera on the frame's pixel drawn under the tap, unless a camera
+        /// switch or another camera job holds the menu. The image size goes with it so the point
+        /// can be related to the picture.
         /// </summary>
         private void cameraControl_MouseUp(object sender, MouseEventArgs e)
         {
             if (menuItemMenu.Enabled && currentDevice.PtzEnabled && cameraControl.DPadState == DPadState.Ptz)
             {
-                ServiceMgr.Instance.JobStarter.AsyncPtzCenter(currentDevice, new Point(e.X, e.Y), cameraControl.ImageWidth, cameraControl.ImageHeight, PTZJobResult);
+                ServiceMgr.Instance.JobStarter.AsyncPtzCenter(currentDevice, cameraControl.ToImagePoint(new Point(e.X, e.Y)), cameraControl.ImageWidth, cameraControl.ImageHeight, PTZJobResult);
             }
         }
 

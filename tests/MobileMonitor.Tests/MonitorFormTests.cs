@@ -116,6 +116,50 @@ namespace MobileMonitor.Tests
             }
         }
 
+        /// <summary>
+        /// A tap in Ptz mode centres the camera on the frame's pixel drawn under it, scaled to fit
+        /// or at actual size: the stand-in camera's log shows the center request it got.
+        /// </summary>
+        [Fact]
+        public void ATapInPtzModeCentresTheCameraOnThePixelTapped()
+        {
+            ServiceMgr.Instance.ApplicationSettings.DPadState = DPadState.Ptz;
+            using (MonitorForm form = new MonitorForm(LibraryCamera(2), MonitorMode.Monitor))
+            {
+                CameraControl camera = Get<CameraControl>(form, "cameraControl");
+                MenuItem menu = Get<MenuItem>(form, "menuItemMenu");
+                RunModal(form, form.ShowDialog, delegate
+                {
+                    Assert.True(Until(() => camera.IsRunning && menu.Enabled && camera.ImageWidth == 640));
+                    if (!camera.ScaleToFit) Click(form, "menuItemScaleToFit_Click");
+                    for (int aPass = 0; aPass < 2; aPass++)
+                    {
+                        Settle();
+                        Point aCentre = TapAndReadCenter(camera, camera.Width / 2, camera.Height / 2);
+                        Assert.InRange(aCentre.X, 316, 324);
+                        Assert.InRange(aCentre.Y, 236, 244);
+                        Point aRightBelow = TapAndReadCenter(camera, camera.Width / 2 + 20, camera.Height / 2 + 20);
+                        Assert.True(aRightBelow.X > 330 && aRightBelow.Y > 250, "center " + aRightBelow);
+                        Click(form, "menuItemScaleToFit_Click");
+                    }
+                });
+            }
+        }
+
+        private static Point TapAndReadCenter(CameraControl theCamera, int theX, int theY)
+        {
+            string aLog = System.IO.Path.Combine(Environment.GetEnvironmentVariable("MM_RUN_DIR"), "cam2.log");
+            Func<string[]> aRequests = () => System.IO.File.ReadLines(aLog).Where(aLine => aLine.Contains("center=")).ToArray();
+            int aCount = aRequests().Length;
+            typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(theCamera, new object[] { new MouseEventArgs(MouseButtons.Left, 1, theX, theY, 0) });
+            Assert.True(Until(() => aRequests().Length > aCount));
+            string aRequest = aRequests().Last();
+            Assert.Contains("imagewidth=640&imageheight=480", aRequest);
+            System.Text.RegularExpressions.Match aPoint = System.Text.RegularExpressions.Regex.Match(aRequest, @"center=(-?\d+),(-?\d+)");
+            return new Point(int.Parse(aPoint.Groups[1].Value), int.Parse(aPoint.Groups[2].Value));
+        }
+
         [Fact]
         public void AJobsAnswerAfterTheMonitorHasClosedIsDropped()
         {
