@@ -212,6 +212,7 @@ namespace MobileMonitor.UI
             // comboBoxResolution
             //
             comboBoxResolution.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            comboBoxResolution.DropDownStyle = ComboBoxStyle.DropDownList;
             comboBoxResolution.Location = new Point(3, 21);
             comboBoxResolution.Name = "comboBoxResolution";
             comboBoxResolution.Size = new Size(210, 22);
@@ -236,6 +237,7 @@ namespace MobileMonitor.UI
             // comboBoxRotation
             //
             comboBoxRotation.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            comboBoxRotation.DropDownStyle = ComboBoxStyle.DropDownList;
             comboBoxRotation.Location = new Point(3, 63);
             comboBoxRotation.Name = "comboBoxRotation";
             comboBoxRotation.Size = new Size(210, 22);
@@ -252,6 +254,7 @@ namespace MobileMonitor.UI
             // comboBoxFrameRate
             //
             comboBoxFrameRate.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            comboBoxFrameRate.DropDownStyle = ComboBoxStyle.DropDownList;
             comboBoxFrameRate.Location = new Point(3, 105);
             comboBoxFrameRate.Name = "comboBoxFrameRate";
             comboBoxFrameRate.Size = new Size(210, 22);
@@ -268,6 +271,7 @@ namespace MobileMonitor.UI
             // comboBoxCompression
             //
             comboBoxCompression.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            comboBoxCompression.DropDownStyle = ComboBoxStyle.DropDownList;
             comboBoxCompression.Location = new Point(3, 147);
             comboBoxCompression.Name = "comboBoxCompression";
             comboBoxCompression.Size = new Size(210, 22);
@@ -276,6 +280,7 @@ namespace MobileMonitor.UI
             // comboBoxChannel
             //
             comboBoxChannel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            comboBoxChannel.DropDownStyle = ComboBoxStyle.DropDownList;
             comboBoxChannel.Location = new Point(3, 189);
             comboBoxChannel.Name = "comboBoxChannel";
             comboBoxChannel.Size = new Size(210, 22);

@@ -69,7 +69,18 @@ namespace MobileMonitor.Tests
         /// <summary>A key down on theControl: dialog-key processing first, then the control's window procedure.</summary>
         public static void Press(Control theControl, Keys theKey)
         {
-            Message aMessage = Message.Create(theControl.Handle, 0x0100, (IntPtr)theKey, IntPtr.Zero);
+            Send(theControl, 0x0100, (IntPtr)theKey);
+        }
+
+        /// <summary>theText typed into theControl: a character message for each character.</summary>
+        public static void Type(Control theControl, string theText)
+        {
+            foreach (char aCharacter in theText) Send(theControl, 0x0102, (IntPtr)aCharacter);
+        }
+
+        private static void Send(Control theControl, int theMessage, IntPtr theParameter)
+        {
+            Message aMessage = Message.Create(theControl.Handle, theMessage, theParameter, IntPtr.Zero);
             if (!theControl.PreProcessMessage(ref aMessage))
             {
                 typeof(Control).GetMethod("WndProc", Private).Invoke(theControl, new object[] { aMessage });

@@ -21,6 +21,8 @@ namespace MobileMonitor.Tests
                     Get<ComboBox>(settings, "comboBoxFrameRate").SelectedItem = "10";
                     Get<ComboBox>(settings, "comboBoxCompression").SelectedItem = "70";
                     Get<ComboBox>(settings, "comboBoxChannel").SelectedItem = "2";
+                    // Text typed into a box is not taken: the boxes only offer their lists.
+                    Type(Get<ComboBox>(settings, "comboBoxFrameRate"), "ab");
                     Click(settings, "menuItemOk_Click");
                 });
                 Assert.Equal(DialogResult.OK, settings.DialogResult);
