@@ -52,6 +52,7 @@ namespace MobileMonitor.UI
             // 
             this.comboBoxDefaultVideoScale.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
+            this.comboBoxDefaultVideoScale.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxDefaultVideoScale.Items.Add("Scale-To-Fit");
             this.comboBoxDefaultVideoScale.Items.Add("Actual Size");
             this.comboBoxDefaultVideoScale.Location = new System.Drawing.Point(3, 61);

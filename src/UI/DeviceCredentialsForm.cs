@@ -118,6 +118,7 @@ namespace MobileMonitor.UI
                 // Several devices, or one with no stored user name, start on master credentials.
                 this.checkBoxUseMasterCredentials.Checked = true;
             }
+            UpdateCredentialsInputs();
             
             return base.ShowDialog();
         }

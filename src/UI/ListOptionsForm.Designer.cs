@@ -76,6 +76,7 @@ namespace MobileMonitor.UI
             // 
             this.comboBoxInfoRow.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
+            this.comboBoxInfoRow.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxInfoRow.Items.Add("Name");
             this.comboBoxInfoRow.Items.Add("IP address");
             this.comboBoxInfoRow.Items.Add("Serial number");
@@ -98,6 +99,7 @@ namespace MobileMonitor.UI
             // 
             this.comboBoxSortOrder.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
+            this.comboBoxSortOrder.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxSortOrder.Items.Add("Name");
             this.comboBoxSortOrder.Items.Add("IP address");
             this.comboBoxSortOrder.Items.Add("Serial number");

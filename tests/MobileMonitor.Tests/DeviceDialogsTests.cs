@@ -108,7 +108,13 @@ namespace MobileMonitor.Tests
                 Modal.Answer(() => dialog.ShowDialog(),
                     form =>
                     {
-                        FormDriver.Get<CheckBox>(form, "checkBoxUseMasterCredentials").Checked = false;
+                        // A device with no credentials of its own opens on the master ones, its
+                        // boxes closed until the box is unticked.
+                        CheckBox master = FormDriver.Get<CheckBox>(form, "checkBoxUseMasterCredentials");
+                        Assert.True(master.Checked);
+                        Assert.False(FormDriver.Get<TextBox>(form, "textBoxUsername").Enabled);
+                        master.CheckState = CheckState.Unchecked;
+                        Assert.True(FormDriver.Get<TextBox>(form, "textBoxUsername").Enabled);
                         FormDriver.Get<TextBox>(form, "textBoxUsername").Text = right.UserName;
                         FormDriver.Get<TextBox>(form, "textBoxPassword").Text = right.Password;
                         FormDriver.Click(form, "menuItemOk_Click");
@@ -119,6 +125,8 @@ namespace MobileMonitor.Tests
                     form =>
                     {
                         Assert.Equal(right.UserName, FormDriver.Get<TextBox>(form, "textBoxUsername").Text);
+                        Assert.False(FormDriver.Get<CheckBox>(form, "checkBoxUseMasterCredentials").Checked);
+                        Assert.True(FormDriver.Get<TextBox>(form, "textBoxUsername").Enabled);
                         FormDriver.Get<TextBox>(form, "textBoxPassword").Text = "wrong";
                         FormDriver.Click(form, "menuItemOk_Click");
                     },

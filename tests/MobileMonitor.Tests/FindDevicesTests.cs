@@ -207,6 +207,9 @@ namespace MobileMonitor.Tests
             {
                 FormDriver.Get<ComboBox>(form, "comboBoxSortOrder").SelectedIndex = (int)SortParameter.SerialNumber;
                 FormDriver.Get<ComboBox>(form, "comboBoxInfoRow").SelectedIndex = (int)DeviceListDisplayInfo.IPAddress;
+                // Text typed into a box is not taken: the boxes only offer their lists.
+                FormDriver.Type(FormDriver.Get<ComboBox>(form, "comboBoxSortOrder"), "ab");
+                FormDriver.Type(FormDriver.Get<ComboBox>(form, "comboBoxInfoRow"), "ab");
                 FormDriver.Get<CheckBox>(form, "checkBoxOnlyDispNewDevices").Checked = false;
                 form.DialogResult = DialogResult.OK;
                 FormDriver.Click(form, "ListOptionsForm_Closing", new System.ComponentModel.CancelEventArgs());

@@ -12,12 +12,13 @@ namespace MobileMonitor.Tests
 {
     public class SettingsTests
     {
-        private static Action<Form> Enter(string port, int scale)
+        private static Action<Form> Enter(string port, int scale, string typed = "")
         {
             return dialog =>
             {
                 FormDriver.Get<NumericTextBox>(dialog, "numericTextBoxHttpPort").Text = port;
                 FormDriver.Get<ComboBox>(dialog, "comboBoxDefaultVideoScale").SelectedIndex = scale;
+                FormDriver.Type(FormDriver.Get<ComboBox>(dialog, "comboBoxDefaultVideoScale"), typed);
                 FormDriver.Click(dialog, "menuItemOk_Click");
             };
         }
@@ -43,12 +44,15 @@ namespace MobileMonitor.Tests
                     Assert.Equal(scaleToFit, settings.DefaultScaleToFit);
 
                     Modal.Answer(() => FormDriver.Click(form, "menuItemSettings_Click"), Enter("8081", 1));
+                    Assert.False(settings.DefaultScaleToFit);
+                    // Letters that start no item are not taken: the box only offers its list.
+                    Modal.Answer(() => FormDriver.Click(form, "menuItemSettings_Click"), Enter("8081", 0, "xy"));
                 }
 
                 ApplicationSettings read = new ApplicationSettings();
                 Assert.True(read.LoadSettings());
                 Assert.Equal(8081, read.DefaultPort);
-                Assert.False(read.DefaultScaleToFit);
+                Assert.True(read.DefaultScaleToFit);
             }
             finally
             {
