@@ -365,7 +365,6 @@ namespace MobileMonitor.UI
 	                }
 	                else
 	                {
-	                    VerticalScrollBar.Visible = false;
 	                    // With no scrolling, one page holds every item. This keeps DrawCount equal
 	                    // to Items.Count while Value stays at 0.
 	                    VerticalScrollBar.LargeChange = Items.Count;
@@ -376,6 +375,11 @@ namespace MobileMonitor.UI
 	                            OffScreen.Dispose();
 	                        OffScreen = new Bitmap(Math.Max(ClientSize.Width - 2, 1), Math.Max(this.ClientSize.Height - 2, 1));
 	                    }
+
+	                    // The buffer, LargeChange and Maximum are ready before the scroll bar is
+	                    // hidden, since Mono paints the list at once then.
+	                    VerticalScrollBar.Maximum = Items.Count - 1;
+	                    VerticalScrollBar.Visible = false;
 	                }
 
 	                // Maximum is the last item index, so an empty list gives -1. DrawCount and the

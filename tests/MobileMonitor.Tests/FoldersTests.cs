@@ -33,9 +33,11 @@ namespace MobileMonitor.Tests
             DeviceDatabase library = ServiceMgr.Instance.Library;
             string parent = Unique("Parent"), child = Unique("Child");
             Assert.True(library.AddFolder(parent, library.Root));
+            for (int i = 0; i < 20; i++) library.AddFolder(Unique("Filler"), library.Root);
 
             using (MainForm form = new MainForm())
             {
+                form.Show();
                 LibraryBox box = FormDriver.Get<LibraryBox>(form, "libraryBox");
                 Folder picked = library.Root.Subfolders.Single(f => f.Name == parent);
                 Modal.Answer(() => FormDriver.Click(form, "menuItemNewFolder_Click"),
@@ -50,8 +52,12 @@ namespace MobileMonitor.Tests
                 Assert.True(made.ContainsFolder(child));
                 Assert.False(library.Root.ContainsFolder(child));
 
+                box.EnsureVisible(box.Items.Count - 1);
                 Select(box, parent);
                 FormDriver.Click(form, "menuItemOpen_Click");
+                // Hiding the root's scroll bar painted rows the smaller folder lacks, which ended
+                // the program.
+                Assert.False(form.IsDisposed);
                 Assert.Same(made, box.CurrentFolder);
                 Assert.Contains(box.Items, item => item.Contents is Folder && ((Folder)item.Contents).Name == child);
 
