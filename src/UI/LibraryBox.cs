@@ -265,6 +265,7 @@ namespace MobileMonitor.UI
             this.textBoxChangeName.Left = 35;
 
             this.textBoxChangeName.SelectAll();
+            this.textBoxChangeName.Enabled = true;
             this.textBoxChangeName.Visible = true;
             this.textBoxChangeName.Focus();
 
@@ -328,6 +329,15 @@ namespace MobileMonitor.UI
             // Renaming is cleared before RenameEnabled is raised, as in ShowRename, so handlers
             // see the new state.
             this.Renaming = false; // FONDAMENTAL MEMBER VARIABLE
+            // Under Mono a hidden box keeps the focus, and the list's Focus(), also after a tap or
+            // a dialog, hands it on to the box while the box is enabled; so the box stays disabled
+            // until ShowRename, and the list takes back the focus the box kept. Renaming is
+            // already cleared, so the LostFocus this raises saves nothing.
+            this.textBoxChangeName.Enabled = false;
+            if (this.textBoxChangeName.Focused)
+            {
+                this.Focus();
+            }
             this.OnRenameEnabled(this, System.EventArgs.Empty);
         }
         /// <summary>

@@ -45,12 +45,22 @@ namespace MobileMonitor.Tests
 
             using (MainForm form = new MainForm())
             {
-
+                form.Show();
                 LibraryBox box = FormDriver.Get<LibraryBox>(form, "libraryBox");
                 box.SetDirectory(folder);
 
                 FoldersTests.Select(box, "A");
                 Rename(form, box, "C");
+                // The hidden name box kept the focus and the keys, and took them back at the
+                // list's Focus() that a tap or a closed dialog makes; the list keeps them now.
+                Assert.False(FormDriver.Get<TextBox>(box, "textBoxChangeName").Focused);
+                Assert.True(box.ContainsFocus);
+                using (Form dialog = new Form())
+                {
+                    dialog.Show();
+                }
+                box.Focus();
+                Assert.False(FormDriver.Get<TextBox>(box, "textBoxChangeName").Focused);
                 FoldersTests.Select(box, c => c is Device);
                 Rename(form, box, "Front door");
                 FoldersTests.Select(box, c => c is Sequence);
